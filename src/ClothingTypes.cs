@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class ClothingTypes
+{
+	public const string SHIRT = "top";
+	public const string PANTS = "bottom";
+	public const string SHOES = "shoes";
+	public const string OUTFIT = "outfit";
+	
+	public const string HAT = "hat";
+	public const string GLASSES = "glasses";
+	public const string NECKLACE = "necklace";
+	public const string TIGHTS = "tights";
+	
+	
+	
+	public static float getY (string type)
+	{
+		if (type == SHIRT) {
+			return -150;
+		}
+		if (type == PANTS) {
+			return -70;
+		}
+		if (type == SHOES) {
+			return -40;
+		}
+		if (type == OUTFIT) {
+			return -130;
+		}
+		
+		if (type == HAT) {
+			return -220;
+		}
+		if (type == GLASSES) {
+			return -200;
+		}
+		if (type == NECKLACE) {
+			return -180;
+		}
+		if (type == TIGHTS) {
+			return -50;
+		}
+		
+		Debug.LogError ("[ClothingTypes : Error] Invalid type: " + type);
+		return 0;
+	}
+}

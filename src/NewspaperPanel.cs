@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Xml.XPath;
+using System.Xml.Xsl;
+using System.Globalization;
+using UnityEngine;
+
+/// Panel showing the daily newspaper with today's date and the headlines read from an RSS feed
+public class NewspaperPanel : AFUIPanel
+{
+	public SpriteText dateSprite = null;
+	private const string url = @"https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec?YOUR_FEED_ID";
+	
+	public UIBtnWWW[] headlines = new UIBtnWWW[5];
+
+	public override void Init()
+	{
+		base.Init();
+
+		if (Camera.main.aspect < 1.4f)
+		{
+			this.transform.localScale *= 0.9f;
+		}
+		
+		if (this.dateSprite != null)
+		{
+			DateTime now = System.DateTime.Now.ToUniversalTime();
+
+			this.dateSprite.Text = now.ToString("D", CultureInfo.CreateSpecificCulture("en-US"));
+		}
+
+		StartCoroutine(ReadRSSFeed());
+
+		OCTrackingSingleton.PageView("MS:iBraveBex:Instructions");
+	}
+
+	override protected void ButtonPressed(ref POINTER_INFO ptr)
+	{
+		if(ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) 
+		{
+			return;
+		}
+
+		UIButton target = (ptr.targetObj as UIButton);
+
+		if(target == null || !target.enabled)
+		{
+			return;
+		}
+
+		switch (target.name.ToLower())
+		{
+		case "donebutton":
+			OnDoneButtonPressed();
+			break;
+		default:
+			break;
+		}
+	}
+
+
+	private void OnDoneButtonPressed()
+	{
+		Dismiss();
+
+		if (globalDataModel.SeenNewspaperOnce == false)
+		{
+			UIPanelManager.instance.BringIn("QuestsPanel");
+		}
+		globalDataModel.SeenNewspaperOnce = true;
+	}
+
+	/// <summary>
+	/// reads in the rss feed and fills the headline buttons with its items
+	/// </summary>
+	IEnumerator ReadRSSFeed()
+	{
+		WWW rssWww = new WWW(url);
+		yield return rssWww;
+		//define reader.
+		XMLReader reader = new XMLReader();
+		//define root node.
+		XMLNode root = reader.read(rssWww.text);
+		//define new path instance.
+		XPath path = new XPath();
+		//define node collection
+		XMLNodeList channels = path.parse(root, "rss/channel");
+		//define new FeedItem.
+		XMLNodeList itemList = channels[0].children;
+		//item nav renderer.
+		UIGridContainer navGrid = transform.Find("Articles").GetComponent<UIGridContainer>();
+		if (navGrid)
+		{
+			//loop and add new FeedItem items to the collection. 
+			int count = 0;
+			foreach(XMLNode childNode in itemList)
+			{
+				if(childNode.name == "item")
+				{
+					UIBtnWWW itemButton = headlines[count];
+					if (itemButton)
+					{
+						itemButton.controlIsEnabled = true;
+						itemButton.SetClick(this.onNewsSelect);
+						itemButton.urlStr = childNode["link"].innerText;
+						string[] titleSplit = UIBtnWWW.FormatText(childNode["title"].innerText,false).Split(':');
+						if (titleSplit.Length > 0)
+						{
+							itemButton.headlineText = titleSplit[0];
+						}
+						itemButton.SetText();
+						itemButton.Show();
+					}
+					count++;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,3 @@
+public class QuestCount : SpriteText
+{
+} // end class - QuestCount
