@@ -1,5 +1,5 @@
 using UnityEngine;
-using BraveBexUtils;
+using static BraveBexUtils;
 using System.Collections.Generic;
 /// <summary>
 /// 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using BraveBexUtils;
+using static BraveBexUtils;
 /// <summary>
 /// Art minigame.
 /// </summary>

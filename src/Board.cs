@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BraveBexUtils;
+using IDisposable = BraveBexUtils.IDisposable;
 
 
 public class Board : IDisposable

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using BraveBexUtils;
+using static BraveBexUtils;
 /**
  * This is where everything for the computing mini-game occurs.
  */

@@ -70,7 +70,7 @@ public class CreateAccountPanel : AFUIPanel
             }
         }
         Debug.Log(heading + "    " + contents);
-        if (wasSuccessful)
+        if (wasSuccessful && popupPanel == null)
         {
             ConfirmCreation();
         }

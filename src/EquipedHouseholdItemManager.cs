@@ -475,6 +475,7 @@ public class EquipedHouseholdItemManager : System.IDisposable
             }
 
             _equippedPlacedItems.RemoveRange(index, 1);
+            i_item.dispose();
             if (i_updateDatabase && !isGarden)
             {                globalDataModel.RemovePlacedItem(i_item);
             }

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using BraveBexUtils;
+using static BraveBexUtils;
 
 /// <summary>
 /// This class controls the Finance Tile Minigame.

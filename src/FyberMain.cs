@@ -6,7 +6,7 @@ public class FyberMain : MonoBehaviour
 {
 	public delegate void CallbackDelegate();
 
-	private Settings settings;
+	private FyberPlugin.Settings settings;
 	
 	private Ad rewardedVideoAd;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BraveBexUtils;
+using static BraveBexUtils;
 using UnityEngine;
 using Component=UnityEngine.Component;
 

@@ -1,4 +1,4 @@
-using BraveBexUtils;
+using static BraveBexUtils;
 using UnityEngine;
 
 public class JewelMovement

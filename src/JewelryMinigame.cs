@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using BraveBexUtils;
+using static BraveBexUtils;
 using Component = UnityEngine.Component;
 
 public class JewelryMinigame : MinigamePanel

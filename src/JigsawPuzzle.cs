@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using BraveBexUtils;
+using IDisposable = BraveBexUtils.IDisposable;
 
 /// <summary>
 /// Pipe sides.

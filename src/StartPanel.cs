@@ -46,6 +46,12 @@ public class StartPanel : AFUIPanel
 		startButton.Hide(true);
 		connectingToServerText.Hide(false);
 		
+		// The loader is looked up before the version check, whose answer uses it.
+		GameObject ldGo = GameObject.Find("AssetLoader");
+		if (ldGo != null) {
+			_loader = ldGo.GetComponent<BraveBexLoader>();	
+		}
+		
 		if (globalDataModel != null) {
 			globalDataModel.CheckVersionStatus(VersionStatusHandler);
 		}
@@ -61,11 +67,6 @@ public class StartPanel : AFUIPanel
 			bkgscreen.PixelSize = new Vector2(Screen.width, Screen.height);
 
 		GATrackingSingleton.PageViewEvent("StartPage");
-        
-		GameObject ldGo = GameObject.Find("AssetLoader");
-		if (ldGo != null) {
-			_loader = ldGo.GetComponent<BraveBexLoader>();	
-		}
 	}
 
 	public void Update() {
@@ -123,8 +124,8 @@ public class StartPanel : AFUIPanel
 	}
 	
 	protected void TryGetVersionAgainHandler( ref POINTER_INFO ptr ) {
-		// Acts only on release, so other pointer events on the popup button do nothing.
-		if( ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE ) {
+		// Acts only on a tap, so other pointer events on the popup button do nothing.
+		if( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP ) {
 			// Restarts a failed asset load along with the version check, so a good version result
 			// can still reach a ready loader.
 			if (_loader.DidLoadFail) {
@@ -138,7 +139,7 @@ public class StartPanel : AFUIPanel
 	}
 
 	protected void TryLoadAgainHandler( ref POINTER_INFO ptr ) {
-		if( ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE ) {
+		if( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP ) {
 			// Its outcome arrives through the handlers that VersionStatusHandler already attached.
 			_loader.RetryInitialLoad();
 			EZGUIController.FindPopupPanel().Dismiss();

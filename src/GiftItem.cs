@@ -1,0 +1,27 @@
+/*
+ * One entry of the "Gifts" text asset: an item that can be sent to a friend, with its rarity
+ * (eItemRarity), price, texts, the store item of the same uid (or null) and its social id.
+ */
+public class GiftItem
+{
+	public long uid;
+	public int rarity;
+	public int price;
+	public string name;
+	public string description;
+	public string iconName;
+	public StoreItem storeItem;
+	public string fbid;
+
+	public GiftItem(long uid, int rarity, int price, string name, string description, string iconName, StoreItem storeItem, string fbid)
+	{
+		this.uid = uid;
+		this.rarity = rarity;
+		this.price = price;
+		this.name = name;
+		this.description = description;
+		this.iconName = iconName;
+		this.storeItem = storeItem;
+		this.fbid = fbid;
+	}
+}

@@ -1,0 +1,268 @@
+/*
+ * The game's client-side model of the logged-in player, on "Data Model/GlobalDataModel" in the
+ * Loading level and kept across loads, and the game's only door to the game server. Every server
+ * answer comes back through the handler the caller passed, on a later frame.
+ * A new account gets a household and a player character at once (kept here, not yet on the
+ * server) so the character creator can dress the player; choosing the career then creates the
+ * household and the character on the server. StartOver logs out and restarts the game from the
+ * Loading level.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using BraveBexMobile.WebServices;
+using BraveBexMobile.WebServices.Enums;
+using BraveBexMobile.WebServices.ReturnObjects.Structs;
+using BraveBexMobile.WebServices.ServiceProxies;
+
+public class GlobalDataModel : MonoBehaviour
+{
+	private string _session;
+	private Household _yourHousehold;
+	private Player _player;
+	private Character _currentCharacter;
+	private Dictionary<Character, long> _characterIds = new Dictionary<Character, long>();
+	private List<CharacterData> _oldKids = new List<CharacterData>();
+
+	private bool _firstLog = false;
+	private bool _atHome = true;
+
+	#region The player and the household
+	/// <summary>
+	/// True for a brand-new player (the house then gets its default furniture and the tutorial).
+	/// </summary>
+	public bool FirstLog
+	{
+		get { return _firstLog; }
+		set { _firstLog = value; }
+	}
+
+	/// <summary>
+	/// True while the player is in the own house (not visiting a friend's).
+	/// </summary>
+	public bool AtHome
+	{
+		get { return _atHome; }
+	}
+
+	/// <summary>
+	/// The player's character.
+	/// </summary>
+	public Player Player
+	{
+		get { return _player; }
+	}
+
+	/// <summary>
+	/// The logged-in player's own character; the same one as Player.
+	/// </summary>
+	public Player You
+	{
+		get { return _player; }
+	}
+
+	/// <summary>
+	/// The household shown in the house game; the player's own, YourHousehold.
+	/// </summary>
+	public Household houseHold
+	{
+		get { return _yourHousehold; }
+	}
+
+	/// <summary>
+	/// The logged-in player's own household.
+	/// </summary>
+	public Household YourHousehold
+	{
+		get { return _yourHousehold; }
+	}
+
+	/// <summary>
+	/// The character the player is controlling; the player's own at first.
+	/// </summary>
+	public Character CurrentCharacter
+	{
+		get { return _currentCharacter; }
+		set { _currentCharacter = value; }
+	}
+
+	/// <summary>
+	/// The player's looks, filled in by the character creator.
+	/// </summary>
+	public CharacterProfile PlayerCharacterProfile
+	{
+		get { return _player != null ? _player.Profile : null; }
+	}
+
+	/// <summary>
+	/// Kids who have left the house, as the server keeps them.
+	/// </summary>
+	public List<CharacterData> OldKids
+	{
+		get { return _oldKids; }
+	}
+	#endregion
+
+	#region Server calls
+	/// <summary>
+	/// Asks the server whether it is up and whether this client's version is still accepted.
+	/// </summary>
+	public void CheckVersionStatus(BraveBexUtils.Action<bool, bool, string> handler)
+	{
+		GameServer.Instance.CheckVersion(BuildVersion.versionCode, delegate(bool serviceAvailable, bool updateRequired, string instructions) {
+			handler(serviceAvailable, updateRequired, instructions);
+		});
+	}
+
+	/// <summary>
+	/// Asks again after a failed check.
+	/// </summary>
+	public void RetryVersionCheck(BraveBexUtils.Action<bool, bool, string> handler)
+	{
+		CheckVersionStatus(handler);
+	}
+
+	/// <summary>
+	/// Creates the account and logs it in; on success the player gets a new household and character
+	/// for the character creator.
+	/// </summary>
+	public void CreateUser(string userName, string password, string email, BasicDataServiceCallback handler)
+	{
+		GameServer.Instance.CreateUser(userName, password, email, delegate(int errorVal, string session) {
+			if (errorVal == (int)eBraveBexError.NO_ERROR)
+			{
+				_session = session;
+				NewHousehold();
+			}
+			Answer(handler, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Gives the player the career and creates the household and the player's character on the server.
+	/// </summary>
+	public void CreatePlayerCharacter(int careerId, BasicDataServiceCallback handler)
+	{
+		_player.CareerId = careerId;
+		GameServer.Instance.CreateHousehold(_session, delegate(int householdError, long householdId) {
+			if (householdError != (int)eBraveBexError.NO_ERROR)
+			{
+				Answer(handler, householdError);
+				return;
+			}
+			CharacterData data = BuildCharacterData(_player);
+			GameServer.Instance.CreateCharacter(_session, data, delegate(int errorVal, long characterId) {
+				if (errorVal == (int)eBraveBexError.NO_ERROR)
+				{
+					_characterIds[_player] = characterId;
+					// From now on the player is the character the server holds, and its changes are posted.
+					_player.InitFromWebServiceData(data);
+				}
+				Answer(handler, errorVal);
+			});
+		});
+	}
+
+	/// <summary>
+	/// Sends a character's current data to the server.
+	/// </summary>
+	public void UpdateCharacter(Character character, BasicDataServiceCallback handler)
+	{
+		long characterId;
+		_characterIds.TryGetValue(character, out characterId);
+		GameServer.Instance.UpdateCharacter(_session, characterId, BuildCharacterData(character), delegate(int errorVal) {
+			Answer(handler, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Redeems a gift code; the handler gets the error and the id of the item it gives.
+	/// </summary>
+	public void RedeemItemCode(string code, BraveBexUtils.Action<int, long> handler)
+	{
+		GameServer.Instance.RedeemItemCode(_session, code, delegate(int errorVal, long itemId) {
+			handler(errorVal, itemId);
+		});
+	}
+
+	/// <summary>
+	/// Logs out and starts the game again from the Loading level (usable as a button's input delegate).
+	/// </summary>
+	public void StartOver(ref POINTER_INFO ptr)
+	{
+		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
+		{
+			return;
+		}
+		StartOver();
+	}
+
+	public void StartOver()
+	{
+		GameServer.Instance.Logout(_session);
+		_session = null;
+
+		// The panel stubs of the old levels go away; LoginCreate registers its own again.
+		AFUIPanelLoader.instance.Dispose();
+
+		// Everything kept across loads (this model too) goes, so that the Loading level builds it
+		// afresh and its new LoadManager takes over and loads LoginCreate. The old objects are
+		// switched off at once, so that none of them hears of the new level before it is destroyed.
+		LoadManager loadManager = LoadManager.Instance;
+		loadManager.Dispose();
+		foreach (DontDestroyOnLoad kept in FindObjectsOfType(typeof(DontDestroyOnLoad)))
+		{
+			kept.gameObject.SetActive(false);
+			Destroy(kept.gameObject);
+		}
+		loadManager.Restart();
+	}
+	#endregion
+
+	private void NewHousehold()
+	{
+		_yourHousehold = new Household(this);
+
+		GameObject playerObject = new GameObject("PlayerCharacter");
+		playerObject.transform.parent = transform;
+		_player = playerObject.AddComponent<Player>();
+		_player.Init(null, new CharacterProfile(), _yourHousehold);
+		_player.SetDefaults();
+
+		_yourHousehold.Player = _player;
+		_currentCharacter = _player;
+	}
+
+	private CharacterData BuildCharacterData(Character character)
+	{
+		CharacterData data = new CharacterData();
+		data.Name = character.Profile.Name;
+		data.Gender = character.Profile.Sex;
+		data.BodyType = character.Profile.BodyType;
+		data.HairStyle = character.Profile.HairStyle;
+		data.Outfit = character.Profile.Outfit;
+		data.Accessory = character.Profile.Accessory;
+		data.CharacterType = character.CharacterType;
+		data.Positives = character.UnadjPositivesForDB;
+		data.Energy = character.UnadjEnergyForDB;
+		data.Birthday = (character.Birthdate == default(DateTime)) ? DateTime.Now : character.Birthdate;
+		data.CurrentCareer = new CareerData();
+		data.CurrentCareer.CareerType = character.CareerId;
+		data.CurrentCareer.NumWorked = character.GetTotalNumWorked();
+		data.Careers = new List<CareerData>();
+		data.Careers.Add(data.CurrentCareer);
+		return data;
+	}
+
+	private static void Answer(BasicDataServiceCallback handler, int errorVal)
+	{
+		if (handler != null)
+		{
+			handler(errorVal);
+		}
+		else if (errorVal != (int)eBraveBexError.NO_ERROR)
+		{
+			Debug.LogError("Server call failed: " + eBraveBexErrorLookup.eBraveBexErrorToString((eBraveBexError)errorVal));
+		}
+	}
+}

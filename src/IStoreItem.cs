@@ -1,0 +1,6 @@
+/// <summary>
+/// Something that the store sells (StoreItem and its kinds).
+/// </summary>
+public interface IStoreItem
+{
+}

@@ -1,0 +1,54 @@
+/*
+ * One quest of the "quests" text asset: its id, name and description, the dream quest (1, 2 or 3)
+ * it belongs to, the quest action it counts (an eQuestActionType code) and the count that
+ * completes it (EventValue, as written; empty when a single action completes it).
+ */
+public class QuestListItem
+{
+	private long _id;
+	private string _name;
+	private string _description;
+	private int _dreamQuest;
+	private int _actionType;
+	private string _eventValue;
+
+	public QuestListItem(long id, string name, string description, int dreamQuest, int actionType, string eventValue)
+	{
+		_id = id;
+		_name = name;
+		_description = description;
+		_dreamQuest = dreamQuest;
+		_actionType = actionType;
+		_eventValue = eventValue;
+	}
+
+	public long Id
+	{
+		get { return _id; }
+	}
+
+	public string Name
+	{
+		get { return _name; }
+	}
+
+	public string Description
+	{
+		get { return _description; }
+	}
+
+	public int DreamQuest
+	{
+		get { return _dreamQuest; }
+	}
+
+	public int ActionType
+	{
+		get { return _actionType; }
+	}
+
+	public string EventValue
+	{
+		get { return _eventValue; }
+	}
+}

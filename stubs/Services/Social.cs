@@ -1,0 +1,10 @@
+// Stand-in for the social sign-in SDK's friend record (the game's BraveBexFacebookUser.friendInfo).
+namespace BraveBexMobile.WebServices.ReturnObjects.Structs
+{
+	/// <summary>
+	/// What is known of a friend beyond their name and id; the game reads nothing from it yet.
+	/// </summary>
+	public partial class BraveBexFacebookFriendData
+	{
+	}
+}
