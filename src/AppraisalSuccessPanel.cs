@@ -85,9 +85,9 @@ public class AppraisalSuccessPanel : AppraisalBasePanel
 		// Integer division: a score of 4990 yields 99 coins, and any score under 50 yields 0.
 		_coinsEarned = _totalScore / 50;
 
-		// isOkayToPayoutReward is evaluated first and calls update on the due timer before
-		// usedSkip is checked; if either test fails, the coin count shown is forced to 0.
-		if(isOkayToPayoutReward() && !AppraisalGameController.usedSkip)
+		// usedSkip is checked first, so a skipped appraisal leaves the reward timers alone; if
+		// either test fails, the coin count shown is forced to 0.
+		if(!AppraisalGameController.usedSkip && isOkayToPayoutReward())
 		{
 			GlobalDataModel gdm = GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>();
 			gdm.YourHousehold.AddToBankBalance(_coinsEarned);

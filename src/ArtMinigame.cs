@@ -110,6 +110,7 @@ public class ArtMinigame : MinigamePanel {
 	/// Init this instance
 	public override void Init() {
 		base.Init();
+		difficulty = _difficulty;
 		
 		// This game doesn't look so good when the iPad is stretched, so scale it a bit.
 		if (Camera.main.aspect < 1.4f) {

@@ -465,13 +465,13 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 	
 	
 	/// <summary>
-	/// Accepts only the release part of a press, and only on an enabled UIButton. The handlers
+	/// Accepts only the tap event of a press, and only on an enabled UIButton. The handlers
 	/// therefore act once per tap.
 	/// </summary>
 	private bool IsValidButtonPress(ref POINTER_INFO ptr)
     {
         // Grab the target UIButton.
-        if (ptr.evt != POINTER_INFO.INPUT_EVENT.RELEASE)
+        if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
         {
             return false;
         }
@@ -871,8 +871,9 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 	public void FingerGestures_OnFingerDown(int fingerIndex, Vector2 fingerPos)
     {
 		print("ON FINGER DOWN");
-        // Only the first finger counts, so a multi-touch tap cannot score several items at once.
-        if (fingerIndex != 0) {
+        // Only the first finger counts, so a multi-touch tap cannot score several items at once,
+        // and nothing is found while the game is paused.
+        if (fingerIndex != 0 || _paused) {
 			return;
 		}
 		

@@ -65,6 +65,7 @@ public class ComputingMinigame : MinigamePanel {
 	public override void EndGame(Timer timer){
 		base.EndGame(timer);
 		nowPlaying = false;
+		this.timer.stop();
 		
 		progressBar.Value = 0;
 		playNowButton.controlIsEnabled = true;
@@ -81,6 +82,7 @@ public class ComputingMinigame : MinigamePanel {
 	/// Init this instance.
 	public override void Start() {
 		base.Start();
+		difficulty = _difficulty;
 		//hook up the progress bar
 		progressBar = transform.Find("Timer").GetComponent<UIProgressBar>() as UIProgressBar;
 		(progressBar).gameObject.SetActive(false);

@@ -55,6 +55,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 	
 	private float _elapsedGameTime;
 	private float _showSuccessPanelTime;
+	private float _remainingTimeAtEnd;
 	private float _timeToNextObject;
 	private float _timeToNextTree;
 	private float _timeToNextCloud;
@@ -149,6 +150,8 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 	private void OnDestroy()
 	{
 		Dispose();
+		soundManager.SetMusicVolume(_musicVolumeAtLaunch);
+		soundManager.fxVolume = _fxVolumeAtLaunch;
 		
 		_pauseButton.RemoveInputDelegate(OnPauseButtonPressed);
 		_muteOnButton.RemoveInputDelegate(OnMuteOnButtonPressed);
@@ -361,6 +364,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 		_timeToNextObject = 0.1f;
 		_timeToNextTree = 1.5f;
 		_timeToNextCloud = 0.5f;
+		_timeToNextFlower = 0f;
 		
 		_roadPixelsToBuilding = 22300;
 		
@@ -445,6 +449,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 				if (!_gameEnding) //just about to End game so show Text note
 				{
 					float totalTime = GAME_LENGTH - _elapsedGameTime;
+					_remainingTimeAtEnd = Mathf.Max(0f, totalTime);
 					if (totalTime > 0)
 					{
 						Vector3 floatingPos = _floatingTextGreen.transform.position;
@@ -467,7 +472,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 					{
 						(UIPanelManager.instance.CurrentPanel as DrivingSuccessPanel).SetStats(_hitObstacleCount,
 											 _collectedSafetyPointsCount,
-											 GAME_LENGTH - _elapsedGameTime,
+											 _remainingTimeAtEnd,
 											 0, 0, 0
 											);
 					}
@@ -475,11 +480,13 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 					{
 						(UIPanelManager.instance.CurrentPanel as DrivingSuccessPanel).SetStats(_hitObstacleCount,
 														_collectedSafetyPointsCount,
-														GAME_LENGTH - _elapsedGameTime,
+														_remainingTimeAtEnd,
 														_destinationType.positives,
 														_destinationType.energy,
 														_destinationType.cleanliness
 													);
+						_globalDataModel.CurrentCharacter.AddPositives(_destinationType.positives);
+						_globalDataModel.CurrentCharacter.AddEnergy(_destinationType.energy);
 					}
 					
 					soundManager.PlaySound("driving_success");

@@ -16,7 +16,7 @@ public class EZGUIController : MonoBehaviour
 	private static EZGUIController _instance = null;
 
 	// The popups waiting to be shown; the first one is the one showing.
-	private static List<PopupData> _popups = new List<PopupData>();
+	private List<PopupData> _popups = new List<PopupData>();
 
 	void Awake()
 	{
@@ -28,7 +28,6 @@ public class EZGUIController : MonoBehaviour
 		if (_instance == this)
 		{
 			_instance = null;
-			_popups.Clear();
 		}
 	}
 
@@ -63,10 +62,15 @@ public class EZGUIController : MonoBehaviour
 
 	private static void AddPopup(string title, string message, string[] buttonLabels, BraveBexUtils.Action closeHandler, EZInputDelegate[] buttonHandlers)
 	{
-		_popups.Add(new PopupData(title, message, buttonLabels, closeHandler, buttonHandlers));
-		if (_popups.Count == 1)
+		if (_instance == null)
 		{
-			ShowFirstPopup();
+			Debug.LogError("No EZGUIController to show the popup: " + title);
+			return;
+		}
+		_instance._popups.Add(new PopupData(title, message, buttonLabels, closeHandler, buttonHandlers));
+		if (_instance._popups.Count == 1)
+		{
+			_instance.ShowFirstPopup();
 		}
 	}
 
@@ -75,21 +79,20 @@ public class EZGUIController : MonoBehaviour
 	/// </summary>
 	public static void RemovePopup()
 	{
-		if (_popups.Count == 0)
+		if (_instance == null || _instance._popups.Count == 0)
 		{
 			return;
 		}
-		_popups.RemoveAt(0);
-		if (_popups.Count > 0)
+		_instance._popups.RemoveAt(0);
+		if (_instance._popups.Count > 0)
 		{
-			ShowFirstPopup();
+			_instance.ShowFirstPopup();
 		}
 	}
 
-	private static void ShowFirstPopup()
+	private void ShowFirstPopup()
 	{
-		PopupPanel panel = FindPopupPanel();
-		if (panel == null)
+		if (_popupPanel == null)
 		{
 			Debug.LogError("No PopupPanel to show the popup in: " + _popups[0].title);
 			_popups.Clear();
@@ -97,8 +100,8 @@ public class EZGUIController : MonoBehaviour
 		}
 		PopupData popup = _popups[0];
 		// The panel may never have been shown yet; its Start (run once) hooks up its buttons.
-		panel.Start();
-		panel.Init(popup.title, popup.message, popup.buttonLabels, popup.closeHandler, popup.buttonHandlers, true);
-		panel.BringIn();
+		_popupPanel.Start();
+		_popupPanel.Init(popup.title, popup.message, popup.buttonLabels, popup.closeHandler, popup.buttonHandlers, true);
+		_popupPanel.BringIn();
 	}
 }

@@ -32,7 +32,7 @@ public class FashionMinigame : MinigamePanel
 	private int _goalScore;
 	
 	public int difficulty = 1;
-	//change this variable to reflect difficulty (1, 2, or 3)
+	//set from the panel's difficulty at Start (1, 2, or 3)
 	
 	// ======================================================================================
 	// START ROUND
@@ -112,6 +112,7 @@ public class FashionMinigame : MinigamePanel
 	{
 		// Run Base Start for Logic
 		base.Start ();
+		difficulty = _difficulty;
 		globalDataModel = GameObject.Find ("Data Model/GlobalDataModel").GetComponent <GlobalDataModel> ();
 		
 		progressBar = transform.Find ("Timer").GetComponent<UIProgressBar>();

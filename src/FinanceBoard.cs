@@ -31,6 +31,7 @@ public class FinanceBoard : Board
 		tile.SetToggleState(0);
 		tile.Text = string.Empty;
 		tile.SetInputDelegate(onInput);
+		tile.controlIsEnabled = false;
 		
 		tile.transform.parent = _game.transform;
 		

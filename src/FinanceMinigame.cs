@@ -111,7 +111,9 @@ public class FinanceMinigame : MinigamePanel
         StartRound();
 
         _board.populateBoardNumbers(true);
+        _board.SelectionChanged -= OnBoardTileSelectionChanged;
         _board.SelectionChanged += OnBoardTileSelectionChanged;
+        _board.NumberTileTapped -= NumberButtonPressed;
         _board.NumberTileTapped += NumberButtonPressed;
 		
         nowPlaying = true;
@@ -120,6 +122,9 @@ public class FinanceMinigame : MinigamePanel
 		
         progressBar.gameObject.SetActive(true);
         progressBar.Value = 1;
+        timer.delay = 20 + 6f * (float)_difficulty;
+        sums = 2 + _difficulty;
+        toDoNumber.Text = sums.ToString();
         timer.reset();
         timer.start();
         playNowButton.controlIsEnabled = false;

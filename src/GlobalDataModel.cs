@@ -8,6 +8,7 @@
  * Loading level.
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BraveBexMobile.WebServices;
@@ -26,6 +27,8 @@ public class GlobalDataModel : MonoBehaviour
 
 	private bool _firstLog = false;
 	private bool _atHome = true;
+	private bool _householdOnServer = false;
+	private bool _seenNewspaperOnce = false;
 
 	#region The player and the household
 	/// <summary>
@@ -95,6 +98,23 @@ public class GlobalDataModel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// True once the newspaper has been closed this session (the first close opens the quests).
+	/// </summary>
+	public bool SeenNewspaperOnce
+	{
+		get { return _seenNewspaperOnce; }
+		set { _seenNewspaperOnce = value; }
+	}
+
+	/// <summary>
+	/// True once the server holds the household (created at the career choice, or logged in to).
+	/// </summary>
+	public bool HasHouseholdOnServer
+	{
+		get { return _householdOnServer; }
+	}
+
+	/// <summary>
 	/// Kids who have left the house, as the server keeps them.
 	/// </summary>
 	public List<CharacterData> OldKids
@@ -150,6 +170,8 @@ public class GlobalDataModel : MonoBehaviour
 				Answer(handler, householdError);
 				return;
 			}
+			_householdOnServer = true;
+			_yourHousehold.PostBasicHouseholdDataOnNextTick(0);
 			CharacterData data = BuildCharacterData(_player);
 			GameServer.Instance.CreateCharacter(_session, data, delegate(int errorVal, long characterId) {
 				if (errorVal == (int)eBraveBexError.NO_ERROR)
@@ -182,6 +204,136 @@ public class GlobalDataModel : MonoBehaviour
 	{
 		GameServer.Instance.RedeemItemCode(_session, code, delegate(int errorVal, long itemId) {
 			handler(errorVal, itemId);
+		});
+	}
+
+	/// <summary>
+	/// Logs a returning player in and loads the household, its characters and items from the
+	/// server; the house is then built from them (no default furniture, no tutorial).
+	/// </summary>
+	public void Login(string userName, string password, BasicDataServiceCallback handler)
+	{
+		GameServer.Instance.Login(userName, password, delegate(int errorVal, string session) {
+			if (errorVal != (int)eBraveBexError.NO_ERROR)
+			{
+				Answer(handler, errorVal);
+				return;
+			}
+			_session = session;
+			LoadHousehold(handler);
+		});
+	}
+
+	/// <summary>
+	/// Reloads the player's own household from the server and builds the own house again (after a
+	/// visit elsewhere).
+	/// </summary>
+	public IEnumerator prepareDataToReturnHome()
+	{
+		bool loaded = false;
+		int error = (int)eBraveBexError.NO_ERROR;
+		LoadHousehold(delegate(int errorVal) {
+			error = errorVal;
+			loaded = true;
+		});
+		while (!loaded)
+		{
+			yield return null;
+		}
+		if (error == (int)eBraveBexError.NO_ERROR)
+		{
+			_atHome = true;
+			LoadManager.Instance.Load(LoadManager.LoadState.LOAD_STATE_PLAY_GAME);
+		}
+		else
+		{
+			Debug.LogError("Could not load the household: " + eBraveBexErrorLookup.eBraveBexErrorToString((eBraveBexError)error));
+		}
+	}
+
+	/// <summary>
+	/// Sends the household's figures (coins, house type, supplies, cleanliness) to the server.
+	/// </summary>
+	public void UpdateHousehold(Household household, BasicDataServiceCallback handler)
+	{
+		HouseholdData data = new HouseholdData();
+		data.BankBalance = household.BankBalance;
+		data.HouseType = household.HouseType;
+		data.FoodSupply = household.FoodSupply;
+		data.PetFoodSupply = household.PetFoodSupply;
+		data.VitaminSupply = household.VitaminSupply;
+		data.LemonSupply = household.LemonSupply;
+		data.Cleanliness = household.Cleanliness;
+		GameServer.Instance.UpdateHousehold(_session, data, delegate(int errorVal) {
+			Answer(handler, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Puts the item newUid in use in place of oldUid (-1 for none) in the household's active items
+	/// and on the server.
+	/// </summary>
+	public void UpdateActiveItems(long newUid, long oldUid)
+	{
+		_yourHousehold.activeItems.Remove(oldUid);
+		if (newUid >= 0 && !_yourHousehold.activeItems.Contains(newUid))
+		{
+			_yourHousehold.activeItems.Add(newUid);
+		}
+		GameServer.Instance.UpdateActiveItems(_session, newUid, oldUid, delegate(int errorVal) {
+			Answer(null, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Sends where a placed item stands; an item the server does not hold yet is stored as new and
+	/// gets the server's id. Items that are not household items (null) are not saved.
+	/// </summary>
+	public void UpdatePlacedItem(EquippedHouseholdItem item)
+	{
+		if (item == null || item.placedItemData == null)
+		{
+			return;
+		}
+		PlacedItemData placed = item.placedItemData;
+		if (!_yourHousehold.placedItems.Contains(placed))
+		{
+			_yourHousehold.placedItems.Add(placed);
+		}
+		GameServer.Instance.UpdatePlacedItem(_session, placed, delegate(int errorVal, long placedId) {
+			if (errorVal == (int)eBraveBexError.NO_ERROR)
+			{
+				placed.ID = placedId;
+			}
+			Answer(null, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Takes a placed item out of the household and off the server.
+	/// </summary>
+	public void RemovePlacedItem(EquippedHouseholdItem item)
+	{
+		if (item == null || item.placedItemData == null)
+		{
+			return;
+		}
+		_yourHousehold.placedItems.Remove(item.placedItemData);
+		if (item.placedItemData.ID > 0)
+		{
+			GameServer.Instance.RemovePlacedItem(_session, item.placedItemData.ID, delegate(int errorVal) {
+				Answer(null, errorVal);
+			});
+		}
+	}
+
+	/// <summary>
+	/// Tells the server an owned item is sold for price (the caller takes it off the owned items).
+	/// </summary>
+	public void SellItem(long uid, int price)
+	{
+		GameServer.Instance.SellItem(_session, uid, price, delegate(int errorVal) {
+			Answer(null, errorVal);
 		});
 	}
 
@@ -231,6 +383,69 @@ public class GlobalDataModel : MonoBehaviour
 
 		_yourHousehold.Player = _player;
 		_currentCharacter = _player;
+	}
+
+	// Replaces the household and its characters by what the server holds.
+	private void LoadHousehold(BasicDataServiceCallback handler)
+	{
+		GameServer.Instance.GetHouseholdData(_session, delegate(int errorVal, HouseholdData data) {
+			if (errorVal != (int)eBraveBexError.NO_ERROR)
+			{
+				Answer(handler, errorVal);
+				return;
+			}
+			foreach (Character old in _characterIds.Keys)
+			{
+				if (old != null)
+				{
+					Destroy(old.gameObject);
+				}
+			}
+			_characterIds.Clear();
+
+			_yourHousehold = new Household(this);
+			_yourHousehold.InitFromWebServiceData(data);
+			_player = null;
+			for (int i = 0; i < data.Characters.Count; i++)
+			{
+				CharacterData characterData = data.Characters[i];
+				Character character;
+				if (characterData.CharacterType == 1)
+				{
+					character = NewCharacter<SpouseCharacter>("SpouseCharacter", characterData);
+					_yourHousehold.Spouse = character as SpouseCharacter;
+				}
+				else if (characterData.CharacterType == 2)
+				{
+					character = NewCharacter<ChildCharacter>("ChildCharacter", characterData);
+					_yourHousehold.Kids.Add(character);
+				}
+				else
+				{
+					character = NewCharacter<Player>("PlayerCharacter", characterData);
+					_player = character as Player;
+					_player.OwnedItems.AddRange(data.OwnedItems);
+					// As the character creator chose the agent for the player's sex.
+					_player.insuranceRep = (_player.Profile.Sex == 0) ? "Robert" : "Sarah";
+				}
+				_characterIds[character] = data.CharacterIds[i];
+			}
+			_yourHousehold.Player = _player;
+			_currentCharacter = _player;
+			_householdOnServer = true;
+			_firstLog = false;
+			Answer(handler, _player != null ? errorVal : (int)eBraveBexError.NOT_FOUND);
+		});
+	}
+
+	private T NewCharacter<T>(string objectName, CharacterData data) where T : Character
+	{
+		GameObject characterObject = new GameObject(objectName);
+		characterObject.transform.parent = transform;
+		T character = characterObject.AddComponent<T>();
+		character.Init(null, null, _yourHousehold);
+		character.InitFromWebServiceData(data);
+		return character;
 	}
 
 	private CharacterData BuildCharacterData(Character character)

@@ -614,6 +614,7 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 		_paused = false;
 		_doCountdown = false;
 		_elapsedGameTime = 0;
+		_timeOfLastFind = 0;
 		
 		addListenersToThings();
 		
@@ -823,6 +824,7 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 	protected void addListenersToThings(){
 		
 		print ("Adding listeners to things...");
+		FingerGestures.OnFingerDown -= FingerGestures_OnFingerDown;
 		FingerGestures.OnFingerDown += FingerGestures_OnFingerDown;
 	}
 	
@@ -841,7 +843,7 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 		//do mouse stuff only if I touch with finger 0
 		
 		print ("ON FINGER DOWN");
-		if(fingerIndex != 0) return;
+		if(fingerIndex != 0 || _paused) return;
 		
 		RaycastHit[] raycastHits = Physics.RaycastAll(ezcam.ScreenPointToRay(new Vector3(fingerPos.x, fingerPos.y, 0)), Mathf.Infinity, ezcam.cullingMask);
 		foreach(RaycastHit rh in raycastHits)

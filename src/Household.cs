@@ -22,6 +22,7 @@ public class Household
 	public Household(GlobalDataModel globalDataModel)
 	{
 		_globalDataModel = globalDataModel;
+		_cleanliness = MAX_CLEANLINESS;
 	}
 
 	public Player Player
@@ -68,6 +69,7 @@ public class Household
 	public void AddToBankBalance(int amount)
 	{
 		_bankBalance += amount;
+		PostBasicHouseholdDataOnNextTick(1);
 	}
 
 	/// <summary>
@@ -149,4 +151,192 @@ public class Household
 		}
 		return -1;
 	}
+
+	#region Money, supplies and cleanliness
+	// A member's positives may exceed his own by the house's cleanliness, up to Character's
+	// MAX_POSITIVES (35) over its VARIABLE_POSITIVE_POINTS (30): so a clean house counts 5.
+	public const int MAX_CLEANLINESS = 5;
+
+	private int _foodSupply;
+	private int _petFoodSupply;
+	private int _vitaminSupply;
+	private int _lemonSupply;
+	private bool _postPending;
+
+	/// <summary>
+	/// Raised once for each dirt pile the house gets as it grows dirtier.
+	/// </summary>
+	public event BraveBexUtils.Action MakeHouseDirty;
+
+	public bool CanAffordToSpend(int amount)
+	{
+		return _bankBalance >= amount;
+	}
+
+	/// <summary>
+	/// Takes the coins if the household has them; false (and nothing taken) if not.
+	/// </summary>
+	public bool SpendMoney(int amount)
+	{
+		if (!CanAffordToSpend(amount))
+		{
+			return false;
+		}
+		AddToBankBalance(-amount);
+		return true;
+	}
+
+	public int FoodSupply
+	{
+		get { return _foodSupply; }
+	}
+
+	public int PetFoodSupply
+	{
+		get { return _petFoodSupply; }
+	}
+
+	public int VitaminSupply
+	{
+		get { return _vitaminSupply; }
+	}
+
+	public int LemonSupply
+	{
+		get { return _lemonSupply; }
+	}
+
+	// Supplies never drop below none.
+	public void AddFood(int amount)
+	{
+		_foodSupply = System.Math.Max(_foodSupply + amount, 0);
+		PostBasicHouseholdDataOnNextTick(1);
+	}
+
+	public void AddPetFood(int amount)
+	{
+		_petFoodSupply = System.Math.Max(_petFoodSupply + amount, 0);
+		PostBasicHouseholdDataOnNextTick(1);
+	}
+
+	public void AddVitamins(int amount)
+	{
+		_vitaminSupply = System.Math.Max(_vitaminSupply + amount, 0);
+		PostBasicHouseholdDataOnNextTick(1);
+	}
+
+	public void AddLemons(int amount)
+	{
+		_lemonSupply = System.Math.Max(_lemonSupply + amount, 0);
+		PostBasicHouseholdDataOnNextTick(1);
+	}
+
+	/// <summary>
+	/// Changes the cleanliness within 0..MAX_CLEANLINESS; each dirt pile the dirtier house now
+	/// calls for is announced through MakeHouseDirty.
+	/// </summary>
+	public void AddCleanliness(int amount)
+	{
+		int oldDirtiness = GetDirtiness();
+		_cleanliness = System.Math.Min(System.Math.Max(_cleanliness + amount, 0), MAX_CLEANLINESS);
+		PostBasicHouseholdDataOnNextTick(1);
+		for (int i = oldDirtiness; i < GetDirtiness(); i++)
+		{
+			if (MakeHouseDirty != null)
+			{
+				MakeHouseDirty();
+			}
+		}
+	}
+
+	/// <summary>
+	/// How many dirt piles the house holds: every pile costs the cleanliness the "dirtPile" action
+	/// bonus takes (2), so a house short of full cleanliness has that shortfall over it, rounded up.
+	/// </summary>
+	public int GetDirtiness()
+	{
+		int perPile = System.Math.Abs(ActionBonusType.DIRT_PILE.value);
+		if (perPile == 0)
+		{
+			perPile = 1;
+		}
+		return (MAX_CLEANLINESS - _cleanliness + perPile - 1) / perPile;
+	}
+
+	public bool activeItemsContains(long uid)
+	{
+		return _activeItems.Contains(uid);
+	}
+	#endregion
+
+	#region Insurance and flowers
+	private int _flowersGathered;
+
+	/// <summary>
+	/// Whether the household holds the policy (false for none): a policy is an owned item, its uid.
+	/// </summary>
+	public bool hasInsuranceType(InsuranceType insurance)
+	{
+		return insurance != null && _player != null && _player.OwnedItems.Contains(insurance.uid);
+	}
+
+	public void addInsuranceType(InsuranceType insurance)
+	{
+		if (!hasInsuranceType(insurance))
+		{
+			_player.OwnedItems.Add(insurance.uid);
+		}
+	}
+
+	/// <summary>
+	/// Flowers picked since they last grew back (5, all of them, while the wait for flowers runs).
+	/// </summary>
+	public int FlowersGathered
+	{
+		get { return _flowersGathered; }
+		set { _flowersGathered = value; }
+	}
+	#endregion
+
+	#region The server
+	/// <summary>
+	/// Sends the household's figures (coins, house type, supplies, cleanliness) to the server on
+	/// the next frame; changes made meanwhile go with the same post.
+	/// </summary>
+	public void PostBasicHouseholdDataOnNextTick(int priority)
+	{
+		if (_postPending || _globalDataModel == null || !_globalDataModel.HasHouseholdOnServer)
+		{
+			return;
+		}
+		_postPending = true;
+		_globalDataModel.StartCoroutine(PostOnNextTick());
+	}
+
+	private System.Collections.IEnumerator PostOnNextTick()
+	{
+		yield return null;
+		_postPending = false;
+		_globalDataModel.UpdateHousehold(this, null);
+	}
+
+	/// <summary>
+	/// Takes the figures and items the server sends for the household (the characters are the
+	/// data model's to make).
+	/// </summary>
+	public void InitFromWebServiceData(BraveBexMobile.WebServices.ReturnObjects.Structs.HouseholdData data)
+	{
+		_bankBalance = data.BankBalance;
+		_houseType = data.HouseType;
+		_foodSupply = data.FoodSupply;
+		_petFoodSupply = data.PetFoodSupply;
+		_vitaminSupply = data.VitaminSupply;
+		_lemonSupply = data.LemonSupply;
+		_cleanliness = data.Cleanliness;
+		_activeItems.Clear();
+		_activeItems.AddRange(data.ActiveItems);
+		_placedItems.Clear();
+		_placedItems.AddRange(data.PlacedItems);
+	}
+	#endregion
 }

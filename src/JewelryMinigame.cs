@@ -81,6 +81,7 @@ public class JewelryMinigame : MinigamePanel
     public override void Start()
     {
         base.Start();
+        difficulty = _difficulty;
 
         globalDataModel = GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>();
         progressBar = transform.Find("Timer").GetComponent<UIProgressBar>();

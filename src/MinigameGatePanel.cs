@@ -217,11 +217,13 @@ public class MinigameGatePanel : AFUIPanel {
 	
 	public void launchCareerMinigame(string careerName) {
 		
-		UIPanelManager.instance.BringIn("Minigame" + careerName);
+		// The panel is loaded (and named) first, so that its difficulty is set before BringIn runs its Init.
+		AFUIPanelLoader.instance.LoadPanel("Minigame" + careerName).name = "Minigame" + careerName;
         var minigameGameObject = GameObject.Find("Minigame" + careerName).transform.Find("Minigame" + careerName);
         MinigamePanel mg = minigameGameObject.GetComponent<MinigamePanel>();
 		mg.control = globalDataModel.CurrentCharacter.playerControls;
 		mg.SetDifficulty(globalDataModel.CurrentCharacter.MinigameDifficulty);
+		UIPanelManager.instance.BringIn("Minigame" + careerName);
 		EZGUIController.minigameActive = true;
 		
 	}
@@ -268,12 +270,13 @@ public class MinigameGatePanel : AFUIPanel {
 		waitButton.transform.Find("AdIcon").gameObject.SetActive(false);
 		
 		GameObject fyberGameObject = GameObject.Find("Fyber");
-		fyberGameObject.GetComponent<FyberMain>().addCallbacks(afterVideoAdAvailable, afterVideoAdFailure, afterVideoAdWatched, videoWatchFailed);
 		if(!fyberGameObject.GetComponent<FyberMain>().isRequestingAd() && !fyberGameObject.GetComponent<FyberMain>().anyAdsAvailable())
 		{
 			fyberGameObject.GetComponent<FyberMain>().requestRewardVideo();
 			Debug.Log ("Fyber @ DisasterManager - requesting a video.");
 		}
+		// Registered after any request, which clears FyberMain's callbacks.
+		fyberGameObject.GetComponent<FyberMain>().addCallbacks(afterVideoAdAvailable, afterVideoAdFailure, afterVideoAdWatched, videoWatchFailed);
 		if(fyberGameObject.GetComponent<FyberMain>().anyAdsAvailable()) {
 			enableVideoAdButton ();
 		}
@@ -320,6 +323,7 @@ public class MinigameGatePanel : AFUIPanel {
 			_adRetriesLeft--;
 			GameObject fyberGameObject = GameObject.Find("Fyber");
 			fyberGameObject.GetComponent<FyberMain>().requestRewardVideo();
+			fyberGameObject.GetComponent<FyberMain>().addCallbacks(afterVideoAdAvailable, afterVideoAdFailure, afterVideoAdWatched, videoWatchFailed);
 		} else {
 			_waitButton.gameObject.SetActive(false);
 		}

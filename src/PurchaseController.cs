@@ -97,7 +97,7 @@ public class PurchaseController : System.IDisposable
 			TimedAction wTimedAction = new TimedAction(wTimedActionType, insurance.uid.ToString());
 			
 		
-			wTimedAction.lastTimeUsed = (float)((System.DateTime.Now.ToUniversalTime() - new System.DateTime(1970, 1, 1)).TotalMilliseconds + .5);
+			wTimedAction.lastTimeUsed = (System.DateTime.Now.ToUniversalTime() - new System.DateTime(1970, 1, 1)).TotalMilliseconds + .5;
 			TimedActionManager.instance.addAction(wTimedAction);
 			wTimedActionType.waitTime = lTemp;
 			

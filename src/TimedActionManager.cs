@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using BraveBexMobile;
 using BraveBexMobile.WebServices.ReturnObjects.Structs;
@@ -73,6 +74,7 @@ public class TimedActionManager : IDisposable
 	public void init()
 	{
 		TimedActionEvent.Updated += actionUpdateHandler;
+		TimedActionEvent.Completed += actionCompleteHandler;
 	}
 	
 	public bool initialized{
@@ -92,25 +94,11 @@ public class TimedActionManager : IDisposable
 			new TimedActionData(TimedActionType.WAITING_FOR_STORK_SERVICE.id,	new System.DateTime(1970,1,1),	"default"),
 
 			new TimedActionData(TimedActionType.GIVE_LOGIN_COINS.id,		startTime, 		"default"),
-			new TimedActionData(TimedActionType.GARDEN_DEGRADE.id,			startTime, 		(490000).ToString()),
-			new TimedActionData(TimedActionType.GARDEN_DEGRADE.id,			startTime, 		(490001).ToString()),
-			new TimedActionData(TimedActionType.GARDEN_DEGRADE.id,			startTime, 		(490002).ToString()),
-			new TimedActionData(TimedActionType.GARDEN_DEGRADE.id,			startTime, 		(490003).ToString()),
-			new TimedActionData(TimedActionType.GARDEN_DEGRADE.id,			startTime, 		(490004).ToString()),
-			new TimedActionData(TimedActionType.GARDEN_DEGRADE.id,			startTime, 		(490005).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_FLOWERS.id,		new System.DateTime(1970,1,1), 		"default"),
-			new TimedActionData(TimedActionType.WAIT_FOR_GARDEN.id,			new System.DateTime(1970,1,1), 		(490000).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_GARDEN.id,			new System.DateTime(1970,1,1), 		(490001).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_GARDEN.id,			new System.DateTime(1970,1,1), 		(490002).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_GARDEN.id,			new System.DateTime(1970,1,1), 		(490003).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_GARDEN.id,			new System.DateTime(1970,1,1), 		(490004).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_GARDEN.id,			new System.DateTime(1970,1,1), 		(490005).ToString()),
-			new TimedActionData(TimedActionType.WAIT_FOR_ZEN_RAKE.id,		new System.DateTime(1970,1,1), 		"410082"),
-			new TimedActionData(TimedActionType.ACTIVATE_TREASURE.id,		new System.DateTime(1970,1,1), 		"default"),
-			new TimedActionData(TimedActionType.WAIT_FOR_ATTIC_REWARD1.id,  new System.DateTime(1970,1,1), 		"default"),
-			new TimedActionData(TimedActionType.WAIT_FOR_ATTIC_REWARD2.id,  new System.DateTime(1970,1,1), 		"default"),
-			new TimedActionData(TimedActionType.WAIT_FOR_ATTIC_REWARD3.id,  new System.DateTime(1970,1,1), 		"default")
-			
+			new TimedActionData(TimedActionType.CONSUME_FOOD.id,			startTime, 		"default"),
+			new TimedActionData(TimedActionType.USE_VITAMIN.id,				startTime, 		"default"),
+			new TimedActionData(TimedActionType.CONSUME_PET_FOOD.id,		startTime, 		"default")
+			// the treasure, flowers, rake, garden and attic actions are made in initFromWebServiceData
+			// for every player who lacks them, so they are not listed here as well
 		};
 
 		int defaultActionDataLength = defaultActionData.Length;
@@ -121,7 +109,7 @@ public class TimedActionManager : IDisposable
 			DateTime time = new DateTime(1970, 1, 1);
 
 			TimeSpan diff = tAD.LastUsed.ToUniversalTime() - time;
-			action.lastTimeUsed = (float)(diff.TotalMilliseconds + 0.5);
+			action.lastTimeUsed = diff.TotalMilliseconds + 0.5;
 			
 			addAction(action);
 			queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(action.actionType.id, action.lastTimeUsed, action.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
@@ -154,6 +142,7 @@ public class TimedActionManager : IDisposable
 
 		bool hasTreasureAction		= false;
 		bool hasTreasureAction1		= false;
+		bool hasHogRewardAction		= false;
 		const int gardenMaxVal		= 6;
 		float realInsurCost			= 0;
 		for (int i = 0; i < timedActionUpdateLength; ++i)
@@ -194,9 +183,13 @@ public class TimedActionManager : IDisposable
 			}
 			
 			TimedAction tempAction = new TimedAction(type, action.ObjectID);
+			if (type == TimedActionType.PAY_INSURANCE) {
+				// a payment falls due once per policy interval, as when the policy was bought
+				tempAction.waitTime *= InsuranceType.getTypeByUID(Convert.ToInt32(action.ObjectID)).paymentInterval;
+			}
 			DateTime time = new DateTime(1970, 1, 1);
 			TimeSpan diff = action.LastUsed - time;
-			tempAction.lastTimeUsed = (float)(diff.TotalMilliseconds + 0.5);
+			tempAction.lastTimeUsed = diff.TotalMilliseconds + 0.5;
 			
 			if(tempAction.actionType == TimedActionType.GARDEN_DEGRADE && tempAction.objectId == "default"){
 				// we used to actually support a 'default' garden degrade, but we don't any more.
@@ -230,6 +223,9 @@ public class TimedActionManager : IDisposable
 			}
 			if (tempAction.actionType == TimedActionType.WAIT_FOR_ATTIC_REWARD1) {
 				hasTreasureAction1 = true;
+			}
+			if (tempAction.actionType == TimedActionType.WAIT_FOR_SHED_REWARD1) {
+				hasHogRewardAction = true;
 			}
 		}
 
@@ -269,7 +265,7 @@ public class TimedActionManager : IDisposable
 				TimedAction action = new TimedAction(TimedActionType.GARDEN_DEGRADE, "49000" + i);
 				DateTime time = new System.DateTime(1970, 1, 1);
 				TimeSpan diff = System.DateTime.Now.ToUniversalTime() - time;
-				action.lastTimeUsed = (float)(diff.TotalMilliseconds + 0.5);
+				action.lastTimeUsed = diff.TotalMilliseconds + 0.5;
 				
 				addAction(action);
 				queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(action.actionType.id, action.lastTimeUsed, action.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
@@ -283,6 +279,21 @@ public class TimedActionManager : IDisposable
 			};
 			for(int i = 0; i < 3; ++i) {
 				TimedAction action = new TimedAction(actions[i]);
+				action.lastTimeUsed = 0;
+				
+				addAction(action);
+				queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(action.actionType.id, action.lastTimeUsed, action.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
+			}
+		}
+		if (!hasHogRewardAction) {
+			// the reward timers of the hidden-object scenes, which HiddenObjectSuccessPanel looks up by scene name
+			TimedActionType[] hogRewards = new TimedActionType[]{
+				TimedActionType.WAIT_FOR_SHED_REWARD1, TimedActionType.WAIT_FOR_SHED_REWARD2, TimedActionType.WAIT_FOR_SHED_REWARD3,
+				TimedActionType.WAIT_FOR_CELLAR_REWARD1, TimedActionType.WAIT_FOR_CELLAR_REWARD2, TimedActionType.WAIT_FOR_CELLAR_REWARD3,
+				TimedActionType.WAIT_FOR_CLOSET_REWARD1, TimedActionType.WAIT_FOR_CLOSET_REWARD2, TimedActionType.WAIT_FOR_CLOSET_REWARD3
+			};
+			for(int i = 0; i < hogRewards.Length; ++i) {
+				TimedAction action = new TimedAction(hogRewards[i]);
 				action.lastTimeUsed = 0;
 				
 				addAction(action);
@@ -308,7 +319,7 @@ public class TimedActionManager : IDisposable
 					TimedAction ta = new TimedAction(at, insType.uid.ToString());
 					DateTime time = new DateTime(1970,1,1);
 					TimeSpan diff = System.DateTime.Now.ToUniversalTime() - time;
-					ta.lastTimeUsed = (float)(diff.TotalMilliseconds + 0.5);
+					ta.lastTimeUsed = diff.TotalMilliseconds + 0.5;
 
 					addAction(ta);
 					at.waitTime = realInsurCost;
@@ -396,7 +407,7 @@ public class TimedActionManager : IDisposable
 		}
 		
 		//resetting values
-		_actionUpdatesToPost = new TimedActionData[28];
+		_actionUpdatesToPost = new TimedActionData[50];
 		actionUpdateIndex = 0;
 	}
 	
@@ -502,6 +513,70 @@ public class TimedActionManager : IDisposable
     {
         TimedActionEvent.ActionComplete(action);
     }
+	
+	// What a due action does to the household, once for each wait that has passed (login coins
+	// come once however long the player was away); the action is then marked used, which posts it.
+	private void actionCompleteHandler(TimedAction action)
+	{
+		Household houseHold = globalDataModel.houseHold;
+		TimedActionType type = action.actionType;
+		int uses = action.usesSinceLastUpdate;
+		int amount = type.value * uses;
+		
+		List<Character> members = new List<Character>(houseHold.Kids);
+		members.Add(houseHold.Player);
+		if (houseHold.Spouse != null) {
+			members.Add(houseHold.Spouse);
+		}
+		
+		if (type == TimedActionType.ENERGY_DEGRADE) {
+			foreach (Character member in members) {
+				member.AddEnergy(-amount);
+			}
+		}
+		else if (type == TimedActionType.POSITIVE_POINTS_DEGRADE) {
+			foreach (Character member in members) {
+				member.AddPositives(-amount);
+			}
+		}
+		else if (type == TimedActionType.CLEANLINESS_DEGRADE) {
+			houseHold.AddCleanliness(-amount);
+		}
+		else if (type == TimedActionType.CONSUME_FOOD) {
+			houseHold.AddFood(-amount * houseHold.NumFamilyMemebers);
+		}
+		else if (type == TimedActionType.USE_VITAMIN) {
+			houseHold.AddVitamins(-amount * houseHold.NumFamilyMemebers);
+		}
+		else if (type == TimedActionType.CONSUME_PET_FOOD) {
+			// pets are the owned items 470000 to 479999 (cat, dog, fish)
+			if (houseHold.Player.OwnedItems.Exists(delegate(long uid) { return uid >= 470000L && uid < 480000L; })) {
+				houseHold.AddPetFood(-amount);
+			}
+		}
+		else if (type == TimedActionType.PAY_INSURANCE) {
+			InsuranceType insurance = InsuranceType.getTypeByUID(Convert.ToInt32(action.objectId));
+			if (houseHold.hasInsuranceType(insurance)) {
+				houseHold.AddToBankBalance(-insurance.payment * uses);
+			}
+		}
+		else if (type == TimedActionType.GIVE_LOGIN_COINS) {
+			houseHold.AddToBankBalance(type.value);
+		}
+		else if (type == TimedActionType.GARDEN_DEGRADE) {
+			List<StaticItem> gardens = XMLData.GetAllObjectsWithIdString(action.objectId);
+			GameObject garden = (gardens.Count > 0) ? gardens[0].gameObject : null;
+			for (int i = 0; i < uses; i++) {
+				ItemStateManager.instance.DegradeGarden(action.objectId, garden);
+			}
+		}
+		else {
+			// the other actions are waits that their own features read
+			return;
+		}
+		
+		action.update();
+	}
 }
 
 #endregion // END TimedActionManager
@@ -527,6 +602,8 @@ public class WeatherManager
 	public void init()
     {
 		geo = new GeoV2();
+		// the lookup has answered (or failed, leaving no data) by the time it is made
+		geoCompleteHandler();
 	}
 	
 	public void geoIOErrorHandler()

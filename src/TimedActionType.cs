@@ -122,7 +122,7 @@ public class TimedActionType
 			{
 				if (node.attributes.ContainsKey("isRecurring"))
 				{
-					typeToSet.isRecurring = false;
+					typeToSet.isRecurring = Convert.ToBoolean(node.attributes["isRecurring"]);
 				}
 
 				if (node.attributes.ContainsKey("value"))
@@ -175,7 +175,7 @@ public class TimedActionType
 
 	public static TimedActionType getActionByTypeId(int typeId)
 	{
-		if (typeId >= _allTypes.Length)
+		if (typeId < 1 || typeId > _allTypes.Length)
 		{
 			return null;
 		}

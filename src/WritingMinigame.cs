@@ -667,6 +667,7 @@ public class WritingMinigame : MinigamePanel
 		this.progressBar.gameObject.SetActive(true);
 		this.progressBar.Value = 1.0f;
 		
+		this.timer.delay = 45.0f + 15.0f * this._difficulty;
 		this.timer.reset();
 		this.timer.start();
 

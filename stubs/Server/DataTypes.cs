@@ -33,6 +33,26 @@ namespace BraveBexMobile.WebServices.ReturnObjects.Structs
 	}
 
 	/// <summary>
+	/// A household as the server sends it back: its figures, the items it owns, has in use and has
+	/// placed, and its characters (CharacterIds[i] is the id of Characters[i]).
+	/// </summary>
+	public partial class HouseholdData
+	{
+		public int BankBalance;
+		public int HouseType;
+		public int FoodSupply;
+		public int PetFoodSupply;
+		public int VitaminSupply;
+		public int LemonSupply;
+		public int Cleanliness;
+		public List<long> ActiveItems;
+		public List<long> OwnedItems;
+		public List<PlacedItemData> PlacedItems;
+		public List<long> CharacterIds;
+		public List<CharacterData> Characters;
+	}
+
+	/// <summary>
 	/// When a timed action (TimedActionType id) was last used on an object.
 	/// </summary>
 	public partial class TimedActionData

@@ -232,6 +232,184 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			household.OwnedItems.Add(itemId);
 			Answer(delegate { callback((int)eBraveBexError.NO_ERROR, itemId); });
 		}
+
+		/// <summary>Logs an account in; answers (error, session).</summary>
+		public void Login(string userName, string password, Action<int, string> callback)
+		{
+			ServerAccount account = GetAccount(userName ?? string.Empty);
+			if (account == null || account.Password != password)
+			{
+				Answer(delegate { callback((int)eBraveBexError.LOGIN_FAILED, null); });
+				return;
+			}
+			string session = NewSession(account);
+			Answer(delegate { callback((int)eBraveBexError.NO_ERROR, session); });
+		}
+
+		/// <summary>Answers (error, a copy of everything the session's household holds: figures, items, characters).</summary>
+		public void GetHouseholdData(string session, Action<int, HouseholdData> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error != (int)eBraveBexError.NO_ERROR)
+			{
+				Answer(delegate { callback(error, null); });
+				return;
+			}
+			HouseholdData data = new HouseholdData();
+			data.BankBalance = household.BankBalance;
+			data.HouseType = household.HouseType;
+			data.FoodSupply = household.FoodSupply;
+			data.PetFoodSupply = household.PetFoodSupply;
+			data.VitaminSupply = household.VitaminSupply;
+			data.LemonSupply = household.LemonSupply;
+			data.Cleanliness = household.Cleanliness;
+			data.ActiveItems = new List<long>(household.ActiveItems);
+			data.OwnedItems = new List<long>(household.OwnedItems);
+			data.PlacedItems = new List<PlacedItemData>();
+			foreach (PlacedItemData placed in household.PlacedItems)
+			{
+				data.PlacedItems.Add(Copy(placed));
+			}
+			data.CharacterIds = new List<long>(household.CharacterIds);
+			data.Characters = new List<CharacterData>();
+			foreach (long characterId in household.CharacterIds)
+			{
+				data.Characters.Add(Copy(GetCharacter(characterId).Data));
+			}
+			Answer(delegate { callback((int)eBraveBexError.NO_ERROR, data); });
+		}
+
+		/// <summary>Stores the household's figures (coins, house type, supplies, cleanliness); answers the error.</summary>
+		public void UpdateHousehold(string session, HouseholdData data, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && data != null)
+			{
+				household.BankBalance = data.BankBalance;
+				household.HouseType = data.HouseType;
+				household.FoodSupply = data.FoodSupply;
+				household.PetFoodSupply = data.PetFoodSupply;
+				household.VitaminSupply = data.VitaminSupply;
+				household.LemonSupply = data.LemonSupply;
+				household.Cleanliness = data.Cleanliness;
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Puts an item in use in place of another (-1 for none on either side); answers the error.</summary>
+		public void UpdateActiveItems(string session, long newItemId, long oldItemId, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				household.ActiveItems.Remove(oldItemId);
+				if (newItemId >= 0 && !household.ActiveItems.Contains(newItemId))
+				{
+					household.ActiveItems.Add(newItemId);
+				}
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Stores where a placed item stands, as a new placing when its ID is 0 or less; answers (error, the placing's ID).</summary>
+		public void UpdatePlacedItem(string session, PlacedItemData item, Action<int, long> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error != (int)eBraveBexError.NO_ERROR || item == null)
+			{
+				int failure = error != (int)eBraveBexError.NO_ERROR ? error : (int)eBraveBexError.NOT_FOUND;
+				Answer(delegate { callback(failure, 0); });
+				return;
+			}
+			PlacedItemData stored = household.PlacedItems.Find(delegate(PlacedItemData p) { return item.ID > 0 && p.ID == item.ID; });
+			if (stored == null)
+			{
+				if (item.ID > 0)
+				{
+					Answer(delegate { callback((int)eBraveBexError.NOT_FOUND, 0); });
+					return;
+				}
+				stored = new PlacedItemData();
+				stored.ID = _nextId++;
+				household.PlacedItems.Add(stored);
+			}
+			stored.ItemID = item.ItemID;
+			stored.PosX = item.PosX;
+			stored.PosY = item.PosY;
+			stored.Orientation = item.Orientation;
+			long placedId = stored.ID;
+			Answer(delegate { callback((int)eBraveBexError.NO_ERROR, placedId); });
+		}
+
+		/// <summary>Takes a placed item out of the house; answers the error.</summary>
+		public void RemovePlacedItem(string session, long placedItemId, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR
+				&& household.PlacedItems.RemoveAll(delegate(PlacedItemData p) { return p.ID == placedItemId; }) == 0)
+			{
+				error = (int)eBraveBexError.NOT_FOUND;
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Sells an owned item back: it leaves the owned and in-use lists; answers the error.</summary>
+		public void SellItem(string session, long itemId, int price, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && !household.OwnedItems.Remove(itemId))
+			{
+				error = (int)eBraveBexError.NOT_FOUND;
+			}
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				household.ActiveItems.Remove(itemId);
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Stores when the session's household last used each timed action: one record per (ActionType, ObjectID), a
+		/// posted record replacing the stored one's LastUsed; answers the error.</summary>
+		public void PostTimedActionData(string session, TimedActionData[] actions, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && actions != null)
+			{
+				foreach (TimedActionData action in actions)
+				{
+					TimedActionData stored = household.TimedActions.Find(delegate(TimedActionData t) { return t.ActionType == action.ActionType && t.ObjectID == action.ObjectID; });
+					if (stored == null)
+					{
+						household.TimedActions.Add(new TimedActionData(action.ActionType, action.LastUsed, action.ObjectID));
+					}
+					else
+					{
+						stored.LastUsed = action.LastUsed;
+					}
+				}
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Answers (error, copies of the session's household's timed-action records).</summary>
+		public void GetTimedActionData(string session, Action<int, TimedActionData[]> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			TimedActionData[] actions = new TimedActionData[0];
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				actions = household.TimedActions.ConvertAll(delegate(TimedActionData t) { return new TimedActionData(t.ActionType, t.LastUsed, t.ObjectID); }).ToArray();
+			}
+			Answer(delegate { callback(error, actions); });
+		}
 		#endregion
 
 		private string NewSession(ServerAccount account)
@@ -239,6 +417,29 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			string session = Guid.NewGuid().ToString("N");
 			_sessions[session] = account;
 			return session;
+		}
+
+		private int FindHousehold(string session, out ServerHousehold household)
+		{
+			household = null;
+			ServerAccount account;
+			if (!_sessions.TryGetValue(session ?? string.Empty, out account))
+			{
+				return (int)eBraveBexError.SESSION_EXPIRED;
+			}
+			household = GetHousehold(account.HouseholdId);
+			return household == null ? (int)eBraveBexError.NOT_FOUND : (int)eBraveBexError.NO_ERROR;
+		}
+
+		private static PlacedItemData Copy(PlacedItemData item)
+		{
+			PlacedItemData copy = new PlacedItemData();
+			copy.ID = item.ID;
+			copy.ItemID = item.ItemID;
+			copy.PosX = item.PosX;
+			copy.PosY = item.PosY;
+			copy.Orientation = item.Orientation;
+			return copy;
 		}
 
 		private static long VersionNumber(string version)
@@ -313,6 +514,15 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 		public int HouseType;
 		public readonly List<long> CharacterIds = new List<long>();
 		public readonly List<long> OwnedItems = new List<long>();
+		public int FoodSupply;
+		public int PetFoodSupply;
+		public int VitaminSupply;
+		public int LemonSupply;
+		public int Cleanliness;
+		public readonly List<long> ActiveItems = new List<long>();
+		public readonly List<PlacedItemData> PlacedItems = new List<PlacedItemData>();
+		// When each timed action (TimedActionType id, object) was last used.
+		public readonly List<TimedActionData> TimedActions = new List<TimedActionData>();
 
 		public ServerHousehold(long id, string userName)
 		{

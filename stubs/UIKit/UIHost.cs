@@ -18,7 +18,8 @@ public static class UIHost
 	}
 
 	// A tap on the active control whose object is name (a name, or a path "A/B" matched against the end of
-	// the object's path). Visible, enabled controls are preferred. The control gets PRESS, RELEASE and TAP.
+	// the object's path; "NAME#K" is the K-th of the same-named siblings, as show prints them). Visible,
+	// enabled controls are preferred. The control gets PRESS, RELEASE and TAP.
 	// Returns "" or an error line.
 	public static string Tap(string name)
 	{
@@ -89,6 +90,8 @@ public static class UIHost
 
 	// What the screen shows: each panel manager's current panel, then every active, visible text (labels,
 	// control texts, text-field texts) as "path: text" in hierarchy order; line breaks in a text show as \n.
+	// An object with same-named siblings shows as "NAME#K" (K from 1); an enabled toggle button without
+	// text (a picture tile) shows its state as "[StateName]".
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -112,7 +115,7 @@ public static class UIHost
 		{
 			return;
 		}
-		string path = prefix == null ? go.name : prefix + "/" + go.name;
+		string path = prefix == null ? ShownName(t) : prefix + "/" + ShownName(t);
 		string text = ShownText(go);
 		if (!string.IsNullOrEmpty(text))
 		{
@@ -138,6 +141,11 @@ public static class UIHost
 			if (label != null)
 			{
 				return label.IsHidden() ? null : Clean(label.DisplayString);
+			}
+			UIStateToggleBtn toggle = c as UIStateToggleBtn;
+			if (string.IsNullOrEmpty(Clean(c.text)) && toggle != null && c.controlIsEnabled && toggle.StateName.Length > 0)
+			{
+				return "[" + toggle.StateName + "]";
 			}
 			return Clean(c.text);
 		}
@@ -214,13 +222,71 @@ public static class UIHost
 	{
 		for (int i = parts.Length - 1; i >= 0; i--)
 		{
-			if (t == null || !string.Equals(t.name, parts[i], cmp))
+			if (t == null || !NameMatches(t, parts[i], cmp))
 			{
 				return false;
 			}
 			t = t.parent;
 		}
 		return true;
+	}
+
+	// Whether t's name is part, or part is "NAME#K" and t is the K-th child of its parent (or root) named NAME.
+	private static bool NameMatches(Transform t, string part, StringComparison cmp)
+	{
+		if (string.Equals(t.name, part, cmp))
+		{
+			return true;
+		}
+		int hash = part.LastIndexOf('#');
+		int k;
+		if (hash <= 0 || !int.TryParse(part.Substring(hash + 1), out k))
+		{
+			return false;
+		}
+		return string.Equals(t.name, part.Substring(0, hash), cmp) && SameNamed(t, out int count) == k;
+	}
+
+	// The name show prints for t: its name, with "#K" when siblings share it.
+	private static string ShownName(Transform t)
+	{
+		int count;
+		int k = SameNamed(t, out count);
+		return count > 1 ? t.name + "#" + k : t.name;
+	}
+
+	// t's place (from 1) among its parent's children (or the roots) of the same name, and how many there are.
+	private static int SameNamed(Transform t, out int count)
+	{
+		List<Transform> siblings = new List<Transform>();
+		if (t.parent != null)
+		{
+			for (int i = 0; i < t.parent.childCount; i++)
+			{
+				siblings.Add(t.parent.GetChild(i));
+			}
+		}
+		else
+		{
+			foreach (GameObject root in PlayerHost.RootObjects())
+			{
+				siblings.Add(root.transform);
+			}
+		}
+		count = 0;
+		int place = 0;
+		foreach (Transform s in siblings)
+		{
+			if (s.name == t.name)
+			{
+				count++;
+				if (s == t)
+				{
+					place = count;
+				}
+			}
+		}
+		return place;
 	}
 
 	// Shown: active, not hidden and not scaled to nothing.

@@ -479,6 +479,8 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			FrameSerial++;
+			// destroys asked for between frames (by host commands) happen before a pending level load, as in a frame's end
+			RunDestroys();
 			Application.RunPendingLoad();
 			for (int pass = 0; pass < 10; pass++)
 			{
@@ -508,6 +510,13 @@ namespace UnityEngine
 					Call(mb, "LateUpdate");
 			}
 			RunCoroutines(true);
+			RunDestroys();
+			FrameCount++;
+			TimeNow += FrameTime * TimeScale;
+		}
+
+		static void RunDestroys()
+		{
 			while (_toDestroy.Count > 0)
 			{
 				Object o = _toDestroy[0];
@@ -515,8 +524,6 @@ namespace UnityEngine
 				DestroyNow(o);
 			}
 			_scripts.RemoveAll(mb => mb._destroyed);
-			FrameCount++;
-			TimeNow += FrameTime * TimeScale;
 		}
 
 		// Destroys every scene object (all of them, or those not kept across loads).

@@ -46,6 +46,7 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			Random.InitState(Seed);
 			Debug.ErrorCount = 0;
+			UIHost.Reset();
 		}
 
 		// Reset, load level 0 and run the first frame.
