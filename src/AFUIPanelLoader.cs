@@ -33,7 +33,7 @@ public class AFUIPanelLoader : System.IDisposable
     public void RegisterPanelStub( string name, AFUIPanelLoaderStub stub )
     {
 
-        _registeredStubs.Add( name, stub );
+        _registeredStubs[ name ] = stub;
     }
 
     public UIPanelBase LoadPanel( string i_stubName )

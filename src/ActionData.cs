@@ -21,7 +21,7 @@ public class ActionData
     {
         get
         {
-            return _time;
+            return bOverrideTime ? nOverrideTime : _time;
         }
 
         set

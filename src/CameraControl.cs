@@ -1,7 +1,7 @@
 /*
  * Turns a camera rig about the vertical axis. CameraPivot is the transform the camera hangs from;
  * yawRotationTarget is the heading (degrees about y) the pivot turns toward, by yawRotationSpeed
- * degrees a second, keeping the pivot's tilt. On Camera2 and, through CharacterControls, on every
+ * degrees a second, keeping the pivot's tilt; it starts as the heading the pivot has. On Camera2 and, through CharacterControls, on every
  * character's own camera rig.
  */
 using UnityEngine;
@@ -22,6 +22,15 @@ public class CameraControl : MonoBehaviour
 		{
 			Vector3 angles = CameraPivot.eulerAngles;
 			CameraPivot.rotation = Quaternion.Euler(angles.x, yaw, angles.z);
+		}
+	}
+
+	// The pivot starts at the heading it was given.
+	protected virtual void Start()
+	{
+		if (CameraPivot != null)
+		{
+			yawRotationTarget = CameraPivot.eulerAngles.y;
 		}
 	}
 

@@ -51,6 +51,25 @@ public class Cell
 		return true;
 	}
 
+	/// <summary>
+	/// True when nothing with a body (a BoxCollider) stands on the cell, so a character can walk
+	/// over it; an object without one (a door, a marker) only keeps other items off the cell.
+	/// </summary>
+	public bool passable
+	{
+		get
+		{
+			foreach (GameObject o in _objects)
+			{
+				if (o != null && o.GetComponent<BoxCollider>() != null)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+
 	public void AddObject(GameObject obj)
 	{
 		if (!_objects.Contains(obj))

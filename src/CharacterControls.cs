@@ -162,15 +162,16 @@ public class CharacterControls : CameraControl
 
 	#region walking
 	/// <summary>
-	/// A tap in the house: uses the item the ray hits first when it can be used, else walks to the
-	/// ground point under the ray.
+	/// A tap in the house: uses the nearest thing along the ray that can be used (walls and other
+	/// objects in front do not hide it), else walks to the ground point under the ray.
 	/// </summary>
 	public void MoveTo(Ray ray)
 	{
-		RaycastHit hit;
-		if (Physics.Raycast(ray, out hit))
+		RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Infinity, ~(1 << 2));
+		System.Array.Sort(hits, delegate(RaycastHit a, RaycastHit b) { return a.distance.CompareTo(b.distance); });
+		foreach (RaycastHit hit in hits)
 		{
-			ActionData use = ItemAction(hit.transform);
+			ActionData use = TapAction(hit.transform);
 			if (use != null)
 			{
 				actionItemClickHandler(use);
@@ -232,6 +233,15 @@ public class CharacterControls : CameraControl
 	private void WalkTo(Vector3 point, ActionData then)
 	{
 		List<Vector3> way = path.FindPath(transform.position, point);
+		if (way != null && then != null && (then.action == "talk" || then.action == "interactPet"))
+		{
+			// stop beside the family member or pet, not on its cell
+			way.RemoveAt(way.Count - 1);
+			if (way.Count == 0)
+			{
+				way = null;
+			}
+		}
 		if (way == null)
 		{
 			if (then != null)
@@ -473,6 +483,14 @@ public class CharacterControls : CameraControl
 					AddBonus(ActionBonusType.INTERACT_WITH_PET);
 				}
 				break;
+			case "talk":
+				AddBonus(Bonus("talk"));
+				CharacterControls other = (item != null) ? item.GetComponent<CharacterControls>() : null;
+				if (other != null && other.character != null)
+				{
+					other.AddBonus(Bonus("talk"));
+				}
+				break;
 			case "digForTreasure":
 				houseHold.AddToBankBalance(TREASURE_REWARD);
 				AddBonus(Bonus("coin"));
@@ -537,10 +555,23 @@ public class CharacterControls : CameraControl
 		return false;
 	}
 
-	// What a tap on this object does: the clickAction of the household item it belongs to, when it
-	// can be clicked; null otherwise.
-	private static ActionData ItemAction(Transform hit)
+	// What a tap on this object does: talking to another family member, playing with a pet, or the
+	// clickAction of the household item it belongs to, when it can be clicked; null otherwise.
+	private ActionData TapAction(Transform hit)
 	{
+		CharacterControls other = hit.GetComponent<CharacterControls>();
+		if (other != null)
+		{
+			return (other != this) ? new ActionData("talk", other.gameObject) : null;
+		}
+		for (Transform t = hit; t != null; t = t.parent)
+		{
+			if (t.GetComponent<Pet>() != null)
+			{
+				return new ActionData("interactPet", t.gameObject);
+			}
+		}
+
 		string itemName = BraveBexUtils.GetHitItemsName(hit);
 		HouseholdItemDefinition definition = Definition(itemName);
 		if (definition == null || !definition.clickEnabled || string.IsNullOrEmpty(definition.clickAction))
@@ -624,7 +655,7 @@ public class CharacterControls : CameraControl
 		TimedAction wait = TimedActionManager.instance.getAction(TimedActionType.ACTIVATE_TREASURE);
 		if (wait != null && wait.usesSinceLastUpdate <= 0)
 		{
-			EZGUIController.AddPopup("No Treasure Yet!", "You already found today's treasure. Try again in " + wait.timeStringBeforeNextUse + ".");
+			EZGUIController.AddPopup("No Treasure Yet!", "You already found today's treasure. Try again in " + wait.timeStringBeforeNextUse.Trim() + ".");
 			return;
 		}
 

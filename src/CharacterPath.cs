@@ -1,6 +1,7 @@
 /*
  * Finds a character's way over the house grid: from the cell the character stands on, through
- * neighbouring cells (no diagonals) that have a floor and hold no object, never across a wall, to the
+ * neighbouring cells (no diagonals) that have a floor and hold nothing with a body, never across a
+ * wall, to the
  * reachable cell nearest the point it was sent to (the tapped cell itself when it can be reached; the
  * nearest free cell beside an item). The way is the list of the cell centres after the start cell.
  */
@@ -52,11 +53,11 @@ public class CharacterPath
 
 	/// <summary>
 	/// True when a character can stand on the cell: it is in the house's world, has a floor and
-	/// holds no object.
+	/// holds nothing with a body (Cell.passable).
 	/// </summary>
 	public bool IsOpen(Cell cell)
 	{
-		return cell != null && InWorld(cell.i, cell.j) && cell.floorType != (int)TileGrid.FloorType.NONE && cell.empty;
+		return cell != null && InWorld(cell.i, cell.j) && cell.floorType != (int)TileGrid.FloorType.NONE && cell.passable;
 	}
 
 	/// <summary>

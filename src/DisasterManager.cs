@@ -332,7 +332,9 @@ public class DisasterManager : System.IDisposable {
 		
 		if (type == DisasterType.BURGLURY) {
 			ezguiController.disasterPopupPanel.transform.Find("RepairButton").GetComponent<UIButton>().Text = "Replace";
-		}	
+		} else {
+			ezguiController.disasterPopupPanel.transform.Find("RepairButton").GetComponent<UIButton>().Text = "Repair";
+		}
 		
 		
 		ezguiController.disasterPopupPanel.transform.Find("PopupLabel").GetComponent<SpriteText>().Text = title;
@@ -395,7 +397,7 @@ public class DisasterManager : System.IDisposable {
 			{
 				
 				popupTitle = "Item Repaired!";
-				popupMessage = "This item was succesfully " + buttonText +"ed for " + currentDisaster.repairCost + " coins.";
+				popupMessage = "This item was successfully " + buttonText + (buttonText.EndsWith("e") ? "d" : "ed") + " for " + currentDisaster.repairCost + " coins.";
 				fixCurrentDisaster();
 			}
 			else

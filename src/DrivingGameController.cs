@@ -487,6 +487,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 													);
 						_globalDataModel.CurrentCharacter.AddPositives(_destinationType.positives);
 						_globalDataModel.CurrentCharacter.AddEnergy(_destinationType.energy);
+						_globalDataModel.YourHousehold.AddCleanliness(_destinationType.cleanliness);
 					}
 					
 					soundManager.PlaySound("driving_success");

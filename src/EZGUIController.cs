@@ -13,6 +13,12 @@ public class EZGUIController : MonoBehaviour
 	[SerializeField]
 	private PopupPanel _popupPanel = null;
 
+	/// <summary>
+	/// The disaster dialog (repair, claim, ignore, watch a video), beside the PopupPanel; the
+	/// DisasterManager fills it and brings it in itself.
+	/// </summary>
+	public UIPanel disasterPopupPanel = null;
+
 	private static EZGUIController _instance = null;
 
 	// The popups waiting to be shown; the first one is the one showing.
@@ -31,6 +37,26 @@ public class EZGUIController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The debug panel's pages of shortcuts, made afresh and initialised each time the house game
+	/// is loaded (its actions reach the house there).
+	/// </summary>
+	public static DebugPanelController debugPanelController;
+
+	void OnLevelWasLoaded(int level)
+	{
+		if (level != (int)LoadManager.Levels.LEVEL_HOUSE_GAME)
+		{
+			return;
+		}
+		if (debugPanelController != null)
+		{
+			debugPanelController.Dispose();
+		}
+		debugPanelController = new DebugPanelController();
+		debugPanelController.Init(BraveBexUtils.GetItSafely<GlobalDataModel>("Data Model/GlobalDataModel"));
+	}
+
 	public static PopupPanel FindPopupPanel()
 	{
 		if (_instance == null)
@@ -38,6 +64,74 @@ public class EZGUIController : MonoBehaviour
 			return null;
 		}
 		return _instance._popupPanel;
+	}
+
+	/// <summary>
+	/// True while a mini-game is being played.
+	/// </summary>
+	public static bool minigameActive { get; set; }
+
+	/// <summary>
+	/// Shows the popup first in line again, if there is one: a mini-game's end popup borrows the
+	/// PopupPanel, so a popup queued during the game comes back when the game is done.
+	/// </summary>
+	public static void NextPopup()
+	{
+		if (_instance != null && _instance._popups.Count > 0)
+		{
+			_instance.ShowFirstPopup();
+		}
+	}
+
+	/// <summary>
+	/// Brings the view back to the character: its own camera, which follows it, takes over from the
+	/// free-moving Camera2.
+	/// </summary>
+	public static void PointCameraAtHead(Character character)
+	{
+		if (character == null || character.playerCamera == null)
+		{
+			return;
+		}
+		GameObject cam2 = GameObject.Find("Camera2");
+		if (cam2 != null && cam2.camera != null)
+		{
+			cam2.camera.enabled = false;
+		}
+		character.playerCamera.SetActive(true);
+	}
+
+	// The panel the code redemption screen goes back to when it is done.
+	private static string _codeRedemptionReturnPanel;
+
+	/// <summary>
+	/// Brings in the gift-code screen (panel "CodeRedemptionPanel"); Done goes back to returnPanel.
+	/// </summary>
+	public static void BringInCodeRedemption(string returnPanel)
+	{
+		_codeRedemptionReturnPanel = returnPanel;
+		UIPanelManager.instance.BringIn("CodeRedemptionPanel");
+	}
+
+	public static void DismissCodeRedemption()
+	{
+		DismissCodeRedemption(true);
+	}
+
+	/// <summary>
+	/// Takes the gift-code screen away, back to the panel that brought it in or (false) to the house.
+	/// </summary>
+	public static void DismissCodeRedemption(bool returnToPanel)
+	{
+		if (returnToPanel && !string.IsNullOrEmpty(_codeRedemptionReturnPanel))
+		{
+			UIPanelManager.instance.BringIn(_codeRedemptionReturnPanel);
+		}
+		else
+		{
+			UIPanelManager.instance.Dismiss();
+		}
+		_codeRedemptionReturnPanel = null;
 	}
 
 	public static void AddPopup(string title, string message)

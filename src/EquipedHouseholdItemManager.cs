@@ -104,7 +104,7 @@ public class EquipedHouseholdItemManager : System.IDisposable
         foreach (float item_uid in _defaultItemIDs)
         {
             Debug.Log("I'm in setDefaultItems() " + createDefaultItem(item_uid).uid);
-            equipActiveItem(createDefaultItem(item_uid));
+            equipActiveItem(createDefaultItem(item_uid), true);
         }
     }
 

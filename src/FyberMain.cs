@@ -22,6 +22,7 @@ public class FyberMain : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		Init();
 	}
 
 	public void Init()

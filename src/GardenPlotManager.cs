@@ -323,16 +323,16 @@ public class GardenPlotManager : IDisposable
 			}
 			plots.Clear();
 			_plotsByGardenID.Remove(gardenID);
-			if (i_updateDatabase)
-			{
-				globalDataModel.RemoveGardenPlotsByGardenID(i_gardenItem);
-			}
 		}
 		else
 		{
 			Debug.LogWarning("Warning: tried to remove all plots from _plotsByGardenID associated with gardenID: " +
 							 gardenID + " but the array of plots could not be found.");
 			success = false;
+		}
+		if (i_updateDatabase)
+		{
+			globalDataModel.RemoveGardenPlotsByGardenID(i_gardenItem);
 		}
 		return success;
 	}
@@ -506,8 +506,7 @@ public class GardenPlotManager : IDisposable
 		{
 			_postPlotsUpdateTimer.reset();
 			_postPlotsUpdateTimer.start();
-			
-			_plotUpdatesToPost.Clear();
 		}
+		_plotUpdatesToPost.Clear();
 	}
 }

@@ -27,8 +27,22 @@ public class GlobalDataModel : MonoBehaviour
 
 	private bool _firstLog = false;
 	private bool _atHome = true;
+
+	/// <summary>
+	/// The weather where the player is, looked up when the data model wakes; the house shows it.
+	/// </summary>
+	public WeatherManager weatherManager;
+
+	private void Awake()
+	{
+		weatherManager = new WeatherManager();
+		weatherManager.init();
+	}
 	private bool _householdOnServer = false;
 	private bool _seenNewspaperOnce = false;
+	private int _currentDreamQuest = 0;
+	private bool _fbConnected = false;
+	private DisasterManager _disasterManager;
 
 	#region The player and the household
 	/// <summary>
@@ -107,6 +121,24 @@ public class GlobalDataModel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The dream quest (1, 2 or 3) whose tab the quest notebook shows; 0 until the player picks one.
+	/// </summary>
+	public int CurrentDreamQuest
+	{
+		get { return _currentDreamQuest; }
+		set { _currentDreamQuest = value; }
+	}
+
+	/// <summary>
+	/// The disaster manager of the house, made when the own house is first built.
+	/// </summary>
+	public DisasterManager disasterManager
+	{
+		get { return _disasterManager; }
+		set { _disasterManager = value; }
+	}
+
+	/// <summary>
 	/// True once the server holds the household (created at the career choice, or logged in to).
 	/// </summary>
 	public bool HasHouseholdOnServer
@@ -179,6 +211,9 @@ public class GlobalDataModel : MonoBehaviour
 					_characterIds[_player] = characterId;
 					// From now on the player is the character the server holds, and its changes are posted.
 					_player.InitFromWebServiceData(data);
+					// The new household's timed actions start before the house is built.
+					LoadTimedActions(handler);
+					return;
 				}
 				Answer(handler, errorVal);
 			});
@@ -220,7 +255,14 @@ public class GlobalDataModel : MonoBehaviour
 				return;
 			}
 			_session = session;
-			LoadHousehold(handler);
+			LoadHousehold(delegate(int householdError) {
+				if (householdError != (int)eBraveBexError.NO_ERROR)
+				{
+					Answer(handler, householdError);
+					return;
+				}
+				LoadTimedActions(handler);
+			});
 		});
 	}
 
@@ -230,25 +272,22 @@ public class GlobalDataModel : MonoBehaviour
 	/// </summary>
 	public IEnumerator prepareDataToReturnHome()
 	{
-		bool loaded = false;
-		int error = (int)eBraveBexError.NO_ERROR;
+		// The house is loaded in the same frame as the household, before the old scene runs again
+		// with characters it has not added.
 		LoadHousehold(delegate(int errorVal) {
-			error = errorVal;
-			loaded = true;
+			if (errorVal == (int)eBraveBexError.NO_ERROR)
+			{
+				_atHome = true;
+				// The rebuilt house equips its gardens' plots afresh and starts their updates again.
+				GardenPlotManager.Instance.Dispose();
+				LoadManager.Instance.Load(LoadManager.LoadState.LOAD_STATE_PLAY_GAME);
+			}
+			else
+			{
+				Debug.LogError("Could not load the household: " + eBraveBexErrorLookup.eBraveBexErrorToString((eBraveBexError)errorVal));
+			}
 		});
-		while (!loaded)
-		{
-			yield return null;
-		}
-		if (error == (int)eBraveBexError.NO_ERROR)
-		{
-			_atHome = true;
-			LoadManager.Instance.Load(LoadManager.LoadState.LOAD_STATE_PLAY_GAME);
-		}
-		else
-		{
-			Debug.LogError("Could not load the household: " + eBraveBexErrorLookup.eBraveBexErrorToString((eBraveBexError)error));
-		}
+		yield break;
 	}
 
 	/// <summary>
@@ -267,6 +306,14 @@ public class GlobalDataModel : MonoBehaviour
 		GameServer.Instance.UpdateHousehold(_session, data, delegate(int errorVal) {
 			Answer(handler, errorVal);
 		});
+	}
+
+	/// <summary>
+	/// Sends the player's own household figures to the server (the debug panel's service flood).
+	/// </summary>
+	public void PostUserData(BasicDataServiceCallback handler)
+	{
+		UpdateHousehold(_yourHousehold, handler);
 	}
 
 	/// <summary>
@@ -328,13 +375,282 @@ public class GlobalDataModel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Buys the insurance policy on the server; the handler gets (error, the policy) and does the
+	/// household's side (the payment, the policy, its timed payments).
+	/// </summary>
+	public void PurchaseInsurance(Action<int, InsuranceType> handler, InsuranceType insurance)
+	{
+		GameServer.Instance.PurchaseInsurance(_session, insurance.uid, insurance.payment, delegate(int errorVal) {
+			handler(errorVal, insurance);
+		});
+	}
+
+	/// <summary>
 	/// Tells the server an owned item is sold for price (the caller takes it off the owned items).
 	/// </summary>
 	public void SellItem(long uid, int price)
 	{
+		// The family gets the price at once; the household's post takes it to the server.
+		_yourHousehold.AddToBankBalance(price);
 		GameServer.Instance.SellItem(_session, uid, price, delegate(int errorVal) {
 			Answer(null, errorVal);
 		});
+	}
+
+	/// <summary>
+	/// Buys a store item (for character, if it is clothing): the server checks that the household
+	/// can pay and records it. On success a grocery's units are in the household's supplies before
+	/// the handler gets (0, item, character); the caller spends the money and equips the item.
+	/// </summary>
+	public void PurchaseItem(BraveBexUtils.Action<int, StoreItem, Character> handler, StoreItem item, Character character)
+	{
+		// Groceries are used up, not owned.
+		bool owned = !(item is StoreGroceryItem);
+		GameServer.Instance.PurchaseItem(_session, item.uid, item.price, owned, delegate(int errorVal) {
+			if (errorVal == (int)eBraveBexError.NO_ERROR && item is StoreGroceryItem)
+			{
+				AddGroceries(item as StoreGroceryItem);
+			}
+			handler(errorVal, item, character);
+		});
+	}
+
+	// A grocery's units go to the supply of its catagory (food, pet food, vitamins or lemons).
+	private void AddGroceries(StoreGroceryItem grocery)
+	{
+		if (grocery.catagory == StoreGroceryItem.FOOD_CATAGORY)
+		{
+			_yourHousehold.AddFood(grocery.units);
+		}
+		else if (grocery.catagory == StoreGroceryItem.PET_FOOD_CATAGORY)
+		{
+			_yourHousehold.AddPetFood(grocery.units);
+		}
+		else if (grocery.catagory == StoreGroceryItem.VITAMIN_CATAGORY)
+		{
+			_yourHousehold.AddVitamins(grocery.units);
+		}
+		else if (grocery.catagory == StoreGroceryItem.LEMON_CATAGORY)
+		{
+			_yourHousehold.AddLemons(grocery.units);
+		}
+	}
+
+	/// <summary>
+	/// Sends the state ItemStateManager keeps for an item (a vehicle's fuel, a garden's growth).
+	/// </summary>
+	public void UpdateItemState(long itemId, int state)
+	{
+		GameServer.Instance.UpdateItemState(_session, itemId, state, delegate(int errorVal) {
+			Answer(null, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Sends garden plots' records (the household keeps them too); a plot the server stores for the
+	/// first time then takes the server's id in place of its temporary negative one.
+	/// </summary>
+	public void UpdateGardenPlots(GardenPlotData[] plots)
+	{
+		foreach (GardenPlotData plot in plots)
+		{
+			if (!_yourHousehold.gardenPlots.Contains(plot))
+			{
+				_yourHousehold.gardenPlots.Add(plot);
+			}
+		}
+		GameServer.Instance.UpdateGardenPlots(_session, plots, delegate(int errorVal, long[] plotIds) {
+			for (int i = 0; i < plotIds.Length; i++)
+			{
+				if (plots[i].PlotID != plotIds[i])
+				{
+					GardenPlot gardenPlot = GardenPlotManager.Instance.GetPlotByPlotID(plots[i].PlotID);
+					if (gardenPlot == null || !GardenPlotManager.Instance.ReassignPlotID(gardenPlot, plotIds[i]))
+					{
+						plots[i].PlotID = plotIds[i];
+					}
+				}
+			}
+			Answer(null, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// Takes a placed garden with all its plots out of the household and off the server (the
+	/// equipped-item manager leaves a garden's placing to this).
+	/// </summary>
+	public void RemoveGardenPlotsByGardenID(EquippedHouseholdItem gardenItem)
+	{
+		long gardenId = gardenItem.dataID;
+		_yourHousehold.gardenPlots.RemoveAll(delegate(GardenPlotData plot) { return plot.PlacedItemID == gardenId; });
+		_yourHousehold.placedItems.Remove(gardenItem.placedItemData);
+		if (gardenId > 0)
+		{
+			GameServer.Instance.RemoveGardenPlotsByGardenID(_session, gardenId, delegate(int errorVal) {
+				Answer(null, errorVal);
+			});
+		}
+	}
+
+	/// <summary>
+	/// True once the player has connected the game with Facebook; the friends' features need it.
+	/// </summary>
+	public bool FBConnected
+	{
+		get { return _fbConnected; }
+		set { _fbConnected = value; }
+	}
+
+	/// <summary>
+	/// The player's Facebook friend with that id; null when not connected or not a friend.
+	/// </summary>
+	public BraveBexFacebookUser GetFacebookFriendByFacebookID(long facebookId)
+	{
+		BraveBexFacebookConnector connector = BraveBexUtils.GetItSafely<BraveBexFacebookConnector>("Data Model/BraveBexFacebookConnector");
+		return connector != null ? connector.GetFriendByFacebookID(facebookId) : null;
+	}
+
+	#region Family
+	/// <summary>
+	/// Creates a new member of the household (a spouse, a child) on the server; once stored, the
+	/// character's changes are posted like the player's.
+	/// </summary>
+	public void CreateCharacter(Character character, BasicDataServiceCallback handler)
+	{
+		CharacterData data = BuildCharacterData(character);
+		GameServer.Instance.CreateCharacter(_session, data, delegate(int errorVal, long characterId) {
+			if (errorVal == (int)eBraveBexError.NO_ERROR && character != null)
+			{
+				_characterIds[character] = characterId;
+				character.InitFromWebServiceData(data);
+			}
+			Answer(handler, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// The grown child childName leaves the house for college (kept as an old kid of type 3).
+	/// </summary>
+	public CharacterData ChildGoesToCollege(string childName, BasicDataServiceCallback handler)
+	{
+		return ChildLeavesHome(childName, 3, -1, handler);
+	}
+
+	/// <summary>
+	/// The grown child childName leaves the house for a job (kept as an old kid of type 4).
+	/// </summary>
+	public CharacterData ChildGoesToWork(string childName, BasicDataServiceCallback handler)
+	{
+		return ChildLeavesHome(childName, 4, -1, handler);
+	}
+
+	/// <summary>
+	/// The grown child childName leaves the house to marry the child of the Facebook friend
+	/// friendFacebookId (kept as an old kid of type 5).
+	/// </summary>
+	public CharacterData ChildGetsMarried(string childName, long friendFacebookId, BasicDataServiceCallback handler)
+	{
+		return ChildLeavesHome(childName, 5, friendFacebookId, handler);
+	}
+
+	// The kid becomes an old kid of the given type here and on the server (the caller takes it out
+	// of the household and the scene); answers the kid's record, null when no kid has that name.
+	private CharacterData ChildLeavesHome(string childName, int leavingType, long friendFacebookId, BasicDataServiceCallback handler)
+	{
+		Character kid = _yourHousehold.Kids.Find(delegate(Character k) { return k.Profile.Name == childName; });
+		if (kid == null)
+		{
+			Debug.LogError("No child named " + childName + " lives in the house.");
+			return null;
+		}
+		CharacterData data = BuildCharacterData(kid);
+		data.CharacterType = leavingType;
+		_oldKids.Add(data);
+		long characterId;
+		_characterIds.TryGetValue(kid, out characterId);
+		_characterIds.Remove(kid);
+		GameServer.Instance.ChildLeavesHome(_session, characterId, leavingType, friendFacebookId, delegate(int errorVal) {
+			Answer(handler, errorVal);
+		});
+		return data;
+	}
+	#endregion
+
+	/// <summary>
+	/// The request that sends the catalogue's gift to the friend.
+	/// </summary>
+	public SendGiftInput BuildSendGiftInput(GiftItem gift, BraveBexFacebookUser friend)
+	{
+		SendGiftInput input = new SendGiftInput();
+		input.GiftID = gift.uid;
+		input.RecipientID = friend.uidStr;
+		return input;
+	}
+
+	/// <summary>
+	/// Sends a gift to a friend.
+	/// </summary>
+	public void SendGift(SendGiftInput input, BasicDataServiceCallback handler)
+	{
+		GameServer.Instance.SendGift(_session, input, delegate(int errorVal) {
+			Answer(handler, errorVal);
+		});
+	}
+
+	/// <summary>
+	/// A timed action's record for the server: LastUsed is lastTimeUsed milliseconds after 1970 (UTC).
+	/// </summary>
+	public TimedActionData BuildTimedActionUpdateInput(int actionTypeId, double lastTimeUsed, string objectId)
+	{
+		DateTime lastUsed = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(lastTimeUsed);
+		return new TimedActionData(actionTypeId, lastUsed, objectId);
+	}
+
+	/// <summary>
+	/// Sends when the household last used its timed actions.
+	/// </summary>
+	public void PostTimedActionData(TimedActionData[] actions, BasicDataServiceCallback handler)
+	{
+		GameServer.Instance.PostTimedActionData(_session, actions, delegate(int errorVal) {
+			Answer(handler, errorVal);
+		});
+	}
+
+	private GameObject _hiddenHud;
+
+	/// <summary>
+	/// Holds the house still while a minigame plays over it: its characters take no touches and its
+	/// HUD is hidden.
+	/// </summary>
+	public void StopHouseGameForMinigame()
+	{
+		HouseGame houseGame = BraveBexUtils.GetItSafely<HouseGame>("HouseGame");
+		if (houseGame != null)
+		{
+			houseGame.DisableCharacterControls();
+		}
+		_hiddenHud = GameObject.Find("House GUI/EZGui Camera/Screen Placement/HUD");
+		if (_hiddenHud != null)
+		{
+			_hiddenHud.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Gives the house back its touches and its HUD after a minigame.
+	/// </summary>
+	public void ResumeHouseGameAfterMinigame()
+	{
+		HouseGame houseGame = BraveBexUtils.GetItSafely<HouseGame>("HouseGame");
+		if (houseGame != null)
+		{
+			houseGame.EnableCharacterControls();
+		}
+		if (_hiddenHud != null)
+		{
+			_hiddenHud.SetActive(true);
+			_hiddenHud = null;
+		}
 	}
 
 	/// <summary>
@@ -353,6 +669,9 @@ public class GlobalDataModel : MonoBehaviour
 	{
 		GameServer.Instance.Logout(_session);
 		_session = null;
+		TimedActionManager.instance.Dispose();
+		// The next player's gardens start from an empty plot registry.
+		GardenPlotManager.Instance.Dispose();
 
 		// The panel stubs of the old levels go away; LoginCreate registers its own again.
 		AFUIPanelLoader.instance.Dispose();
@@ -385,6 +704,19 @@ public class GlobalDataModel : MonoBehaviour
 		_currentCharacter = _player;
 	}
 
+	// Starts the timed actions from what the server holds (none for a new household: the manager
+	// then makes the defaults), then answers.
+	private void LoadTimedActions(BasicDataServiceCallback handler)
+	{
+		GameServer.Instance.GetTimedActionData(_session, delegate(int errorVal, TimedActionData[] actions) {
+			if (errorVal == (int)eBraveBexError.NO_ERROR)
+			{
+				TimedActionManager.instance.initFromWebServiceData(actions);
+			}
+			Answer(handler, errorVal);
+		});
+	}
+
 	// Replaces the household and its characters by what the server holds.
 	private void LoadHousehold(BasicDataServiceCallback handler)
 	{
@@ -402,9 +734,19 @@ public class GlobalDataModel : MonoBehaviour
 				}
 			}
 			_characterIds.Clear();
+			// The old house's item managers hold its scene objects; the next house makes its own.
+			if (EquipedHouseholdItemManager.hasInstance())
+			{
+				EquipedHouseholdItemManager.instance.Dispose();
+			}
+			MetalDetectorManager.dispose();
 
 			_yourHousehold = new Household(this);
 			_yourHousehold.InitFromWebServiceData(data);
+			foreach (KeyValuePair<long, int> itemState in data.ItemStates)
+			{
+				ItemStateManager.instance.SetItemAndState(itemState.Key.ToString(), itemState.Value);
+			}
 			_player = null;
 			for (int i = 0; i < data.Characters.Count; i++)
 			{
@@ -431,6 +773,15 @@ public class GlobalDataModel : MonoBehaviour
 				_characterIds[character] = data.CharacterIds[i];
 			}
 			_yourHousehold.Player = _player;
+			// The kids who left the house, as old kids here and as the household's former kids.
+			_oldKids.Clear();
+			for (int i = 0; i < data.OldKids.Count; i++)
+			{
+				_oldKids.Add(data.OldKids[i]);
+				TeenProfile formerKid = new TeenProfile();
+				formerKid.InitFromWebServiceData(data.OldKids[i], data.OldKidFriendIDs[i]);
+				_yourHousehold.FormerKids.Add(formerKid);
+			}
 			_currentCharacter = _player;
 			_householdOnServer = true;
 			_firstLog = false;

@@ -21,6 +21,16 @@ public class HUDController : MonoBehaviour
     protected QuestCount _questCount;
     [SerializeField]
     protected ItemCount _itemCount;
+    // The household's figures in the top bar: its coins and the current character's happiness,
+    // energy and positives (as parts of their maximum).
+    [SerializeField]
+    protected SpriteText _coins;
+    [SerializeField]
+    protected UIProgressBar _happinessBar;
+    [SerializeField]
+    protected UIProgressBar _energyBar;
+    [SerializeField]
+    protected UIProgressBar _positivesBar;
 
 
     protected GlobalDataModel globalDataModel;
@@ -80,6 +90,39 @@ public class HUDController : MonoBehaviour
         catch (Exception)
         {
             // Ignore
+        }
+    }
+
+    /// <summary>
+    /// Keeps the figures up to date.
+    /// </summary>
+    void Update()
+    {
+        if (globalDataModel == null || globalDataModel.houseHold == null)
+        {
+            return;
+        }
+
+        if (_coins != null)
+        {
+            _coins.Text = globalDataModel.houseHold.BankBalance.ToString();
+        }
+
+        Character character = globalDataModel.CurrentCharacter;
+        if (character != null)
+        {
+            if (_happinessBar != null)
+            {
+                _happinessBar.Value = (float)character.PercentHappy;
+            }
+            if (_energyBar != null)
+            {
+                _energyBar.Value = (float)character.PercentEnergy;
+            }
+            if (_positivesBar != null)
+            {
+                _positivesBar.Value = (float)character.PercentPositives;
+            }
         }
     }
 

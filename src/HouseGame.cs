@@ -139,6 +139,7 @@ public class HouseGame : MonoBehaviour
 		
 		// add sprites
 		_markerSprite = GameObject.Find("DestinationMarker").GetComponent<SimpleSprite>();
+		_selectionSprite = FindObjectOfType(typeof(SelectionRingsSprite)) as SelectionRingsSprite;
 
 		QuestManager.instance.SetHouseGame(this);
     }
@@ -319,11 +320,8 @@ public class HouseGame : MonoBehaviour
             AddDirtPile();
         }
 		
-		// on the first load, subscribe to the household's dirtiness event
-		if(_firstLoad)
-		{
-			globalDataModel.YourHousehold.MakeHouseDirty += AddDirtPile;
-		}
+		// subscribe to the household's dirtiness event
+		globalDataModel.YourHousehold.MakeHouseDirty += AddDirtPile;
 	}
 	#endregion
 	#region dirtpile init and remove
@@ -1142,8 +1140,12 @@ public class HouseGame : MonoBehaviour
     {
         if (editMode && editState == SELECTED && selectedItem != null)
         {
+            EquippedHouseholdItem soldItem = EquipedHouseholdItemManager.instance.FindItemByInstance(selectedItem.GetInstanceID());
             EquipedHouseholdItemManager.instance.removeEquippedItem(EquipedHouseholdItemManager.instance.FindItemByInstance(
                 selectedItem.GetInstanceID()), true);
+            // a bought item sells for its price (one the family got for nothing is not owned)
+            if (soldItem != null && !soldItem.zeroCost && globalDataModel.Player.OwnedItems.Remove(soldItem.uid))
+                globalDataModel.SellItem(soldItem.uid, XMLStoreItemProvider.findItemByUID(soldItem.uid).price);
             selectedItem = null;
             editState = WAITING;
             editGui.ShowPlacment(false);

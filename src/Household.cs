@@ -50,6 +50,32 @@ public class Household
 		get { return _kids.Count; }
 	}
 
+	private List<TeenProfile> _formerKids = new List<TeenProfile>();
+
+	/// <summary>
+	/// The kids who have left the house (characterType 3 college, 4 work, 5 married), as their cards show them.
+	/// </summary>
+	public List<TeenProfile> FormerKids
+	{
+		get { return _formerKids; }
+	}
+
+	/// <summary>
+	/// A new child (from the stork service) joins the kids.
+	/// </summary>
+	public void AddChild(ChildCharacter child)
+	{
+		_kids.Add(child);
+	}
+
+	/// <summary>
+	/// The child no longer lives in the house.
+	/// </summary>
+	public void RemoveChildFromHousehold(ChildCharacter child)
+	{
+		_kids.Remove(child);
+	}
+
 	/// <summary>
 	/// Everyone living in the house: the player, the spouse if any, and the kids.
 	/// </summary>
@@ -96,6 +122,56 @@ public class Household
 	public bool hasDisaster(DisasterType disaster)
 	{
 		return _disasters.Contains(disaster);
+	}
+
+	public void addDisaster(DisasterType disaster)
+	{
+		if (!_disasters.Contains(disaster))
+		{
+			_disasters.Add(disaster);
+		}
+	}
+
+	public void removeDisaster(DisasterType disaster)
+	{
+		_disasters.Remove(disaster);
+	}
+
+	/// <summary>
+	/// The good-news events that come now and then; made when the own house is first built.
+	/// </summary>
+	public PositiveEventManager positiveEventManager { get; set; }
+
+	/// <summary>
+	/// The other chance events of the house; made when the own house is first built.
+	/// </summary>
+	public RandomEventManager randomEventManager { get; set; }
+
+	/// <summary>
+	/// Gives every member of the house the positives (a negative amount takes them away).
+	/// </summary>
+	public void AddPositives(int amount)
+	{
+		foreach (Character member in Members())
+		{
+			member.AddPositives(amount);
+		}
+	}
+
+	// Everyone living in the house: the player, the spouse if any, and the kids.
+	private List<Character> Members()
+	{
+		List<Character> members = new List<Character>();
+		if (_player != null)
+		{
+			members.Add(_player);
+		}
+		if (_spouse != null)
+		{
+			members.Add(_spouse);
+		}
+		members.AddRange(_kids);
+		return members;
 	}
 
 	/// <summary>
@@ -269,6 +345,26 @@ public class Household
 	}
 	#endregion
 
+	#region Gardens
+	private List<BraveBexMobile.WebServices.ReturnObjects.Structs.GardenPlotData> _gardenPlots = new List<BraveBexMobile.WebServices.ReturnObjects.Structs.GardenPlotData>();
+
+	/// <summary>
+	/// The records of every garden plot the household has planted or tended, as the server keeps them.
+	/// </summary>
+	public List<BraveBexMobile.WebServices.ReturnObjects.Structs.GardenPlotData> gardenPlots
+	{
+		get { return _gardenPlots; }
+	}
+
+	/// <summary>
+	/// The plot records of one placed garden (its dataID); empty for a garden with none.
+	/// </summary>
+	public List<BraveBexMobile.WebServices.ReturnObjects.Structs.GardenPlotData> GetGardenPlots(long gardenId)
+	{
+		return _gardenPlots.FindAll(delegate(BraveBexMobile.WebServices.ReturnObjects.Structs.GardenPlotData plot) { return plot.PlacedItemID == gardenId; });
+	}
+	#endregion
+
 	#region Insurance and flowers
 	private int _flowersGathered;
 
@@ -286,6 +382,22 @@ public class Household
 		{
 			_player.OwnedItems.Add(insurance.uid);
 		}
+	}
+
+	/// <summary>
+	/// True while the house has damage this kind of policy would cover: a policy bought after the
+	/// fact may not pay for it.
+	/// </summary>
+	public bool isInsuranceNeeded(InsuranceType insurance)
+	{
+		foreach (DisasterType disaster in _disasters)
+		{
+			if (disaster.insuranceType == insurance)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>
@@ -335,8 +447,20 @@ public class Household
 		_cleanliness = data.Cleanliness;
 		_activeItems.Clear();
 		_activeItems.AddRange(data.ActiveItems);
+		// A disaster not yet repaired stays among the active items under its uid.
+		_disasters.Clear();
+		foreach (long uid in _activeItems)
+		{
+			DisasterType disaster = DisasterType.getTypeByID((int)uid);
+			if (disaster != null)
+			{
+				_disasters.Add(disaster);
+			}
+		}
 		_placedItems.Clear();
 		_placedItems.AddRange(data.PlacedItems);
+		_gardenPlots.Clear();
+		_gardenPlots.AddRange(data.GardenPlots);
 	}
 	#endregion
 }

@@ -27,7 +27,7 @@ public class LeaveNestPanel : AFUIPanel
             Debug.Log("_mainLabel reference set to null");
             _childName = "Your Child";
         }
-
+        else
         _mainLabel.Text = _childName 
             + " is ready to move on and leave the nest.  " 
             + "What would you like " + _childName + " to do?";
@@ -90,11 +90,10 @@ public class LeaveNestPanel : AFUIPanel
                             {
                                 friendsPanel.StartCoroutine(friendsPanel.SetupForMarriage(_childName));
                             }
-                            handled = true;
                         } else {
                             EZGUIController.AddPopup("Oops", "\n\n\nPlease first connect with facebook\nto marry off your children\nto your friends children.",ReturnToStatsPanel);
                         }
-                        IncreaseHappiness(5);
+                        handled = true;
                         break;
                     default:
                         break;
@@ -128,7 +127,7 @@ public class LeaveNestPanel : AFUIPanel
                         Debug.LogError("Child was null in LeaveNestPanel when trying to remove it.  Make sure you initialize this panel with a ChildCharacter.");
                     }
                 }
-                if (!handled)
+                if (!handled && !removeChild)
                 {
                     ReturnToStatsPanel();
                 }

@@ -23,7 +23,8 @@ public class LoadGameScreen : MonoBehaviour
     void Start()
     {
         
-        if (LoadManager.Instance.loadState == LoadState.None)
+        // Hidden unless a level load is under way: the same loading states LoadManager.Load checks.
+        if (LoadManager.Instance.loadState != LoadManager.LoadState.LOAD_STATE_PRELOADER && LoadManager.Instance.loadState != LoadManager.LoadState.LOAD_STATE_GAME_LOADER && LoadManager.Instance.loadState != LoadManager.LoadState.LOAD_STATE_VISIT_LOADER)
         {
             gameObject.SetActive( false );
         }

@@ -178,6 +178,7 @@ public class MetalDetectorManager
 		
 		changeSound(null);
 		UnityEngine.Object.Destroy(metalDetectorUI.gameObject);
+		_metalDetectorModeOn = false;
 	}
 
 

@@ -10,7 +10,7 @@ using UnityEngine;
 public class NewspaperPanel : AFUIPanel
 {
 	public SpriteText dateSprite = null;
-	private const string url = @"https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec?YOUR_FEED_ID";
+	private static string url { get { return Settings.NEWS_FEED_URL; } }
 	
 	public UIBtnWWW[] headlines = new UIBtnWWW[5];
 
@@ -62,7 +62,7 @@ public class NewspaperPanel : AFUIPanel
 
 	private void OnDoneButtonPressed()
 	{
-		Dismiss();
+		UIPanelManager.instance.Dismiss();
 
 		if (globalDataModel.SeenNewspaperOnce == false)
 		{
@@ -72,12 +72,28 @@ public class NewspaperPanel : AFUIPanel
 	}
 
 	/// <summary>
+	/// A headline was touched; its button opens the article's link itself.
+	/// </summary>
+	private void onNewsSelect(ref POINTER_INFO ptr)
+	{
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
+		{
+			Debug.Log("News article selected: " + (ptr.targetObj as UIBtnWWW).urlStr);
+		}
+	}
+
+	/// <summary>
 	/// reads in the rss feed and fills the headline buttons with its items
 	/// </summary>
 	IEnumerator ReadRSSFeed()
 	{
 		WWW rssWww = new WWW(url);
 		yield return rssWww;
+		if (rssWww.error != null)
+		{
+			Debug.Log("Could not read the news feed: " + rssWww.error);
+			yield break;
+		}
 		//define reader.
 		XMLReader reader = new XMLReader();
 		//define root node.
@@ -96,7 +112,7 @@ public class NewspaperPanel : AFUIPanel
 			int count = 0;
 			foreach(XMLNode childNode in itemList)
 			{
-				if(childNode.name == "item")
+				if(childNode.name == "item" && count < headlines.Length)
 				{
 					UIBtnWWW itemButton = headlines[count];
 					if (itemButton)

@@ -92,7 +92,7 @@ public class OpenFridgePanel : AFUIPanel
 		if (globalDataModel != null && globalDataModel.CurrentCharacter != null)
 		{
 			// Find the grill...
-			EquippedHouseholdItem currentGrill = EquipedHouseholdItemManager.instance.getActiveItemCurrentlyEquippedByType("Grill");
+			EquippedHouseholdItem currentGrill = EquipedHouseholdItemManager.instance.getFirstEquippedItemOfType("Grill");
 			if (currentGrill == null)
 			{
 				EZGUIController.AddPopup("Your grill is missing!",

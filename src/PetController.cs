@@ -134,6 +134,8 @@ public class PetController {
 		{
 			_fish.transform.position = GetFishStartReference();
 			_fish.transform.rotation = GetFishStartRotation();
+			// the build emptied the grid after CreateFish put the fish in it
+			GameObject.Find("House Architecture").GetComponent<Grid>().AddObject(_fish);
 		}
 	}
 

@@ -423,7 +423,7 @@ public class PlantAndHarvestController : System.IDisposable
                         break;
                     }
                 }
-                plot.ClearPlot(false);
+                plot.ClearPlot(true);
             }
 
             OCTrackingSingleton.GenericEvent(new string[] { "event35", "event8" }, "iBraveBex:Gift Sent", string.Empty, ";;;;event35=", giftCost);

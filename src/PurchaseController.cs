@@ -185,6 +185,13 @@ public class PurchaseController : System.IDisposable
 			StoreWallpaperItem wpItem = item as StoreWallpaperItem;
 			EquipedHouseholdItemManager.instance.equipWallpaper(wpItem.uid, wpItem.wallpaperName, wpItem.wallType);
 	    }
+		if(item is StorePetItem)// a bought pet comes into the house at once, as HouseGame.init brings in the owned ones
+		{
+			if(item.uid == 470002L)
+				PetController.instance.CreateFish();
+			else
+				Pet.CreatePet(globalDataModel, (item.uid == 470000L) ? 1 : 0).AddToScene();
+		}
 		if(item is RealEstateStoreItem)
 		{
 			RealEstateStoreItem repItem = item as RealEstateStoreItem;
@@ -197,6 +204,10 @@ public class PurchaseController : System.IDisposable
 		if(i_hsi.householdObjectKey != null)
 		{
 			EquippedHouseholdItem equippedItem = EquippedHouseholdItem.CreateFromHouseholdItem(HouseholdItemManager.getHouseholdItemByKey(i_hsi.householdObjectKey));
+			// an item the player places himself is put down in edit mode, as a redeemed one is
+			if(i_hsi.allowPlacement)
+				GameObject.Find("HouseGame").GetComponent<HouseGame>().BuyPlaceableItem(equippedItem);
+			else
 			EquipedHouseholdItemManager.instance.equipActiveItem(equippedItem, true, true);			
 		}
 	}

@@ -2,6 +2,9 @@
  * One quest of the "quests" text asset: its id, name and description, the dream quest (1, 2 or 3)
  * it belongs to, the quest action it counts (an eQuestActionType code) and the count that
  * completes it (EventValue, as written; empty when a single action completes it).
+ * Its progress is the quest's item state in ItemStateManager (keyed by the id); it is completed once
+ * the progress reaches the target, and available when it belongs to the dream quest the notebook
+ * shows.
  */
 public class QuestListItem
 {
@@ -50,5 +53,28 @@ public class QuestListItem
 	public string EventValue
 	{
 		get { return _eventValue; }
+	}
+
+	/// <summary>
+	/// The count that completes the quest: EventValue, or 1 when it is empty.
+	/// </summary>
+	public int Target
+	{
+		get { return string.IsNullOrEmpty(_eventValue) ? 1 : System.Convert.ToInt32(_eventValue); }
+	}
+
+	public int Progress
+	{
+		get { return ItemStateManager.instance.GetItemState(_id.ToString()); }
+	}
+
+	public bool Completed
+	{
+		get { return Progress >= Target; }
+	}
+
+	public bool Available
+	{
+		get { return _dreamQuest == QuestManager.instance.CurrentDreamQuest; }
 	}
 }

@@ -40,6 +40,8 @@ public class Settings
 	// Timed-action wait times are divided by this (2 makes them run twice as fast).
 	public static float TIME_FACTOR = 1f;
 	public static bool DRIVING_FEATURE_ENABLED;
+	// Where the newspaper reads its RSS feed (a path under Resources/ or a file:// address).
+	public static string NEWS_FEED_URL;
 
 	public static void init(XMLNode settingsXml)
 	{
@@ -75,6 +77,7 @@ public class Settings
 		MAX_CUSTOMER_INTERVAL = Convert.ToInt32(constants.attributes["MAX_CUSTOMER_INTERVAL"]);
 		TIME_FACTOR = Convert.ToSingle(constants.attributes["TIME_FACTOR"]);
 		DRIVING_FEATURE_ENABLED = Convert.ToBoolean(constants.attributes["DRIVING_FEATURE_ENABLED"]);
+		NEWS_FEED_URL = constants.attributes["NEWS_FEED_URL"];
 
 		InsuranceType.initFromXML(path.parse(settingsXml, "insurances/insurance"));
 		DisasterType.initFromXML(path.parse(settingsXml, "disasters/disaster"));

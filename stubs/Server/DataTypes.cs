@@ -48,6 +48,9 @@ namespace BraveBexMobile.WebServices.ReturnObjects.Structs
 		public List<long> ActiveItems;
 		public List<long> OwnedItems;
 		public List<PlacedItemData> PlacedItems;
+		public List<GardenPlotData> GardenPlots;
+		// The states of the household's items by item id (a vehicle's fuel, a garden's growth).
+		public Dictionary<long, int> ItemStates;
 		public List<long> CharacterIds;
 		public List<CharacterData> Characters;
 	}

@@ -271,11 +271,18 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			{
 				data.PlacedItems.Add(Copy(placed));
 			}
+			data.GardenPlots = household.GardenPlots.ConvertAll<GardenPlotData>(Copy);
+			data.ItemStates = new Dictionary<long, int>(household.ItemStates);
 			data.CharacterIds = new List<long>(household.CharacterIds);
 			data.Characters = new List<CharacterData>();
 			foreach (long characterId in household.CharacterIds)
 			{
 				data.Characters.Add(Copy(GetCharacter(characterId).Data));
+			}
+			foreach (long oldKidId in household.OldKidIds)
+			{
+				data.OldKids.Add(Copy(GetCharacter(oldKidId).Data));
+				data.OldKidFriendIDs.Add(household.OldKidFriendIds[oldKidId]);
 			}
 			Answer(delegate { callback((int)eBraveBexError.NO_ERROR, data); });
 		}
@@ -358,7 +365,29 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			Answer(delegate { callback(error); });
 		}
 
-		/// <summary>Sells an owned item back: it leaves the owned and in-use lists; answers the error.</summary>
+		/// <summary>Buys an insurance policy: its first payment is taken from the bank and the policy (its uid) joins the owned
+		/// items; answers the error (NOT_ENOUGH_MONEY when the bank cannot pay it).</summary>
+		public void PurchaseInsurance(string session, long insuranceUid, int payment, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && household.BankBalance < payment)
+			{
+				error = (int)eBraveBexError.NOT_ENOUGH_MONEY;
+			}
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				household.BankBalance -= payment;
+				if (!household.OwnedItems.Contains(insuranceUid))
+				{
+					household.OwnedItems.Add(insuranceUid);
+				}
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Sells an owned item back for price: it leaves the owned and in-use lists, the price goes to the bank balance and
+		/// the sale is recorded; answers the error (NOT_FOUND for an item the household does not own).</summary>
 		public void SellItem(string session, long itemId, int price, Action<int> callback)
 		{
 			ServerHousehold household;
@@ -370,6 +399,30 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			if (error == (int)eBraveBexError.NO_ERROR)
 			{
 				household.ActiveItems.Remove(itemId);
+				household.BankBalance += price;
+				household.Sales.Add(new ServerTrade(itemId, price));
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Buys an item for price: refused with NOT_ENOUGH_MONEY when the household's bank balance is lower; else the price
+		/// leaves the balance, the purchase is recorded and (owned) the item joins the owned items; answers the error.</summary>
+		public void PurchaseItem(string session, long itemId, int price, bool owned, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && household.BankBalance < price)
+			{
+				error = (int)eBraveBexError.NOT_ENOUGH_MONEY;
+			}
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				household.BankBalance -= price;
+				household.Purchases.Add(new ServerTrade(itemId, price));
+				if (owned)
+				{
+					household.OwnedItems.Add(itemId);
+				}
 			}
 			Answer(delegate { callback(error); });
 		}
@@ -410,6 +463,124 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			}
 			Answer(delegate { callback(error, actions); });
 		}
+
+		/// <summary>Stores garden plots of the household's placed gardens: a plot with an ID above 0 replaces the stored one, any other is
+		/// the garden's plot at its position (stored as new, with an ID of its own, if there is none yet); answers (error, each plot's
+		/// ID in the order sent). A plot of a garden the household has not placed fails the whole request.</summary>
+		public void UpdateGardenPlots(string session, GardenPlotData[] plots, Action<int, long[]> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && plots != null)
+			{
+				foreach (GardenPlotData plot in plots)
+				{
+					bool placed = household.PlacedItems.Exists(delegate(PlacedItemData p) { return p.ID == plot.PlacedItemID; });
+					bool known = plot.PlotID <= 0 || household.GardenPlots.Exists(delegate(GardenPlotData g) { return g.PlotID == plot.PlotID; });
+					if (!placed || !known)
+					{
+						error = (int)eBraveBexError.NOT_FOUND;
+					}
+				}
+			}
+			if (error != (int)eBraveBexError.NO_ERROR || plots == null)
+			{
+				int failure = error;
+				Answer(delegate { callback(failure, new long[0]); });
+				return;
+			}
+			long[] ids = new long[plots.Length];
+			for (int i = 0; i < plots.Length; i++)
+			{
+				GardenPlotData plot = plots[i];
+				GardenPlotData stored = household.GardenPlots.Find(delegate(GardenPlotData g) {
+					return (plot.PlotID > 0) ? g.PlotID == plot.PlotID : (g.PlacedItemID == plot.PlacedItemID && g.Position == plot.Position);
+				});
+				if (stored == null)
+				{
+					stored = new GardenPlotData();
+					stored.PlotID = _nextId++;
+					household.GardenPlots.Add(stored);
+				}
+				stored.PlacedItemID = plot.PlacedItemID;
+				stored.Position = plot.Position;
+				stored.PlotType = plot.PlotType;
+				stored.PlantedTime = plot.PlantedTime;
+				stored.WateredTime = plot.WateredTime;
+				ids[i] = stored.PlotID;
+			}
+			Answer(delegate { callback((int)eBraveBexError.NO_ERROR, ids); });
+		}
+
+		/// <summary>Takes a placed garden out of the house together with all its plots; answers the error.</summary>
+		public void RemoveGardenPlotsByGardenID(string session, long placedItemId, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				household.GardenPlots.RemoveAll(delegate(GardenPlotData g) { return g.PlacedItemID == placedItemId; });
+				if (household.PlacedItems.RemoveAll(delegate(PlacedItemData p) { return p.ID == placedItemId; }) == 0)
+				{
+					error = (int)eBraveBexError.NOT_FOUND;
+				}
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Sends a gift from the session's household to a friend (kept in the household's sent gifts); answers the error,
+		/// NOT_FOUND for a gift with no recipient.</summary>
+		public void SendGift(string session, SendGiftInput gift, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR && (gift == null || string.IsNullOrEmpty(gift.RecipientID)))
+			{
+				error = (int)eBraveBexError.NOT_FOUND;
+			}
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				SendGiftInput sent = new SendGiftInput();
+				sent.GiftID = gift.GiftID;
+				sent.RecipientID = gift.RecipientID;
+				household.SentGifts.Add(sent);
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>A child of the session's household leaves the house for good (leavingType 3 college, 4 work, 5 married to the child
+		/// of the Facebook friend friendId): it becomes an old kid of that type; answers the error, NOT_FOUND for no such child.</summary>
+		public void ChildLeavesHome(string session, long characterId, int leavingType, long friendId, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			ServerCharacter child = GetCharacter(characterId);
+			if (error == (int)eBraveBexError.NO_ERROR && (child == null || !household.CharacterIds.Contains(characterId) || child.Data.CharacterType != 2))
+			{
+				error = (int)eBraveBexError.NOT_FOUND;
+			}
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				child.Data.CharacterType = leavingType;
+				household.CharacterIds.Remove(characterId);
+				household.OldKidIds.Add(characterId);
+				household.OldKidFriendIds[characterId] = friendId;
+			}
+			Answer(delegate { callback(error); });
+		}
+
+		/// <summary>Stores the state of one of the session's household's items (a vehicle's fuel, a garden's growth), replacing the
+		/// stored one; answers the error.</summary>
+		public void UpdateItemState(string session, long itemId, int state, Action<int> callback)
+		{
+			ServerHousehold household;
+			int error = FindHousehold(session, out household);
+			if (error == (int)eBraveBexError.NO_ERROR)
+			{
+				household.ItemStates[itemId] = state;
+			}
+			Answer(delegate { callback(error); });
+		}
 		#endregion
 
 		private string NewSession(ServerAccount account)
@@ -439,6 +610,18 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 			copy.PosX = item.PosX;
 			copy.PosY = item.PosY;
 			copy.Orientation = item.Orientation;
+			return copy;
+		}
+
+		private static GardenPlotData Copy(GardenPlotData plot)
+		{
+			GardenPlotData copy = new GardenPlotData();
+			copy.PlotID = plot.PlotID;
+			copy.PlacedItemID = plot.PlacedItemID;
+			copy.Position = plot.Position;
+			copy.PlotType = plot.PlotType;
+			copy.PlantedTime = plot.PlantedTime;
+			copy.WateredTime = plot.WateredTime;
 			return copy;
 		}
 
@@ -513,6 +696,9 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 		public int BankBalance;
 		public int HouseType;
 		public readonly List<long> CharacterIds = new List<long>();
+		// Kids who left the house: their character ids and, by id, the Facebook id of the friend whose child each married (-1 for none).
+		public readonly List<long> OldKidIds = new List<long>();
+		public readonly Dictionary<long, long> OldKidFriendIds = new Dictionary<long, long>();
 		public readonly List<long> OwnedItems = new List<long>();
 		public int FoodSupply;
 		public int PetFoodSupply;
@@ -523,11 +709,32 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 		public readonly List<PlacedItemData> PlacedItems = new List<PlacedItemData>();
 		// When each timed action (TimedActionType id, object) was last used.
 		public readonly List<TimedActionData> TimedActions = new List<TimedActionData>();
+		// The plots of the placed gardens, and the gifts sent to friends.
+		public readonly List<GardenPlotData> GardenPlots = new List<GardenPlotData>();
+		public readonly List<SendGiftInput> SentGifts = new List<SendGiftInput>();
+		// The state of each item by item id (a vehicle's fuel, a garden's growth, a quest value).
+		public readonly Dictionary<long, int> ItemStates = new Dictionary<long, int>();
+		// Every purchase and sale, in order.
+		public readonly List<ServerTrade> Purchases = new List<ServerTrade>();
+		public readonly List<ServerTrade> Sales = new List<ServerTrade>();
 
 		public ServerHousehold(long id, string userName)
 		{
 			Id = id;
 			UserName = userName;
+		}
+	}
+
+	/// <summary>A purchase or a sale: the item and its price.</summary>
+	public class ServerTrade
+	{
+		public readonly long ItemId;
+		public readonly int Price;
+
+		public ServerTrade(long itemId, int price)
+		{
+			ItemId = itemId;
+			Price = price;
 		}
 	}
 

@@ -29,6 +29,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 {
 	// Google Play billing response codes.
 	private const int BILLING_RESPONSE_RESULT_OK = 0;
+	private const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
 	private const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
 	private const int BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED = 8;
 
@@ -75,6 +76,20 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			{
 				Raise(ActionRetrieveProducsFinished, new BillingResult(BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE, "Billing service is not connected.", null));
 			}
+		});
+	}
+
+	/// <summary>
+	/// Starts buying a product: nothing is ever paid for, so ActionProductPurchased reports it, on the next frame, as not
+	/// completed. (Nothing in the game starts a purchase; tests do.)
+	/// </summary>
+	public void Purchase(string sku)
+	{
+		GooglePurchaseTemplate purchase = new GooglePurchaseTemplate();
+		purchase.SKU = sku;
+		ServiceCallbackRunner.Later(1, delegate
+		{
+			Raise(ActionProductPurchased, new BillingResult(BILLING_RESPONSE_RESULT_USER_CANCELED, "Not paid: " + sku, purchase));
 		});
 	}
 
@@ -126,13 +141,33 @@ public class GooglePurchaseTemplate
 }
 
 /// <summary>
-/// A native Android message box; with no screen it is written to the log.
+/// A native Android message box: an "AndroidMessage" object with its title, its message and an "Ok" button that closes
+/// it (so the host's show prints it); it is also written to the log.
 /// </summary>
 public class AndroidMessage
 {
 	public static AndroidMessage Create(string title, string message)
 	{
 		Debug.Log("Android message: " + title + ": " + message);
+		GameObject box = new GameObject("AndroidMessage");
+		AddChild(box, "Title").AddComponent<SpriteText>().Text = title;
+		AddChild(box, "Message").AddComponent<SpriteText>().Text = message;
+		UIButton ok = AddChild(box, "OkButton").AddComponent<UIButton>();
+		ok.Text = "Ok";
+		ok.AddInputDelegate(delegate(ref POINTER_INFO ptr)
+		{
+			if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
+			{
+				UnityEngine.Object.Destroy(box);
+			}
+		});
 		return new AndroidMessage();
+	}
+
+	private static GameObject AddChild(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
 	}
 }

@@ -26,6 +26,8 @@ public class FingerGestures : MonoBehaviour
 	private const float TapHeldTime = 0.1f;
 	private const float LongPressHeldTime = 1.0f;
 	private const float DragHeldTime = 1.0f;
+	// Frames a held finger stays still after a long press before it drags on.
+	private const int DragSettleFrames = 3;
 
 	// Distance between the two fingers when a host pinch starts (pixels).
 	private const float PinchStartGap = 200f;
@@ -53,6 +55,37 @@ public class FingerGestures : MonoBehaviour
 			OnFingerLongPress(0, screenPos);
 		}
 		RaiseFingerUp(0, screenPos, LongPressHeldTime);
+	}
+
+	/// <summary>
+	/// Host entry: one finger is held on from past the long-press time, then drags to to and lifts
+	/// there (finger down, long press, drag begin, a few frames held, drag move, finger up, drag end).
+	/// </summary>
+	public static void HostLongPressDrag(Vector2 from, Vector2 to)
+	{
+		PointerInThreeDView();
+		RaiseFingerDown(0, from);
+		if (OnFingerLongPress != null)
+		{
+			OnFingerLongPress(0, from);
+		}
+		if (OnDragBegin != null)
+		{
+			OnDragBegin(from, from);
+		}
+		for (int i = 0; i < DragSettleFrames; i++)
+		{
+			PlayerHost.Frame();
+		}
+		if (OnDragMove != null)
+		{
+			OnDragMove(to, new Vector2(to.x - from.x, to.y - from.y));
+		}
+		RaiseFingerUp(0, to, LongPressHeldTime + DragHeldTime);
+		if (OnDragEnd != null)
+		{
+			OnDragEnd(to);
+		}
 	}
 
 	/// <summary>

@@ -91,7 +91,7 @@ public static class UIHost
 	// What the screen shows: each panel manager's current panel, then every active, visible text (labels,
 	// control texts, text-field texts) as "path: text" in hierarchy order; line breaks in a text show as \n.
 	// An object with same-named siblings shows as "NAME#K" (K from 1); an enabled toggle button without
-	// text (a picture tile) shows its state as "[StateName]".
+	// text (a picture tile) shows its state and its place on screen as "[StateName @x,y]".
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -145,7 +145,8 @@ public static class UIHost
 			UIStateToggleBtn toggle = c as UIStateToggleBtn;
 			if (string.IsNullOrEmpty(Clean(c.text)) && toggle != null && c.controlIsEnabled && toggle.StateName.Length > 0)
 			{
-				return "[" + toggle.StateName + "]";
+				Vector3 pos = ScreenPosition(c);
+				return "[" + toggle.StateName + " @" + Mathf.Round(pos.x) + "," + Mathf.Round(pos.y) + "]";
 			}
 			return Clean(c.text);
 		}

@@ -116,7 +116,10 @@ namespace UnityEngine
 						FingerGestures.HostTap(Point(rest, 0));
 						return "";
 					case "hold":
-						FingerGestures.HostLongPress(Point(rest, 0));
+						if (rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Length >= 4)
+							FingerGestures.HostLongPressDrag(Point(rest, 0), Point(rest, 2));
+						else
+							FingerGestures.HostLongPress(Point(rest, 0));
 						return "";
 					case "drag":
 						FingerGestures.HostDrag(Point(rest, 0), Point(rest, 2));

@@ -101,8 +101,50 @@ namespace UnityEngine
 					continue;
 				foreach (XAttribute a in child.Attributes())
 					Assign(c, a.Name.LocalName, a.Value, ctx);
+				foreach (IGrouping<string, XElement> items in child.Elements().GroupBy(x => x.Name.LocalName))
+					AssignItems(c, items.Key, items.ToList(), ctx);
 			}
 			return go;
+		}
+
+		// An array or List field of a [Serializable] class takes one child element of the component's
+		// element per item, named after the field; the item's attributes set its fields as above.
+		private static void AssignItems(Component target, string member, List<XElement> items, Context ctx)
+		{
+			FieldInfo f = null;
+			for (Type t = target.GetType(); t != null && f == null; t = t.BaseType)
+				f = t.GetField(member, Members);
+			Type element = f == null ? null : ElementType(f.FieldType);
+			if (element == null || !element.IsClass || !element.IsDefined(typeof(SerializableAttribute), false))
+			{
+				Warn(ctx, target.GetType().Name + " on " + target.name + " has no list of serializable items " + member);
+				return;
+			}
+			IList list = f.FieldType.IsArray ? (IList)Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(f.FieldType);
+			for (int i = 0; i < items.Count; i++)
+			{
+				object item = Activator.CreateInstance(element, true);
+				foreach (XAttribute a in items[i].Attributes())
+				{
+					FieldInfo itemField = element.GetField(a.Name.LocalName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (itemField == null)
+					{
+						Warn(ctx, element.Name + " has no field " + a.Name.LocalName);
+						continue;
+					}
+					string text = a.Value;
+					Action assign = () => itemField.SetValue(item, Parse(itemField.FieldType, ElementType(itemField.FieldType), text, target, ctx));
+					if (IsSceneRef(ElementType(itemField.FieldType) ?? itemField.FieldType))
+						ctx.Fixups.Add(assign);
+					else
+						assign();
+				}
+				if (f.FieldType.IsArray)
+					list[i] = item;
+				else
+					list.Add(item);
+			}
+			f.SetValue(target, list);
 		}
 
 		// A component class by simple name: the global namespace first, then UnityEngine, then any.

@@ -17,6 +17,6 @@ namespace UnityEngine
 		public Vector3 point { get { return _point; } set { _point = value; } }
 		public Collider collider { get { return _collider; } }
 		public Transform transform { get { return _collider != null ? _collider.transform : null; } }
-		internal float distance { get { return _distance; } }
+		public float distance { get { return _distance; } }
 	}
 }

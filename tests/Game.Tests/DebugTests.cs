@@ -1,0 +1,254 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Issue 17: the debug panel and console, the tutorial and thanks pages, the coin packs, the loading screen.
+	public class DebugTests : GameTest
+	{
+		private const string Hud = "House GUI/EZGui Camera/Screen Placement/HUD/";
+
+		// The managers kept from an earlier test's house, which a new session starts without (as StartOver leaves them).
+		public DebugTests()
+		{
+			TimedActionManager.instance.Dispose();
+			GardenPlotManager.Instance.Dispose();
+		}
+
+		// A new player: account, character and career through the login screens, until the house is up.
+		private static void EnterHouseAsNewPlayer(bool waitForHouse = true)
+		{
+			PlayerHost.Wait(1);
+			Run("tap CreateAccountButton");
+			Run("type UserNameEntry bex");
+			Run("type PasswordEntry pw");
+			Run("type VerifyPasswordEntry pw");
+			Run("type EmailEntry bex@example.com");
+			Run("tap CreateButton");
+			PlayerHost.Wait(1);
+			Run("tap CenterButton");
+			Run("type NameEntry Bex");
+			Run("tap AcceptButton");
+			PlayerHost.Wait(1);
+			Run("tap Computing");
+			if (waitForHouse)
+				PlayerHost.Wait(2);
+		}
+
+		private static Household House()
+		{
+			return GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>().houseHold;
+		}
+
+		private static void OpenDebugPanel()
+		{
+			EnterHouseAsNewPlayer();
+			Assert.Equal("", Run("tap DebugButton"));
+		}
+
+		[Fact]
+		public void TheHudsDebugButtonOpensTheDebugPanelWithTheVersionAndPageOne()
+		{
+			EnterHouseAsNewPlayer();
+			HUDController hud = GameObject.Find(Hud.TrimEnd('/')).GetComponent<HUDController>();
+			hud.ShowDebugButtonOverride(false);
+			Assert.StartsWith("error", Run("tap DebugButton"));
+
+			hud.ShowDebugButtonOverride(true);
+			Assert.Equal("", Run("tap DebugButton"));
+
+			string shown = Show();
+			Assert.Contains("panel: Panels -> DebugPanel", shown);
+			Assert.Contains("DebugPanel/Version: v01.00.00.00", shown);
+			Assert.Contains("DebugPanel/op-a: Art Minigame", shown);
+			Assert.Contains("DebugPanel/op-l: Fast Actions", shown);
+			Assert.Contains("DebugPanel/op-m: empty", shown);
+			Assert.DoesNotContain("DebugMenuButton", shown);
+		}
+
+		[Fact]
+		public void PlusTenThousandAddsTenThousandCoins()
+		{
+			OpenDebugPanel();
+			int before = House().BankBalance;
+
+			Run("tap op-g");
+
+			Assert.Equal(before + 10000, House().BankBalance);
+			Assert.Contains("HUD/TopBar/Coins: " + (before + 10000), Show());
+		}
+
+		[Fact]
+		public void FireStartsAFireAndABurstPipeCannotJoinIt()
+		{
+			OpenDebugPanel();
+
+			Run("tap op-j");
+			Assert.True(House().hasDisaster(DisasterType.FIRE));
+
+			Run("tap op-k");
+			Assert.False(House().hasDisaster(DisasterType.BURST_PIPE));
+		}
+
+		[Fact]
+		public void FastActionsShortensEveryActionUntilPressedAgain()
+		{
+			OpenDebugPanel();
+			ActionData data = new ActionData("watch_tv");
+			try
+			{
+				Run("tap op-l");
+				Assert.Equal(1500, data.time);
+
+				Run("tap op-l");
+				Assert.Equal(-1, data.time);
+			}
+			finally
+			{
+				ActionData.bOverrideTime = false;
+			}
+		}
+
+		[Fact]
+		public void OpenGiftsBringsInTheGiftsView()
+		{
+			OpenDebugPanel();
+
+			Run("tap op-h");
+
+			Assert.Contains("panel: Panels -> TestGifts", Show());
+		}
+
+		[Fact]
+		public void PagingWrapsAroundAndRelabelsTheSlots()
+		{
+			OpenDebugPanel();
+			DebugPanelController controller = EZGUIController.debugPanelController;
+			for (int i = 0; i < 3; i++)
+				controller.AddDebugAction("Extra " + i, controller.DoNothing);
+
+			Run("tap PreviousPageButton");
+			string shown = Show();
+			Assert.Contains("DebugPanel/op-a: Extra 2", shown);
+			Assert.Contains("DebugPanel/op-b: empty", shown);
+
+			Run("tap NextPageButton");
+			shown = Show();
+			Assert.Contains("DebugPanel/op-m: Extra 0", shown);
+			Assert.Contains("DebugPanel/op-n: Extra 1", shown);
+		}
+
+		[Fact]
+		public void LogAndStoplogAddAndRemoveTheConsoleAsALogTarget()
+		{
+			try
+			{
+				Assert.Equal("console logging", Run("console log console").Trim());
+				Logger.Log("hello");
+				Assert.Equal("hello\nconsole\nconsole logging removed", Run("console stoplog console").Trim());
+
+				Logger.Log("gone");
+				Assert.StartsWith("error in usage.", Run("console stoplog"));
+			}
+			finally
+			{
+				Logger.LogFunc = Debug.Log;
+			}
+		}
+
+		[Fact]
+		public void LoglevelTakesANumberOrALowerCaseLevelName()
+		{
+			try
+			{
+				Assert.Equal("log level set!", Run("console loglevel 7").Trim());
+				Assert.Equal(7, Logger._level);
+
+				Assert.Equal("log level set!", Run("console loglevel warning").Trim());
+				Assert.Equal(3, Logger._level);
+
+				Assert.StartsWith("error in usage.", Run("console loglevel Error"));
+				Assert.Equal(3, Logger._level);
+			}
+			finally
+			{
+				Logger._level = 5;
+			}
+		}
+
+		[Fact]
+		public void ClearprefsDeletesThePlayerPrefs()
+		{
+			PlayerPrefs.SetInt("seen", 1);
+
+			Assert.Equal("player prefs cleared", Run("console clearprefs").Trim());
+
+			Assert.False(PlayerPrefs.HasKey("seen"));
+		}
+
+		[Fact]
+		public void ACoinPackPurchaseIsRefusedAsNotPaid()
+		{
+			EnterHouseAsNewPlayer();
+			Assert.True(LoadManager.IsIAPInit());
+			int before = House().BankBalance;
+
+			SA_Singleton<AndroidInAppPurchaseManager>.Instance.Purchase("coins_1250");
+			PlayerHost.Wait(0.5f);
+
+			Assert.Contains("AndroidMessage/Title: Product Purchase Failed", Show());
+			Assert.Equal(before, House().BankBalance);
+			Run("tap OkButton");
+			Assert.DoesNotContain("AndroidMessage", Show());
+		}
+
+		[Fact]
+		public void TheLoadingTextSpinnerAndTruckShowWhileTheHouseLoads()
+		{
+			EnterHouseAsNewPlayer(false);
+			for (int i = 0; i < 10 && LoadManager.Instance.loadState != LoadManager.LoadState.LOAD_STATE_GAME_LOADER; i++)
+				PlayerHost.Frame();
+			GameObject truck = GameObject.Find("Loader/LoadingText/LoadGameScreen");
+			Assert.NotNull(truck);
+			Assert.NotNull(GameObject.Find("Loader/SpinnySprite"));
+			Assert.Contains("Loader/LoadingText: Loading...", Show());
+			float x = truck.GetComponent<GUITexture>().pixelInset.x;
+			PlayerHost.Frame();
+			Assert.Equal(x + 5, truck.GetComponent<GUITexture>().pixelInset.x);
+
+			PlayerHost.Wait(2);
+
+			Assert.Equal(LoadManager.LoadState.LOAD_STATE_PLAY_GAME, LoadManager.Instance.loadState);
+			Assert.Null(GameObject.Find("Loader/LoadingText"));
+			Assert.Null(GameObject.Find("Loader/SpinnySprite"));
+		}
+
+		[Fact]
+		public void TheTutorialPagesForwardAndBackFromItsFirstPage()
+		{
+			EnterHouseAsNewPlayer();
+			Assert.Contains("panel: Panels -> TutorialPanel-1", Show());
+
+			Run("tap NextButton");
+			Run("tap NextButton");
+			Assert.Contains("TutorialPanel-3/Title: Be Prepared", Show());
+			Run("tap BackButton");
+			Assert.Contains("panel: Panels -> TutorialPanel-2", Show());
+			Run("tap NextButton");
+			Run("tap DoneButton");
+			Assert.Contains("panel: Panels -> (none)", Show());
+		}
+
+		[Fact]
+		public void ThanksLeadsANewPlayerIntoTheTutorial()
+		{
+			EnterHouseAsNewPlayer();
+			UIPanelManager.instance.BringIn("ThanksBraveBexPanel");
+			PlayerHost.Frame();
+
+			Run("tap RightButton");
+
+			Assert.Contains("panel: Panels -> TutorialPanel-1", Show());
+		}
+	}
+}
