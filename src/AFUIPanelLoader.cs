@@ -77,9 +77,9 @@ public class AFUIPanelLoader : System.IDisposable
         if( !_loadedPanelStubs.Remove( i_stub ) && ( _loadedPanelStubs.Count >= MAX_PANELS_LOADED ) )
         {
             AFUIPanelLoaderStub oldStub = _loadedPanelStubs[ 0 ];
+            _loadedPanelStubs.RemoveAt( 0 );
             if( oldStub != null )
             {
-                _loadedPanelStubs.RemoveAt( 0 );
                 UIPanelManager.instance.RemoveChild( oldStub.Panel.gameObject );
                 oldStub.ReleasePanel( true );
             }

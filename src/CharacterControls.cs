@@ -2,12 +2,16 @@
  * What a family member does in the house, on the "Player" object of the character's "HouseControls"
  * rig (next to its AFCharacter). A tap sent to MoveTo walks the character over the grid to the tapped
  * cell, or to the item tapped, which it then uses by the item's clickAction (XMLData's items text).
- * An action plays the model's clip of that name for its time and then takes effect: the
- * ActionBonusType of the action goes to the character (positives, energy) or to the household
- * (cleanliness); sweeping and raking clear the dirt pile (CleanUpDirtPile); cooking uses one food;
- * a child at the lemonade stand runs it and sells to each customer; the pet bowl is filled from the
- * pet food; the buried treasure of the metal-detector hunt is dug up for its reward. The rig's camera
- * (CameraPivot, cam, zoomCamera) follows the character.
+ * An item struck by a disaster brings up the disaster's repair dialog instead; a vehicle is driven
+ * (repair), a garden plot tended (plantHarvest), the attic entered (enterAttic), the fridge opened
+ * (openFridge). Any other action plays the model's clip of that name for its time and then takes
+ * effect: the ActionBonusType of the action goes to the character (positives, energy) or to the
+ * household (cleanliness); sweeping and raking clear the dirt pile (CleanUpDirtPile); cooking uses
+ * one food; a child at the lemonade stand runs it and sells to each customer; the pet bowl is filled
+ * from the pet food; the buried treasure of the metal-detector hunt is dug up for its reward.
+ * Tapping another family member talks to it, tapping a pet plays with it. A family member the player
+ * is not controlling cleans up by itself after standing idle a while (a child sweeps, the spouse
+ * rakes). The rig's camera (CameraPivot, cam, zoomCamera) follows the character.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +20,8 @@ public class CharacterControls : CameraControl
 {
 	// Seconds an action lasts when its ActionData gives no time.
 	private const float ACTION_TIME = 3f;
+	// Seconds a family member the player is not controlling stands idle before cleaning up.
+	private const float IDLE_CLEAN_DELAY = 10f;
 	// Coins for winning another career's mini-game ("Win and earn 10 coins!"), and the bonus for
 	// winning the character's own career game on top of the position's rate.
 	public const int OTHER_CAREER_WIN_REWARD = 10;
@@ -42,6 +48,11 @@ public class CharacterControls : CameraControl
 	private bool _walking;
 	private ActionData _currentAction;
 	private float _actionTimeLeft;
+	private float _idleTime;
+
+	// Piles family members are on the way to clean by themselves, and this one's.
+	private static List<GameObject> _claimedPiles = new List<GameObject>();
+	private GameObject _myPile;
 
 	#region setup
 	private void Awake()
@@ -147,6 +158,78 @@ public class CharacterControls : CameraControl
 				CompleteAction();
 			}
 		}
+
+		CleanUpWhenIdle();
+	}
+
+	// A family member the player is not controlling cleans up by itself once it has stood idle for
+	// a while: a child sweeps a dirt pile, the spouse rakes a leaf pile (HouseGame.HasDirtPiles /
+	// HasLeafPiles tell whether there is one).
+	private void CleanUpWhenIdle()
+	{
+		bool idleHere = !isActive && !_walking && _currentAction == null && !metalDetecting && character != null
+			&& houseGame != null && houseGame.lemonadeChild != character;
+		if (!idleHere)
+		{
+			_idleTime = 0f;
+			return;
+		}
+		_idleTime += Time.deltaTime;
+		if (_idleTime < IDLE_CLEAN_DELAY)
+		{
+			return;
+		}
+		_idleTime = 0f;
+
+		string clean = null;
+		if (character is ChildCharacter && houseGame.HasDirtPiles())
+		{
+			clean = "sweep";
+		}
+		else if (character is SpouseCharacter && houseGame.HasLeafPiles())
+		{
+			clean = "rake";
+		}
+		GameObject pile = (clean != null) ? NearestPile(clean) : null;
+		if (pile != null)
+		{
+			actionItemClickHandler(new ActionData(clean, pile, -1));
+			_myPile = pile;
+			_claimedPiles.Add(pile);
+		}
+	}
+
+	private void ReleasePile()
+	{
+		if ((object)_myPile != null)
+		{
+			_claimedPiles.Remove(_myPile);
+			_myPile = null;
+		}
+	}
+
+	// The nearest pile cleaned by that action that no one else is on the way to.
+	private GameObject NearestPile(string clean)
+	{
+		_claimedPiles.RemoveAll(delegate(GameObject claimed) { return claimed == null; });
+		GameObject nearest = null;
+		float nearestDistance = float.MaxValue;
+		foreach (Transform item in GameObject.Find("House Architecture/Items").transform)
+		{
+			HouseholdItemDefinition definition = Definition(item.name);
+			if (definition == null || definition.clickAction != clean || _claimedPiles.Contains(item.gameObject))
+			{
+				continue;
+			}
+			float dx = item.position.x - transform.position.x;
+			float dz = item.position.z - transform.position.z;
+			if (dx * dx + dz * dz < nearestDistance)
+			{
+				nearest = item.gameObject;
+				nearestDistance = dx * dx + dz * dz;
+			}
+		}
+		return nearest;
 	}
 
 	protected override void LateUpdate()
@@ -372,6 +455,7 @@ public class CharacterControls : CameraControl
 		if (dropAction)
 		{
 			_currentAction = null;
+			ReleasePile();
 		}
 	}
 
@@ -405,12 +489,34 @@ public class CharacterControls : CameraControl
 			{
 				charSource.Face(item.transform.position);
 			}
+			if (ShowDisaster(item))
+			{
+				idle();
+				return;
+			}
 		}
 
 		switch (data.action)
 		{
 			case "idle":
 				idle();
+				return;
+			case "repair":
+				// a vehicle without a disaster to repair is driven
+				HouseholdItemDefinition vehicle = Definition(item != null ? item.name : null);
+				if (vehicle != null && DrivingGameLauncher.IsDriveable(vehicle) && Settings.DRIVING_FEATURE_ENABLED)
+				{
+					DrivingGameLauncher.instance.HandleVehicleClickAction(vehicle.key, vehicle.uid);
+				}
+				idle();
+				return;
+			case "plantHarvest":
+				idle();
+				PlantAndHarvestController.instance.HandleGardenPlotAction(item);
+				return;
+			case "enterAttic":
+				idle();
+				AtticGameLauncher.instance.enterModeFromHouse();
 				return;
 			case "openFridge":
 				idle();
@@ -420,6 +526,12 @@ public class CharacterControls : CameraControl
 				if (houseGame == null || houseGame.lemonadeChild != character)
 				{
 					StartLemonadeStand();
+					return;
+				}
+				if (GameObject.Find("Customer") == null)
+				{
+					// the stand is open, but no one is there to buy
+					idle();
 					return;
 				}
 				break;
@@ -449,16 +561,20 @@ public class CharacterControls : CameraControl
 	{
 		ActionData data = _currentAction;
 		_currentAction = null;
+		ReleasePile();
 		GameObject item = data.item as GameObject;
 
 		switch (data.action)
 		{
 			case "sweep":
 			case "rake":
-				AddBonus(Bonus(data.action));
-				if (item != null && CleanUpDirtPile != null)
+				if (item != null)
 				{
-					CleanUpDirtPile(item);
+					AddBonus(Bonus(data.action));
+					if (CleanUpDirtPile != null)
+					{
+						CleanUpDirtPile(item);
+					}
 				}
 				break;
 			case "cook":
@@ -509,6 +625,27 @@ public class CharacterControls : CameraControl
 		{
 			idle();
 		}
+	}
+
+	// An item struck by a disaster (its definition lists the disasters that can strike it) is
+	// repaired, not used: the disaster's dialog comes up instead. True when it did.
+	private bool ShowDisaster(GameObject item)
+	{
+		HouseholdItemDefinition definition = Definition(item.name);
+		if (definition == null || string.IsNullOrEmpty(definition.disaster) || globalDataModel.disasterManager == null)
+		{
+			return false;
+		}
+		foreach (string name in definition.disaster.Split(':'))
+		{
+			DisasterType type = DisasterType.getTypeByName(name);
+			if (type != null && houseHold.hasDisaster(type))
+			{
+				globalDataModel.disasterManager.displayDisasterDialog(type);
+				return true;
+			}
+		}
+		return false;
 	}
 
 	// Adds the bonus to what its statistic names: the character's positives or energy, or the
@@ -569,6 +706,10 @@ public class CharacterControls : CameraControl
 			if (t.GetComponent<Pet>() != null)
 			{
 				return new ActionData("interactPet", t.gameObject);
+			}
+			if (t.GetComponent<GardenPlot>() != null)
+			{
+				return new ActionData("plantHarvest", t.gameObject);
 			}
 		}
 
@@ -672,6 +813,9 @@ public class CharacterControls : CameraControl
 			}
 			detector.metalDetectorModeOn = false;
 		}
+		// a new detector finds the grid and sounds of the house now loaded
+		MetalDetectorManager.dispose();
+		detector = MetalDetectorManager.instance;
 		detector.currentCharacter = character;
 		metalDetecting = true;
 		detector.metalDetectorModeOn = true;

@@ -45,6 +45,8 @@ public class XMLGiftCatalogProvider : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
+        // A new Loading level (a restart) reads the catalogue afresh instead of adding to the old one.
+        giftItems = new List<GiftItem>( );
         GameObject go = GameObject.Find( "AssetLoader" );
         if ( go != null )
         {

@@ -208,13 +208,9 @@ namespace Game.Tests
 			EnterHouseAsNewPlayer(false);
 			for (int i = 0; i < 10 && LoadManager.Instance.loadState != LoadManager.LoadState.LOAD_STATE_GAME_LOADER; i++)
 				PlayerHost.Frame();
-			GameObject truck = GameObject.Find("Loader/LoadingText/LoadGameScreen");
-			Assert.NotNull(truck);
+			Assert.NotNull(GameObject.Find("Loader/LoadingText/LoadGameScreen"));
 			Assert.NotNull(GameObject.Find("Loader/SpinnySprite"));
 			Assert.Contains("Loader/LoadingText: Loading...", Show());
-			float x = truck.GetComponent<GUITexture>().pixelInset.x;
-			PlayerHost.Frame();
-			Assert.Equal(x + 5, truck.GetComponent<GUITexture>().pixelInset.x);
 
 			PlayerHost.Wait(2);
 

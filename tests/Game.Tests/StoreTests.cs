@@ -56,14 +56,13 @@ namespace Game.Tests
 			s += " player " + player.transform.position;
 			var cam = Model.CurrentCharacter.playerControls.cam;
 			s += " cam " + cam.transform.position;
-			int n = 0;
-			for (int x = 1600; x < 2800 && n < 40; x += 64)
-			for (int z = 1600; z < 2800 && n < 40; z += 64)
-			{
-				bed.transform.position = new Vector3(x, 0, z);
-				Vector3 sp = cam.WorldToScreenPoint(new Vector3(x, 0, z));
-				if (sp.x > 0 && sp.x < 960 && sp.y > 0 && sp.y < 640 && grid.IsPlaceable(bed)) { n++; s += " | " + x + "," + z + " -> " + cam.WorldToScreenPoint(new Vector3(x, 0, z)) + " cell " + grid.TranslateToCell(x, z).floorType; }
-			}
+			Run("touch 643.9 56.6");
+			PlayerHost.Frame();
+			var hg = GameObject.Find("HouseGame").GetComponent<HouseGame>();
+			var f = typeof(HouseGame).GetField("editState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			s += " after touch bed " + bed.transform.position + " placeable " + grid.IsPlaceable(bed) + " state " + f.GetValue(hg);
+			Ray r = cam.ScreenPointToRay(new Vector3(643.9f, 56.6f, 0)); RaycastHit h; Physics.Raycast(r, out h);
+			s += " hit " + h.transform.name + " at " + h.point;
 			Assert.True(false, s);
 		}
 	}
