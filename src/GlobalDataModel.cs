@@ -672,6 +672,11 @@ public class GlobalDataModel : MonoBehaviour
 		TimedActionManager.instance.Dispose();
 		// The next player's gardens start from an empty plot registry.
 		GardenPlotManager.Instance.Dispose();
+		// The old house's item manager holds the old grid and household; the next house makes its own.
+		if (EquipedHouseholdItemManager.hasInstance())
+		{
+			EquipedHouseholdItemManager.instance.Dispose();
+		}
 
 		// The panel stubs of the old levels go away; LoginCreate registers its own again.
 		AFUIPanelLoader.instance.Dispose();

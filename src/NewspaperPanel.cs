@@ -62,7 +62,7 @@ public class NewspaperPanel : AFUIPanel
 
 	private void OnDoneButtonPressed()
 	{
-		Dismiss();
+		UIPanelManager.instance.Dismiss();
 
 		if (globalDataModel.SeenNewspaperOnce == false)
 		{
@@ -112,7 +112,7 @@ public class NewspaperPanel : AFUIPanel
 			int count = 0;
 			foreach(XMLNode childNode in itemList)
 			{
-				if(childNode.name == "item")
+				if(childNode.name == "item" && count < headlines.Length)
 				{
 					UIBtnWWW itemButton = headlines[count];
 					if (itemButton)

@@ -123,6 +123,7 @@ public class PurchaseController : System.IDisposable
 			globalDataModel.PurchaseItem(purchaseItemCompleteResultHandler, i_item, i_character);
 		} else
 		{
+			EZGUIController.AddPopup("Not Enough Money", "\n\n\nSorry, you need " + i_item.price + " coins\nto buy " + i_item.name + ".");
 			Debug.LogWarning("Error: was able to purchase item without enough money to do so.  Make sure this is handled before you get here.");
 		}
 	}

@@ -163,12 +163,6 @@ public class StoreScreen : AFUIPanel
 		if (item == null)
 			return;
 
-		if (!globalDataModel.houseHold.CanAffordToSpend(item.price))
-		{
-			EZGUIController.AddPopup("Not Enough Coins", "\n\nYou need " + item.price + " coins to buy " + item.name + ".");
-			return;
-		}
-
 		// A placed item counts against the house's item limit.
 		HouseholdStoreItem householdItem = item as HouseholdStoreItem;
 		if (householdItem != null && householdItem.allowPlacement

@@ -82,6 +82,10 @@ namespace Game.Tests
 		public void FireStartsAFireAndABurstPipeCannotJoinIt()
 		{
 			OpenDebugPanel();
+			// A new household has neither the stove a fire needs nor the sink a burst pipe needs: bought ones.
+			PurchaseController.instance.equipItem(410030);
+			PurchaseController.instance.equipItem(410032);
+			PlayerHost.Frame();
 
 			Run("tap op-j");
 			Assert.True(House().hasDisaster(DisasterType.FIRE));

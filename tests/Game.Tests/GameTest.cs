@@ -7,13 +7,17 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Every test starts from a reset host and server, booted at the Loading level.
+	// Every test starts from a reset host, server and sign-in service, with the game's own singletons
+	// that outlive a level let go, booted at the Loading level.
 	public abstract class GameTest
 	{
 		protected GameTest()
 		{
 			GameServer.Reset();
+			SocialSignIn.Reset();
 			AFUIPanelLoader.instance.Dispose();
+			TimedActionManager.instance.Dispose();
+			GardenPlotManager.Instance.Dispose();
 			PlayerHost.Boot();
 		}
 

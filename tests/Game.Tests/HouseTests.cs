@@ -84,6 +84,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANewPlayerAfterStartingOverGetsTheirOwnHouseOnTheNewGrid()
+		{
+			NewPlayer.EnterHouse("alice");
+			NewPlayer.Model.houseHold.AddToBankBalance(500);
+			NewPlayer.Model.StartOver();
+
+			NewPlayer.EnterHouse("bob");
+
+			Assert.False(Grid.TranslateToCell(2080, 2016).empty);
+			Assert.Contains("HUD/TopBar/Coins: 0\n", Run("show"));
+		}
+
+		[Fact]
 		public void ThePlayerStandsAtTheLayoutsCharacterStartReference()
 		{
 			NewPlayer.EnterHouse("alice");

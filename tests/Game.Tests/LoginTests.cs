@@ -143,7 +143,7 @@ namespace Game.Tests
 			ServerHousehold household = GameServer.Instance.GetHousehold(GameServer.Instance.GetAccount("carol").HouseholdId);
 			CharacterData character = GameServer.Instance.GetCharacter(Assert.Single(household.CharacterIds)).Data;
 			Assert.Equal("carol", character.Name);
-			Assert.Equal((int)eCareerType.FASHION, character.CurrentCareer.CareerType);
+			Assert.Equal((int)CareerType.eCareerType.FASHION, character.CurrentCareer.CareerType);
 			Assert.Equal("HouseGame", Application.loadedLevelName);
 		}
 

@@ -10,27 +10,6 @@ namespace Game.Tests
 	{
 		private const string Hud = "HUD/TopRight/QuestCount: ";
 
-		// Creates an account and a character, and waits in the new player's house.
-		private static void EnterHouse()
-		{
-			PlayerHost.Wait(3);
-			Run("tap CreateAccountButton");
-			PlayerHost.Wait(1);
-			Run("type UserNameEntry quester");
-			Run("type PasswordEntry secret12");
-			Run("type VerifyPasswordEntry secret12");
-			Run("type EmailEntry q@example.com");
-			Run("tap CreateButton");
-			PlayerHost.Wait(2);
-			Run("tap CenterButton");
-			PlayerHost.Wait(2);
-			Run("type NameEntry Quinn");
-			Run("tap AcceptButton");
-			PlayerHost.Wait(2);
-			Run("tap Art");
-			PlayerHost.Wait(5);
-		}
-
 		private static int ServerQuestValue(long questId)
 		{
 			ServerHousehold household = GameServer.Instance.GetHousehold(GameServer.Instance.GetAccount("quester").HouseholdId);
@@ -41,7 +20,7 @@ namespace Game.Tests
 		[Fact]
 		public void MarryingFinishesTheMarriageQuestAndTheHudCountDrops()
 		{
-			EnterHouse();
+			NewPlayer.EnterHouse("quester");
 			Assert.Contains(Hud + "12", Show());
 
 			Run("tap StatsButton");
@@ -56,7 +35,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnActionCountsTowardsEveryQuestOfItsCodeUpToEachTarget()
 		{
-			EnterHouse();
+			NewPlayer.EnterHouse("quester");
 
 			QuestManager.instance.HandleQuestRelatedAction(QuestActionType.PURCHASE, null);
 			QuestManager.instance.HandleQuestRelatedAction(QuestActionType.PURCHASE, null);
@@ -75,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void ATabShowsItsQuestsAndATappedQuestItsProgress()
 		{
-			EnterHouse();
+			NewPlayer.EnterHouse("quester");
 			QuestManager.instance.HandleQuestRelatedAction(QuestActionType.PURCHASE, null);
 			UIPanelManager.instance.BringIn("QuestsPanel");
 			Run("tap StartButton");
@@ -87,7 +66,7 @@ namespace Game.Tests
 			Assert.Contains("QuestListItem(Clone)#1/Background: Shop for the Home", shown);
 			Assert.Contains("QuestListItem(Clone)#4/Background: Furnish the House", shown);
 			Assert.DoesNotContain("Get Married", shown);
-			Assert.Equal(2, GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>().CurrentDreamQuest);
+			Assert.Equal(2, NewPlayer.Model.CurrentDreamQuest);
 
 			Run("tap QuestListItem(Clone)#1/Background");
 			shown = Show();
@@ -98,7 +77,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFinishedQuestIsTickedInTheList()
 		{
-			EnterHouse();
+			NewPlayer.EnterHouse("quester");
 			QuestManager.instance.HandleQuestRelatedAction((int)QuestActionCounters.MARRIAGE);
 			UIPanelManager.instance.BringIn("QuestsPanel");
 			Run("tap StartButton");
@@ -112,7 +91,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheNewspaperShowsTheFeedsHeadlinesAndOnlyTheFirstCloseBringsInTheQuests()
 		{
-			EnterHouse();
+			NewPlayer.EnterHouse("quester");
 			int errors = PlayerHost.ErrorCount;
 			UIPanelManager.instance.BringIn("NewspaperPanel");
 			PlayerHost.Frame();
@@ -148,7 +127,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnUnreadableFeedLeavesTheHeadlinesHidden()
 		{
-			EnterHouse();
+			NewPlayer.EnterHouse("quester");
 			string feed = Settings.NEWS_FEED_URL;
 			Settings.NEWS_FEED_URL = "NoSuchFeed.xml";
 			int errors = PlayerHost.ErrorCount;

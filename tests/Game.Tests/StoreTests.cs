@@ -61,8 +61,10 @@ namespace Game.Tests
 			var hg = GameObject.Find("HouseGame").GetComponent<HouseGame>();
 			var f = typeof(HouseGame).GetField("editState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 			s += " after touch bed " + bed.transform.position + " placeable " + grid.IsPlaceable(bed) + " state " + f.GetValue(hg);
-			Ray r = cam.ScreenPointToRay(new Vector3(643.9f, 56.6f, 0)); RaycastHit h; Physics.Raycast(r, out h);
-			s += " hit " + h.transform.name + " at " + h.point;
+			Run("hold 643.9 56.6 807.8 56.6");
+			PlayerHost.Frame();
+			s += " after hold bed " + bed.transform.position + " placeable " + grid.IsPlaceable(bed) + " state " + f.GetValue(hg) + " cam2 " + hg.cam2.enabled;
+			s += " cell old " + grid.TranslateToCell(2048, 1856).empty + " new " + grid.TranslateToCell(bed.transform.position.x, bed.transform.position.z).empty;
 			Assert.True(false, s);
 		}
 	}
