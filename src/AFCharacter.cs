@@ -92,9 +92,11 @@ public class AFCharacter : MonoBehaviour
 		{
 			return;
 		}
-		List<Vector3> step = new List<Vector3>();
-		step.Add(new Vector3(cell.x, 0f, cell.y));
-		WalkAlong(step, null);
+		List<Vector3> way = _path.FindPath(transform.position, new Vector3(cell.x, 0f, cell.y));
+		if (way != null)
+		{
+			WalkAlong(way, null);
+		}
 	}
 
 	private void Update()

@@ -1,8 +1,8 @@
 /*
  * Turns a camera rig about the vertical axis. CameraPivot is the transform the camera hangs from;
  * yawRotationTarget is the heading (degrees about y) the pivot turns toward, by yawRotationSpeed
- * degrees a second, keeping the pivot's tilt; it starts as the heading the pivot has. On Camera2 and, through CharacterControls, on every
- * character's own camera rig.
+ * degrees a second, keeping the pivot's tilt; it starts as the heading the pivot has. On Camera2
+ * and, through CharacterControls, on every character's own camera rig.
  */
 using UnityEngine;
 

@@ -4,14 +4,15 @@
  * cell, or to the item tapped, which it then uses by the item's clickAction (XMLData's items text).
  * An item struck by a disaster brings up the disaster's repair dialog instead; a vehicle is driven
  * (repair), a garden plot tended (plantHarvest), the attic entered (enterAttic), the fridge opened
- * (openFridge). Any other action plays the model's clip of that name for its time and then takes
- * effect: the ActionBonusType of the action goes to the character (positives, energy) or to the
- * household (cleanliness); sweeping and raking clear the dirt pile (CleanUpDirtPile); cooking uses
- * one food; a child at the lemonade stand runs it and sells to each customer; the pet bowl is filled
- * from the pet food; the buried treasure of the metal-detector hunt is dug up for its reward.
- * Tapping another family member talks to it, tapping a pet plays with it. A family member the player
- * is not controlling cleans up by itself after standing idle a while (a child sweeps, the spouse
- * rakes). The rig's camera (CameraPivot, cam, zoomCamera) follows the character.
+ * (openFridge), the metal detector taken up (startTreasureHunt). Any other action plays the model's
+ * clip of that name for its time and then takes effect: the ActionBonusType of the action goes to
+ * the character (positives, energy) or to the household (cleanliness); sweeping and raking clear the
+ * dirt pile (CleanUpDirtPile); cooking uses one food; a child at the lemonade stand runs it and sells
+ * to each customer; the pet bowl is filled from the pet food; the buried treasure of the
+ * metal-detector hunt is dug up for its reward. Tapping another family member talks to it, tapping a
+ * pet plays with it. A family member the player is not controlling cleans up by itself after
+ * standing idle a while (a child sweeps, the spouse rakes). The rig's camera (CameraPivot, cam,
+ * zoomCamera) follows the character.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -517,6 +518,9 @@ public class CharacterControls : CameraControl
 			case "enterAttic":
 				idle();
 				AtticGameLauncher.instance.enterModeFromHouse();
+				return;
+			case "startTreasureHunt":
+				startTreasureHunt();
 				return;
 			case "openFridge":
 				idle();

@@ -37,6 +37,9 @@ public class GlobalDataModel : MonoBehaviour
 	{
 		weatherManager = new WeatherManager();
 		weatherManager.init();
+		// The item states (quest progress, fuel, gardens) kept so far belong to the model before
+		// this one (StartOver makes a new model); the next use starts afresh with this one.
+		ItemStateManager.instance.Dispose();
 	}
 	private bool _householdOnServer = false;
 	private bool _seenNewspaperOnce = false;

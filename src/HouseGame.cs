@@ -1143,8 +1143,8 @@ public class HouseGame : MonoBehaviour
             EquippedHouseholdItem soldItem = EquipedHouseholdItemManager.instance.FindItemByInstance(selectedItem.GetInstanceID());
             EquipedHouseholdItemManager.instance.removeEquippedItem(EquipedHouseholdItemManager.instance.FindItemByInstance(
                 selectedItem.GetInstanceID()), true);
-            // a bought item sells for its price (one the family got for nothing is not owned)
-            if (soldItem != null && !soldItem.zeroCost && globalDataModel.Player.OwnedItems.Remove(soldItem.uid))
+            // a bought item sells for its price (one the family got for nothing is not owned); an applied attribute is used up
+            if (soldItem != null && !soldItem.zeroCost && globalDataModel.Player.OwnedItems.Remove(soldItem.uid) && !attributeAcceptable)
                 globalDataModel.SellItem(soldItem.uid, XMLStoreItemProvider.findItemByUID(soldItem.uid).price);
             selectedItem = null;
             editState = WAITING;

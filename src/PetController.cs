@@ -130,6 +130,11 @@ public class PetController {
 
 	public void PlaceFish()
 	{
+		// a new house's build destroyed the fish with the old house's items: it gets a new one
+		if (_fish == null && (object)_fish != null)
+		{
+			CreateFish();
+		}
 		if (_fish != null)
 		{
 			_fish.transform.position = GetFishStartReference();

@@ -22,7 +22,8 @@ public class PurchaseController : System.IDisposable
 	
 	public static PurchaseController instance  {
 		get {
-			if (_instance == null) {
+			// a house scene loaded since (or a new data model after a log-out) gets a new controller
+			if (_instance == null || _instance.globalDataModel == null || _instance.soundFXManager == null) {
 				_instance = new PurchaseController();
 			}
 			return _instance;

@@ -12,6 +12,7 @@ public class ZoomCamera : MonoBehaviour
 	public float zoomRate = 30f;
 	public float minZoom = 60f;
 	public float maxZoom = 2000f;
+	public float mainCameraZoomOffset = 310f;
 
 	private Vector3 _direction = new Vector3(0f, 0f, -1f);
 
@@ -45,11 +46,13 @@ public class ZoomCamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the zoom (kept in range) and moves the camera there at once.
+	/// Sets a character camera's zoom from the figure HouseGame passes when it switches characters:
+	/// the last character's zoom plus mainCameraZoomOffset, so the new character's camera keeps that
+	/// distance. Kept in range, applied at once.
 	/// </summary>
 	public void SetZoomForMainCamera(float newZoom)
 	{
-		zoom = newZoom;
+		zoom = newZoom - mainCameraZoomOffset;
 		Apply();
 	}
 

@@ -6,51 +6,29 @@ namespace Game.Tests
 	// Issue 17: the debug panel and console, the tutorial and thanks pages, the coin packs, the loading screen.
 	public class DebugTests : GameTest
 	{
-		private const string Hud = "House GUI/EZGui Camera/Screen Placement/HUD/";
-
-		// The managers kept from an earlier test's house, which a new session starts without (as StartOver leaves them).
+		// An earlier test's house leaves its item manager behind (as HouseTests notes).
 		public DebugTests()
 		{
-			TimedActionManager.instance.Dispose();
-			GardenPlotManager.Instance.Dispose();
-		}
-
-		// A new player: account, character and career through the login screens, until the house is up.
-		private static void EnterHouseAsNewPlayer(bool waitForHouse = true)
-		{
-			PlayerHost.Wait(1);
-			Run("tap CreateAccountButton");
-			Run("type UserNameEntry bex");
-			Run("type PasswordEntry pw");
-			Run("type VerifyPasswordEntry pw");
-			Run("type EmailEntry bex@example.com");
-			Run("tap CreateButton");
-			PlayerHost.Wait(1);
-			Run("tap CenterButton");
-			Run("type NameEntry Bex");
-			Run("tap AcceptButton");
-			PlayerHost.Wait(1);
-			Run("tap Computing");
-			if (waitForHouse)
-				PlayerHost.Wait(2);
+			if (EquipedHouseholdItemManager.hasInstance())
+				EquipedHouseholdItemManager.instance.Dispose();
 		}
 
 		private static Household House()
 		{
-			return GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>().houseHold;
+			return NewPlayer.Model.houseHold;
 		}
 
 		private static void OpenDebugPanel()
 		{
-			EnterHouseAsNewPlayer();
+			NewPlayer.EnterHouse("bex");
 			Assert.Equal("", Run("tap DebugButton"));
 		}
 
 		[Fact]
 		public void TheHudsDebugButtonOpensTheDebugPanelWithTheVersionAndPageOne()
 		{
-			EnterHouseAsNewPlayer();
-			HUDController hud = GameObject.Find(Hud.TrimEnd('/')).GetComponent<HUDController>();
+			NewPlayer.EnterHouse("bex");
+			HUDController hud = GameObject.Find("House GUI/EZGui Camera/Screen Placement/HUD").GetComponent<HUDController>();
 			hud.ShowDebugButtonOverride(false);
 			Assert.StartsWith("error", Run("tap DebugButton"));
 
@@ -152,7 +130,9 @@ namespace Game.Tests
 				Assert.Equal("hello\nconsole\nconsole logging removed", Run("console stoplog console").Trim());
 
 				Logger.Log("gone");
-				Assert.StartsWith("error in usage.", Run("console stoplog"));
+				string answer = Run("console stoplog");
+				Assert.StartsWith("error in usage.", answer);
+				Assert.DoesNotContain("gone", answer);
 			}
 			finally
 			{
@@ -193,7 +173,7 @@ namespace Game.Tests
 		[Fact]
 		public void ACoinPackPurchaseIsRefusedAsNotPaid()
 		{
-			EnterHouseAsNewPlayer();
+			NewPlayer.EnterHouse("bex");
 			Assert.True(LoadManager.IsIAPInit());
 			int before = House().BankBalance;
 
@@ -209,7 +189,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheLoadingTextSpinnerAndTruckShowWhileTheHouseLoads()
 		{
-			EnterHouseAsNewPlayer(false);
+			NewPlayer.ReachCareerChoice("bex");
+			Run("tap Computing");
 			for (int i = 0; i < 10 && LoadManager.Instance.loadState != LoadManager.LoadState.LOAD_STATE_GAME_LOADER; i++)
 				PlayerHost.Frame();
 			Assert.NotNull(GameObject.Find("Loader/LoadingText/LoadGameScreen"));
@@ -226,7 +207,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTutorialPagesForwardAndBackFromItsFirstPage()
 		{
-			EnterHouseAsNewPlayer();
+			NewPlayer.EnterHouse("bex");
 			Assert.Contains("panel: Panels -> TutorialPanel-1", Show());
 
 			Run("tap NextButton");
@@ -242,7 +223,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThanksLeadsANewPlayerIntoTheTutorial()
 		{
-			EnterHouseAsNewPlayer();
+			NewPlayer.EnterHouse("bex");
 			UIPanelManager.instance.BringIn("ThanksBraveBexPanel");
 			PlayerHost.Frame();
 

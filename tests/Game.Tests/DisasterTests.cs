@@ -17,8 +17,13 @@ namespace Game.Tests
 		// A new player (bob) in the house, with coins and a stove bought in the store.
 		private void MoveInWithStove(int coins)
 		{
-			// a singleton that would still hold the data model of an earlier test
+			// singletons an earlier test's house left behind, holding its data model
 			TimedActionManager.instance.Dispose();
+			ItemStateManager.instance.Dispose();
+			if (EquipedHouseholdItemManager.hasInstance())
+			{
+				EquipedHouseholdItemManager.instance.Dispose();
+			}
 			string[] commands = {
 				"wait 2", "tap CreateAccountButton", "wait 1",
 				"type UserNameEntry bob", "type PasswordEntry secret1", "type VerifyPasswordEntry secret1", "type EmailEntry bob@example.com",

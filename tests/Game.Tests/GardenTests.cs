@@ -1,46 +1,184 @@
+using System;
+using BraveBexMobile.WebServices.ReturnObjects.Structs;
+using BraveBexMobile.WebServices.ServiceProxies;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+	// Issue 11: a garden bought in the store and put down in the yard; its plot 3 used by the player as a touch on it does.
+	// A plant's age runs by the wall clock: time passing is its plot record's planted and watered times moved back.
 	public class GardenTests : GameTest
 	{
-		[Fact]
-		public void Probe()
+		private const string Popup = "EZGUIController/PopupPanel/";
+
+		private static GlobalDataModel Model
 		{
-			PlayerHost.Wait(1);
-			Run("tap CreateAccountButton");
-			Run("type UserNameEntry gina");
-			Run("type PasswordEntry secret");
-			Run("type VerifyPasswordEntry secret");
-			Run("type EmailEntry gina@example.com");
-			Run("tap CreateButton");
-			PlayerHost.Wait(1);
-			Run("tap CenterButton");
-			PlayerHost.Wait(1);
-			Run("type NameEntry Gina");
-			Run("tap AcceptButton");
-			PlayerHost.Wait(1);
-			Run("tap Computing");
-			PlayerHost.Wait(3);
-			Run("tap DoneButton");
-			var gdm = GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>();
-			gdm.houseHold.AddToBankBalance(1000);
-			Run("tap StoreButton"); Run("tap HouseholdButton"); Run("tap Outdoor"); Run("tap Item410156");
-			PlayerHost.Wait(0.5f);
-			var garden = GameObject.Find("House Architecture/Items/AFItem_Outdoor_Garden_Four_Plot");
-			var grid = GameObject.Find("House Architecture").GetComponent<Grid>();
-			string s = "garden " + garden.transform.position + " placeable " + grid.IsPlaceable(garden);
-			var cam = gdm.CurrentCharacter.playerControls.cam;
-			s += " cam " + cam.transform.position + " screen " + cam.WorldToScreenPoint(garden.transform.position);
-			s += " plot1 " + cam.WorldToScreenPoint(garden.transform.Find("1").position);
-			s += " player " + GameObject.Find("HouseControls/Player").transform.position;
-			s += " farmid " + garden.GetComponent<GardenFarm>().GardenID;
-			foreach (var w in new[]{ new Vector3(2700,0,2080), new Vector3(2650,0,1900), new Vector3(2700,0,2300), new Vector3(2400,0,1700), new Vector3(1700,0,1700), new Vector3(2650,0,2000)}) {
-				garden.transform.position = w;
-				s += "\n" + w + " placeable " + grid.IsPlaceable(garden) + " screen " + cam.WorldToScreenPoint(w);
+			get { return GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>(); }
+		}
+
+		private static GardenPlot Plot
+		{
+			get { return GameObject.Find("House Architecture/Items/AFItem_Outdoor_Garden_Four_Plot/3").GetComponent<GardenPlot>(); }
+		}
+
+		private static ServerHousehold ServerHome
+		{
+			get { return GameServer.Instance.GetHousehold(GameServer.Instance.GetAccount("gina").HouseholdId); }
+		}
+
+		// A new player (gina) in the house with the coins given besides the garden's price, the garden bought and put
+		// down in the yard, and a touch on its empty plot 3: the player walks there and the seed choice opens.
+		private static void OpenAnEmptyPlot(int coins)
+		{
+			string[] commands = {
+				"wait 1", "tap CreateAccountButton", "type UserNameEntry gina", "type PasswordEntry secret",
+				"type VerifyPasswordEntry secret", "type EmailEntry gina@example.com", "tap CreateButton", "wait 1",
+				"tap CenterButton", "wait 1", "type NameEntry Gina", "tap AcceptButton", "wait 1", "tap Computing", "wait 3",
+				"tap DoneButton"
+			};
+			foreach (string command in commands)
+			{
+				Run(command);
 			}
-			Assert.True(false, s);
+			// the controller would still hold the data model of an earlier test
+			PlantAndHarvestController.instance.Dispose();
+			Model.houseHold.AddToBankBalance(400 + coins);
+			foreach (string command in new[] { "tap StoreButton", "tap HouseholdButton", "tap Outdoor", "tap Item410156", "wait 0.5",
+				"touch 860 240", "tap ExitButton", "wait 0.5", "touch 811 274", "wait 8" })
+			{
+				Run(command);
+			}
+			Assert.Equal("SeedTypeSelectionPanel", UIPanelManager.instance.CurrentPanel.name);
+			Assert.Equal(coins, Model.houseHold.BankBalance);
+		}
+
+		// A touch on plot 3 from where the player stands beside the garden.
+		private static void UseThePlot()
+		{
+			Run("touch 532 356");
+			PlayerHost.Wait(3);
+		}
+
+		private static void PlantACarrot()
+		{
+			Run("tap VegetablesButton");
+			Run("tap CarrotPurchaseButton");
+			Run("tap RightButton");
+			PlayerHost.Wait(0.5f);
+		}
+
+		// Time passes for the plant in plot 3; the garden's next check (every 5 seconds) finds its state.
+		private static void Age(TimeSpan time)
+		{
+			GardenPlotData plot = Model.houseHold.gardenPlots.Find(p => p.Position == 3);
+			plot.PlantedTime -= time;
+			plot.WateredTime -= time;
+			PlayerHost.Wait(5.1f);
+		}
+
+		private static void GrowACarrot()
+		{
+			OpenAnEmptyPlot(100);
+			PlantACarrot();
+			Age(TimeSpan.FromHours(2).Add(TimeSpan.FromSeconds(1)));
+			UseThePlot();
+			Assert.Equal("HarvestOrSellPanel", UIPanelManager.instance.CurrentPanel.name);
+		}
+
+		[Fact]
+		public void PlantingTakesTheSeedsPriceAndStartsGrowthOnTheServer()
+		{
+			OpenAnEmptyPlot(100);
+
+			Run("tap VegetablesButton");
+			Run("tap CarrotPurchaseButton");
+			string shown = Show();
+			Assert.Contains(Popup + "Title: ARE YOU SURE?", shown);
+			Assert.Contains("Spend 10 to plant a", shown);
+			Run("tap RightButton");
+			PlayerHost.Wait(0.5f);
+
+			Assert.Equal(90, Model.houseHold.BankBalance);
+			Assert.Equal(GardenPlot.State.Planted, Plot.PlotState);
+			GardenPlotData stored = Assert.Single(ServerHome.GardenPlots);
+			Assert.Equal(PlantSeedType.CARROT.typeID, stored.PlotType);
+			Assert.Equal(3, stored.Position);
+			Assert.True(Plot.PlotID > 0);
+			UseThePlot();
+			Assert.Contains("This Carrot will be finished growing in:\\n\\n1 hours 59 minutes", Show());
+		}
+
+		[Fact]
+		public void APlantIsGrownAfterItsGrowTimeWiltsAfterItsWiltTimeAndRevivesWithWater()
+		{
+			OpenAnEmptyPlot(100);
+			PlantACarrot();
+
+			Age(TimeSpan.FromHours(1));
+			Assert.Equal(GardenPlot.State.Seedling, Plot.PlotState);
+			Age(TimeSpan.FromHours(1).Add(TimeSpan.FromSeconds(1)));
+			Assert.Equal(GardenPlot.State.Grown, Plot.PlotState);
+			Age(TimeSpan.FromDays(1).Subtract(TimeSpan.FromMinutes(1)));
+			Assert.Equal(GardenPlot.State.Grown, Plot.PlotState);
+			Age(TimeSpan.FromMinutes(1));
+			Assert.Equal(GardenPlot.State.VegetableWilted, Plot.PlotState);
+
+			UseThePlot();
+			Assert.Equal("VegetableMaintenancePanel", UIPanelManager.instance.CurrentPanel.name);
+			Run("tap ReviveCarrotButton");
+			PlayerHost.Wait(0.5f);
+			Assert.Equal(GardenPlot.State.Grown, Plot.PlotState);
+			Assert.InRange((DateTime.UtcNow - Assert.Single(ServerHome.GardenPlots).WateredTime).TotalSeconds, 0, 10);
+		}
+
+		[Fact]
+		public void HarvestingAddsTheFoodValueAndClearsThePlot()
+		{
+			GrowACarrot();
+			int food = Model.houseHold.FoodSupply;
+
+			Run("tap HarvestCarrotButton");
+			PlayerHost.Wait(0.5f);
+
+			Assert.Equal(food + 2, Model.houseHold.FoodSupply);
+			Assert.Contains(Popup + "Title: Homegrown Goodness!", Show());
+			Assert.Equal(GardenPlot.State.Empty, Plot.PlotState);
+			Assert.Equal(0, Assert.Single(ServerHome.GardenPlots).PlotType);
+			Assert.Equal(90, Model.houseHold.BankBalance);
+		}
+
+		[Fact]
+		public void SellingAddsTheSaleValueAndClearsThePlot()
+		{
+			GrowACarrot();
+			int food = Model.houseHold.FoodSupply;
+
+			Run("tap SellCarrotButton");
+			PlayerHost.Wait(0.5f);
+
+			Assert.Equal(110, Model.houseHold.BankBalance);
+			Assert.Contains(Popup + "Title: SOLD", Show());
+			Assert.Equal(GardenPlot.State.Empty, Plot.PlotState);
+			Assert.Equal(food, Model.houseHold.FoodSupply);
+		}
+
+		[Fact]
+		public void PlantingWithoutTheMoneyShowsTheSorryPopupAndChangesNothing()
+		{
+			OpenAnEmptyPlot(5);
+
+			Run("tap VegetablesButton");
+			Run("tap CarrotPurchaseButton");
+			PlayerHost.Wait(0.5f);
+
+			string shown = Show();
+			Assert.Contains(Popup + "Title: SORRY", shown);
+			Assert.Contains("You can't afford to plant this right now.", shown);
+			Assert.DoesNotContain("ARE YOU SURE?", shown);
+			Assert.Equal(5, Model.houseHold.BankBalance);
+			Assert.Equal(GardenPlot.State.Empty, Plot.PlotState);
+			Assert.Empty(ServerHome.GardenPlots);
 		}
 	}
 }

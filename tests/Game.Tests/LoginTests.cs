@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Reflection;
 using BraveBexMobile.WebServices.ReturnObjects.Structs;
 using BraveBexMobile.WebServices.ServiceProxies;
@@ -64,7 +63,7 @@ namespace Game.Tests
 			Assert.Contains(Popup + "Title: Sorry", shown);
 			Assert.Contains("An update is required.", shown);
 			Assert.Contains(GameServer.Instance.UpdateInstructions, shown);
-			Assert.DoesNotContain("Button:", shown.Split('\n').Where(line => line.StartsWith(Popup)).Aggregate("", (a, b) => a + b));
+			Assert.DoesNotContain(shown.Split('\n'), line => line.StartsWith(Popup) && line.Contains("Button:"));
 			Assert.DoesNotContain("-> LoginPanel", shown);
 		}
 

@@ -8,9 +8,14 @@ namespace Game.Tests
 {
 	public class MinigameTests : GameTest
 	{
+		// The work wait and the house's item manager outlive a reboot of the host; each test's player starts with new ones.
 		public MinigameTests()
 		{
 			TimedActionManager.instance.Dispose();
+			if (EquipedHouseholdItemManager.hasInstance())
+			{
+				EquipedHouseholdItemManager.instance.Dispose();
+			}
 		}
 
 		// A new account's player of that career, waiting in the house with the tutorial closed.
@@ -41,6 +46,7 @@ namespace Game.Tests
 			Run("tap CareerGame");
 			Assert.Equal("", Run("tap PlayNow"));
 			Assert.Equal("", Run("tap PlayNowButton"));
+			PlayerHost.Frame();
 			return Object.FindObjectOfType<T>();
 		}
 
@@ -78,6 +84,7 @@ namespace Game.Tests
 			Assert.EndsWith("Coins: " + coins, Coins());
 			Assert.Contains("panel: Panels -> (none)", Show());
 			Assert.False(EZGUIController.minigameActive);
+			Assert.Equal(0, PlayerHost.ErrorCount);
 		}
 
 		[Fact]
@@ -173,7 +180,6 @@ namespace Game.Tests
 			{
 				for (int column = 0; column < columns; column++)
 				{
-					System.Console.WriteLine("DBG " + puzzle.cameraToUse + " " + puzzle.transform.childCount + " " + string.Join(",", Enumerable.Range(0, puzzle.transform.childCount).Select(i => puzzle.transform.GetChild(i).name)));
 					Transform piece = puzzle.transform.Find(columns + "x" + rows + (char)('A' + column) + (row + 1));
 					Vector3 place = puzzle.transform.TransformPoint(new Vector3(
 						-puzzle.boardSize.x / 2 + (column + 0.5f) * puzzle.boardSize.x / columns,
