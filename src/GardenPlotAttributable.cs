@@ -1,6 +1,7 @@
 /*
  * Lets a garden plot take a seed attribute (a HouseAttribute naming a plant seed, e.g. "Carrot"): an
- * empty plot accepts it and is planted with that seed, as the garden's seed panels plant it.
+ * empty plot accepts it and is planted with that seed, as the garden's seed panels plant it. It sits
+ * on the plot's seed bed, a child of the plot.
  */
 using UnityEngine;
 using BraveBexMobile.Game.AFAttributes;
@@ -11,7 +12,7 @@ public class GardenPlotAttributable : MonoBehaviour, IAFAttributable
 
 	public bool WillAcceptAttribute(IAFAttribute attribute)
 	{
-		GardenPlot plot = GetComponent<GardenPlot>();
+		GardenPlot plot = transform.parent.GetComponent<GardenPlot>();
 		// only the plots of a placed garden have records to plant in
 		return plot != null && plot.PlotID != 0 && plot.PlotState == GardenPlot.State.Empty && SeedOf(attribute) != null;
 	}
@@ -21,7 +22,7 @@ public class GardenPlotAttributable : MonoBehaviour, IAFAttributable
 		bool applied = WillAcceptAttribute(attribute);
 		if (applied)
 		{
-			GetComponent<GardenPlot>().PlantSeed(SeedOf(attribute), true);
+			transform.parent.GetComponent<GardenPlot>().PlantSeed(SeedOf(attribute), true);
 		}
 		if (OnAttributeApplication != null)
 		{

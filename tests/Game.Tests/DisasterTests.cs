@@ -14,11 +14,10 @@ namespace Game.Tests
 			get { return _gdm.houseHold; }
 		}
 
-		// A new player (bob) in the house, with coins and a stove bought in the store.
+		// A new player (bob) in the house, with the coins given and a stove bought in the store.
 		private void MoveInWithStove(int coins)
 		{
 			// singletons an earlier test's house left behind, holding its data model
-			TimedActionManager.instance.Dispose();
 			ItemStateManager.instance.Dispose();
 			if (EquipedHouseholdItemManager.hasInstance())
 			{
@@ -38,8 +37,10 @@ namespace Game.Tests
 			PurchaseController.instance.Dispose();
 			Home.AddToBankBalance(600 + coins);
 			PlayerHost.Wait(0.2f);
-			PurchaseController.instance.purchaseItem(XMLStoreItemProvider.findItemByUID(410030));
-			PlayerHost.Wait(0.5f);
+			foreach (string command in new string[] { "tap StoreButton", "tap HouseholdButton", "tap Appliances", "tap Item410030", "wait 0.5", "tap BackButton", "tap CloseButton" })
+			{
+				Assert.Equal("", Run(command));
+			}
 			Assert.Equal(coins, Home.BankBalance);
 		}
 

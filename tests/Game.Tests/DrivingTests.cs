@@ -1,17 +1,18 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class DrivingTests : GameTest
 	{
-		private readonly ITestOutputHelper _out;
+		private const long CAR = 430002;
+		// The four lanes' heights on the screen, top to bottom.
+		private static readonly float[] Lanes = { 240, 180, 120, 60 };
 
-		public DrivingTests(ITestOutputHelper output)
+		public DrivingTests()
 		{
-			_out = output;
 			TimedActionManager.instance.Dispose();
 			if (EquipedHouseholdItemManager.hasInstance())
 			{
@@ -19,24 +20,73 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void Explore()
+		// A new player in the house with fresh driving singletons, the car launched as the gate launches it and Play Now tapped.
+		private static void LaunchCar()
 		{
 			MinigameTests.EnterHouse("Computing");
 			DrivingGameLauncher.instance.Dispose();
 			ItemStateManager.instance.Dispose();
-			DrivingGameLauncher.instance.HandleVehicleClickAction("car", 430002);
-			PlayerHost.Frame(); PlayerHost.Frame(); PlayerHost.Frame();
-			_out.WriteLine(Show());
-			_out.WriteLine(Run("tap PlayNowButton"));
-			_out.WriteLine(Show());
-			_out.WriteLine(Run("tap SuperMarketButton"));
-			PlayerHost.Wait(5);
-			_out.WriteLine(Show());
-			foreach (var o in Object.FindObjectsOfType<ScrollingRoadObstacleObject>())
-				_out.WriteLine(o.name + " " + o.transform.localPosition + " hidden " + o.Hidden + " " + o.gameObject.activeSelf);
-			var v = Object.FindObjectOfType<VehicleController>();
-			_out.WriteLine("car " + v.transform.localPosition + " " + v.transform.position);
+			OpenCar();
+		}
+
+		private static void OpenCar()
+		{
+			DrivingGameLauncher.instance.HandleVehicleClickAction("car", CAR);
+			PlayerHost.Frame();
+			PlayerHost.Frame();
+			PlayerHost.Frame();
+			Assert.Equal("DrivingInstructionsPanel", UIPanelManager.instance.CurrentPanel.name);
+			Run("tap PlayNowButton");
+			Assert.Equal("ChooseDrivingDestinationPanel", UIPanelManager.instance.CurrentPanel.name);
+		}
+
+		private static VehicleController Car
+		{
+			get { return Object.FindObjectOfType<VehicleController>(); }
+		}
+
+		// The obstacles on the road ahead of the car, nearest first.
+		private static ScrollingRoadObstacleObject[] ObstaclesAhead()
+		{
+			VehicleController car = Car;
+			return Object.FindObjectsOfType(typeof(ScrollingRoadObstacleObject)).Cast<ScrollingRoadObstacleObject>()
+				.Where(o => !o.Hidden && o.x + o.width > car.transform.localPosition.x).OrderBy(o => o.x).ToArray();
+		}
+
+		private static void Touch(float x, float y)
+		{
+			Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}", x, y));
+		}
+
+		// Touches the road every tenth of a second, toward the lane the choice gives, until a panel comes in.
+		private static void Drive(System.Func<float> lane, float x)
+		{
+			for (int i = 0; i < 1500 && UIPanelManager.instance.CurrentPanel == null; i++)
+			{
+				Touch(x, lane());
+				PlayerHost.Wait(0.1f);
+			}
+		}
+
+		[Fact]
+		public void ADriveThatMeetsThreeObstaclesFailsAndUsesOneFuel()
+		{
+			LaunchCar();
+			Assert.Equal(5, ItemStateManager.instance.GetAvailableFuelForVehicleUID(CAR));
+
+			Run("tap GymButton");
+			Assert.Equal(4, ItemStateManager.instance.GetAvailableFuelForVehicleUID(CAR));
+			PlayerHost.Wait(4.1f);
+			// Into the lane of the nearest obstacle ahead.
+			Drive(() =>
+			{
+				ScrollingRoadObstacleObject next = ObstaclesAhead().FirstOrDefault();
+				return next == null ? 180 : next.transform.position.y + 320;
+			}, 100);
+
+			Assert.Equal("DrivingFailurePanel", UIPanelManager.instance.CurrentPanel.name);
+			Assert.Equal(3, Object.FindObjectsOfType(typeof(LifeIcon)).Cast<LifeIcon>().Count(l => l.GetComponent<PackedSprite>().CurState == 1));
+			Assert.Equal(0, PlayerHost.ErrorCount);
 		}
 	}
 }

@@ -8,10 +8,9 @@ namespace Game.Tests
 {
 	public class MinigameTests : GameTest
 	{
-		// The work wait and the house's item manager outlive a reboot of the host; each test's player starts with new ones.
+		// The house's item manager outlives a reboot of the host; each test's house starts with a new one.
 		public MinigameTests()
 		{
-			TimedActionManager.instance.Dispose();
 			if (EquipedHouseholdItemManager.hasInstance())
 			{
 				EquipedHouseholdItemManager.instance.Dispose();

@@ -331,5 +331,36 @@ namespace Game.Tests
 				Settings.MAX_ITEM_COUNT = limit;
 			}
 		}
+
+		[Fact]
+		public void ASeedPacketDroppedOnAnEmptyPlotPlantsItAndIsUsedUp()
+		{
+			EnterHouse(1000);
+			Buy("Outdoor", 410156);
+			Run("touch " + FreeSpot);
+			Run("tap ExitButton");
+			PlayerHost.Wait(0.1f);
+			// the free camera takes over the view, as a pan does
+			Run("drag 480 320 481 320");
+			PlayerHost.Wait(0.2f);
+
+			Buy("Outdoor", 410160);
+			Camera cam2 = GameObject.Find("HouseGame").GetComponent<HouseGame>().cam2;
+			GameObject plot = GameObject.Find("House Architecture/Items/AFItem_Outdoor_Garden_Four_Plot/3");
+			Vector3 p = cam2.WorldToScreenPoint(plot.transform.position + new Vector3(0, 32, 0));
+			Run("hold " + p.x + " " + p.y + " " + p.x + " " + p.y);
+			PlayerHost.Wait(0.1f);
+
+			var hg = GameObject.Find("HouseGame").GetComponent<HouseGame>();
+			var bf = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			var seed = GameObject.Find("House Architecture/Items/AFItem_Seed_Carrot");
+			Ray rr = cam2.ScreenPointToRay(p); RaycastHit hh; Physics.Raycast(rr, out hh);
+			Assert.True(false, "cam2 " + cam2.enabled + " p " + p + " plot " + plot.transform.position + " seed " + (seed ? seed.transform.position.ToString() : "none") + " state " + typeof(HouseGame).GetField("editState", bf).GetValue(hg) + " acc " + typeof(HouseGame).GetField("attributeAcceptable", bf).GetValue(hg) + " hit " + hh.transform.name + " " + hh.point + " plotid " + plot.GetComponent<GardenPlot>().PlotID);
+			Assert.Equal(GardenPlot.State.Planted, plot.GetComponent<GardenPlot>().PlotState);
+			Assert.Null(GameObject.Find("House Architecture/Items/AFItem_Seed_Carrot"));
+			Assert.Equal(1000 - 400 - 10, Model.houseHold.BankBalance);
+			Assert.Equal(PlantSeedType.CARROT.typeID, Assert.Single(ServerHousehold.GardenPlots, g => g.Position == 3).PlotType);
+			Assert.Single(ServerHousehold.PlacedItems);
+		}
 	}
 }
