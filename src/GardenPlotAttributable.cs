@@ -1,7 +1,8 @@
 /*
  * Lets a garden plot take a seed attribute (a HouseAttribute naming a plant seed, e.g. "Carrot"): an
- * empty plot accepts it and is planted with that seed, as the garden's seed panels plant it. It sits
- * on the plot's seed bed, a child of the plot.
+ * empty plot of a placed garden accepts it and is planted with that seed, as the garden's seed panels
+ * plant it (a plot used for the first time gets its record as a touch on it would). It sits on the
+ * plot's seed bed, a child of the plot.
  */
 using UnityEngine;
 using BraveBexMobile.Game.AFAttributes;
@@ -10,19 +11,42 @@ public class GardenPlotAttributable : MonoBehaviour, IAFAttributable
 {
 	public event AttributeApplicationHandler OnAttributeApplication;
 
-	public bool WillAcceptAttribute(IAFAttribute attribute)
+	private GardenPlot Plot
 	{
-		GardenPlot plot = transform.parent.GetComponent<GardenPlot>();
-		// only the plots of a placed garden have records to plant in
-		return plot != null && plot.PlotID != 0 && plot.PlotState == GardenPlot.State.Empty && SeedOf(attribute) != null;
+		get { return transform.parent.GetComponent<GardenPlot>(); }
 	}
 
+	private GardenFarm Farm
+	{
+		get { return transform.parent.parent.GetComponent<GardenFarm>(); }
+	}
+
+	public bool WillAcceptAttribute(IAFAttribute attribute)
+	{
+		return Farm.GardenID > 0 && Plot.PlotState == GardenPlot.State.Empty && SeedOf(attribute) != null;
+	}
+
+	/// <summary>
+	/// Plants the plot and reports through OnAttributeApplication on the next frame (the house game
+	/// finishes putting the item down first).
+	/// </summary>
 	public void AcceptAttribute(IAFAttribute attribute)
 	{
+		StartCoroutine(Apply(attribute));
+	}
+
+	private System.Collections.IEnumerator Apply(IAFAttribute attribute)
+	{
+		yield return null;
 		bool applied = WillAcceptAttribute(attribute);
 		if (applied)
 		{
-			transform.parent.GetComponent<GardenPlot>().PlantSeed(SeedOf(attribute), true);
+			GardenPlot plot = GardenPlotManager.Instance.GetPlotByGardenIDandPosition(Farm.GardenID, Plot.Position);
+			if (plot == null)
+			{
+				plot = GardenPlotManager.Instance.CreateAndAddNewPlot(Plot, Farm.GardenID, Plot.Position);
+			}
+			plot.PlantSeed(SeedOf(attribute), true);
 		}
 		if (OnAttributeApplication != null)
 		{

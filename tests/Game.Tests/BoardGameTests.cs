@@ -8,15 +8,6 @@ namespace Game.Tests
 {
 	public class BoardGameTests : GameTest
 	{
-		// The house's item manager outlives a reboot of the host; each test's house starts with a new one.
-		public BoardGameTests()
-		{
-			if (EquipedHouseholdItemManager.hasInstance())
-			{
-				EquipedHouseholdItemManager.instance.Dispose();
-			}
-		}
-
 		private static string Text(MinigamePanel game, string name)
 		{
 			return game.transform.Find(name).GetComponent<SpriteText>().Text;

@@ -37,11 +37,16 @@ namespace Game.Tests
 			PurchaseController.instance.Dispose();
 			Home.AddToBankBalance(600 + coins);
 			PlayerHost.Wait(0.2f);
-			foreach (string command in new string[] { "tap StoreButton", "tap HouseholdButton", "tap Appliances", "tap Item410030", "wait 0.5", "tap BackButton", "tap CloseButton" })
+			Buy("Appliances", 410030);
+			Assert.Equal(coins, Home.BankBalance);
+		}
+
+		private static void Buy(string category, long uid)
+		{
+			foreach (string command in new string[] { "tap StoreButton", "tap HouseholdButton", "tap " + category, "tap Item" + uid, "wait 0.5", "tap BackButton", "tap CloseButton" })
 			{
 				Assert.Equal("", Run(command));
 			}
-			Assert.Equal(coins, Home.BankBalance);
 		}
 
 		private GameObject Stove()
@@ -138,8 +143,7 @@ namespace Game.Tests
 		public void ABurglaryIsReplacedAndTheNextDialogSaysRepairAgain()
 		{
 			MoveInWithStove(2000);
-			PurchaseController.instance.purchaseItem(XMLStoreItemProvider.findItemByUID(410026));
-			PlayerHost.Wait(0.5f);
+			Buy("Electronics", 410026);
 			DisasterManager.instance.DebugCauseDisaster(DisasterType.BURGLURY);
 			PlayerHost.Wait(0.5f);
 			Assert.Contains("DisasterPopupPanel/RepairButton: Replace", Show());
@@ -194,14 +198,16 @@ namespace Game.Tests
 			Assert.Contains(480004L, ServerHome().OwnedItems);
 			TimedAction payment = TimedActionManager.instance.getAction(TimedActionType.PAY_INSURANCE, "480004");
 			Assert.Equal(7 * 24 * 3600 * 1000f, payment.waitTime);
-
-			payment.lastTimeUsed -= payment.waitTime;
 			PlayerHost.Wait(11);
-
-			Assert.Equal(880, Home.BankBalance);
+			Assert.Equal(940, Home.BankBalance);
 			Assert.Contains(ServerHome().TimedActions, delegate(BraveBexMobile.WebServices.ReturnObjects.Structs.TimedActionData t) {
 				return t.ObjectID == "480004";
 			});
+
+			payment.lastTimeUsed -= payment.waitTime;
+			PlayerHost.Wait(6);
+
+			Assert.Equal(880, Home.BankBalance);
 		}
 
 		[Fact]

@@ -85,7 +85,28 @@ namespace Game.Tests
 			}, 100);
 
 			Assert.Equal("DrivingFailurePanel", UIPanelManager.instance.CurrentPanel.name);
-			Assert.Equal(3, Object.FindObjectsOfType(typeof(LifeIcon)).Cast<LifeIcon>().Count(l => l.GetComponent<PackedSprite>().CurState == 1));
+			Assert.Equal(3, Object.FindObjectsOfType(typeof(LifeIcon)).Cast<LifeIcon>().Count(l => l.GetComponent<PackedSprite>().CurAnimName == "lost"));
+			Assert.Equal(0, PlayerHost.ErrorCount);
+		}
+
+		[Fact]
+		public void ADriveThatReachesTheStoreSucceedsWithTheRulesScore()
+		{
+			LaunchCar();
+			Run("tap SuperMarketButton");
+			PlayerHost.Wait(4.1f);
+			// Fast, in a lane with no obstacle near ahead, staying in the current one while it is clear.
+			Drive(() =>
+			{
+				float carX = Car.transform.localPosition.x;
+				ScrollingRoadObstacleObject[] ahead = ObstaclesAhead().Where(o => o.x < carX + 500).ToArray();
+				float current = Car.transform.localPosition.y + 320;
+				return new[] { current }.Concat(Lanes)
+					.First(l => ahead.All(o => Mathf.Abs(o.transform.position.y + 320 - l) > 30));
+			}, 600);
+
+			Assert.Equal("DrivingSuccessPanel", UIPanelManager.instance.CurrentPanel.name);
+			System.Console.WriteLine(Show());
 			Assert.Equal(0, PlayerHost.ErrorCount);
 		}
 	}

@@ -18,6 +18,10 @@ namespace Game.Tests
 			AFUIPanelLoader.instance.Dispose();
 			TimedActionManager.instance.Dispose();
 			GardenPlotManager.Instance.Dispose();
+			if (EquipedHouseholdItemManager.hasInstance())
+			{
+				EquipedHouseholdItemManager.instance.Dispose();
+			}
 			PlayerHost.Boot();
 		}
 

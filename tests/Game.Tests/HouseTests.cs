@@ -58,15 +58,6 @@ namespace Game.Tests
 
 	public class HouseTests : GameTest
 	{
-		// An earlier test's house leaves its item manager (holding that house's grid) behind; a fresh boot, unlike StartOver, keeps it.
-		public HouseTests()
-		{
-			if (EquipedHouseholdItemManager.hasInstance())
-			{
-				EquipedHouseholdItemManager.instance.Dispose();
-			}
-		}
-
 		private static Grid Grid
 		{
 			get { return GameObject.Find("House Architecture").GetComponent<Grid>(); }

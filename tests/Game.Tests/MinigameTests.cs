@@ -8,15 +8,6 @@ namespace Game.Tests
 {
 	public class MinigameTests : GameTest
 	{
-		// The house's item manager outlives a reboot of the host; each test's house starts with a new one.
-		public MinigameTests()
-		{
-			if (EquipedHouseholdItemManager.hasInstance())
-			{
-				EquipedHouseholdItemManager.instance.Dispose();
-			}
-		}
-
 		// A new account's player of that career, waiting in the house with the tutorial closed.
 		internal static void EnterHouse(string career)
 		{
