@@ -100,6 +100,7 @@ public class PurchaseController : System.IDisposable
 		
 			wTimedAction.lastTimeUsed = (System.DateTime.Now.ToUniversalTime() - new System.DateTime(1970, 1, 1)).TotalMilliseconds + .5;
 			TimedActionManager.instance.addAction(wTimedAction);
+			TimedActionManager.instance.queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(wTimedActionType.id, wTimedAction.lastTimeUsed, wTimedAction.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
 			wTimedActionType.waitTime = lTemp;
 			
 			OCTrackingSingleton.GenericEvent(new string[]{"event35", "event8"}, "iBraveBex:Insurance Purchase", string.Empty, ";;;;event35=", insurance.payment);

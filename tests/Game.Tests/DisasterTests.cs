@@ -19,10 +19,6 @@ namespace Game.Tests
 		{
 			// singletons an earlier test's house left behind, holding its data model
 			ItemStateManager.instance.Dispose();
-			if (EquipedHouseholdItemManager.hasInstance())
-			{
-				EquipedHouseholdItemManager.instance.Dispose();
-			}
 			string[] commands = {
 				"wait 2", "tap CreateAccountButton", "wait 1",
 				"type UserNameEntry bob", "type PasswordEntry secret1", "type VerifyPasswordEntry secret1", "type EmailEntry bob@example.com",

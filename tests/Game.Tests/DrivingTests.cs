@@ -58,14 +58,22 @@ namespace Game.Tests
 			Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}", x, y));
 		}
 
-		// Touches the road every tenth of a second, toward the lane the choice gives, until a panel comes in.
-		private static void Drive(System.Func<float> lane, float x)
+		// Touches the road every tenth of a second, toward the lane the choice gives, until a panel comes in;
+		// gives the last number the green floating text showed (the time bonus at the store).
+		private static string Drive(System.Func<float> lane, float x)
 		{
+			string lastGreen = null;
 			for (int i = 0; i < 1500 && UIPanelManager.instance.CurrentPanel == null; i++)
 			{
 				Touch(x, lane());
 				PlayerHost.Wait(0.1f);
+				Transform green = GameObject.Find("DrivingGame/HUD/FloatingTextGreen").transform;
+				if (green.childCount > 0)
+				{
+					lastGreen = green.GetChild(green.childCount - 1).GetComponent<SpriteText>().Text;
+				}
 			}
+			return lastGreen;
 		}
 
 		[Fact]
@@ -96,7 +104,7 @@ namespace Game.Tests
 			Run("tap SuperMarketButton");
 			PlayerHost.Wait(4.1f);
 			// Fast, in a lane with no obstacle near ahead, staying in the current one while it is clear.
-			Drive(() =>
+			string timeShown = Drive(() =>
 			{
 				float carX = Car.transform.localPosition.x;
 				ScrollingRoadObstacleObject[] ahead = ObstaclesAhead().Where(o => o.x < carX + 500).ToArray();
@@ -105,8 +113,14 @@ namespace Game.Tests
 					.First(l => ahead.All(o => Mathf.Abs(o.transform.position.y + 320 - l) > 30));
 			}, 600);
 
+			// 500 a safety point, -1000 a crash, 100 a second left (the bonus shown as the car arrives), never below 0.
 			Assert.Equal("DrivingSuccessPanel", UIPanelManager.instance.CurrentPanel.name);
-			System.Console.WriteLine(Show());
+			int points = int.Parse(GameObject.Find("DrivingGame/HUD/SafetyPointsText").GetComponent<SpriteText>().Text);
+			int hits = Object.FindObjectsOfType(typeof(LifeIcon)).Cast<LifeIcon>().Count(l => l.GetComponent<PackedSprite>().CurAnimName == "lost");
+			int timeBonus = int.Parse(timeShown);
+			Assert.InRange(timeBonus, 1, 8600);
+			Assert.Contains("DrivingSuccessPanel/TotalScore: " + System.Math.Max(0, 500 * points - 1000 * hits + timeBonus) + "\n", Show());
+			Assert.Contains("DrivingSuccessPanel/SafetyPoints: " + points + "\n", Show());
 			Assert.Equal(0, PlayerHost.ErrorCount);
 		}
 	}

@@ -351,11 +351,6 @@ namespace Game.Tests
 			Run("hold " + p.x + " " + p.y + " " + p.x + " " + p.y);
 			PlayerHost.Wait(0.1f);
 
-			var hg = GameObject.Find("HouseGame").GetComponent<HouseGame>();
-			var bf = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-			var seed = GameObject.Find("House Architecture/Items/AFItem_Seed_Carrot");
-			Ray rr = cam2.ScreenPointToRay(p); RaycastHit hh; Physics.Raycast(rr, out hh);
-			Assert.True(false, "cam2 " + cam2.enabled + " p " + p + " plot " + plot.transform.position + " seed " + (seed ? seed.transform.position.ToString() : "none") + " state " + typeof(HouseGame).GetField("editState", bf).GetValue(hg) + " acc " + typeof(HouseGame).GetField("attributeAcceptable", bf).GetValue(hg) + " hit " + hh.transform.name + " " + hh.point + " plotid " + plot.GetComponent<GardenPlot>().PlotID);
 			Assert.Equal(GardenPlot.State.Planted, plot.GetComponent<GardenPlot>().PlotState);
 			Assert.Null(GameObject.Find("House Architecture/Items/AFItem_Seed_Carrot"));
 			Assert.Equal(1000 - 400 - 10, Model.houseHold.BankBalance);
