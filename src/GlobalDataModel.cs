@@ -673,8 +673,9 @@ public class GlobalDataModel : MonoBehaviour
 		GameServer.Instance.Logout(_session);
 		_session = null;
 		TimedActionManager.instance.Dispose();
-		// The next player's gardens start from an empty plot registry.
+		// The next player's gardens start from an empty plot registry, and a controller that credits this model.
 		GardenPlotManager.Instance.Dispose();
+		PlantAndHarvestController.instance.Dispose();
 		// The old house's item manager holds the old grid and household; the next house makes its own.
 		if (EquipedHouseholdItemManager.hasInstance())
 		{

@@ -123,5 +123,36 @@ namespace Game.Tests
 			Assert.Contains("DrivingSuccessPanel/SafetyPoints: " + points + "\n", Show());
 			Assert.Equal(0, PlayerHost.ErrorCount);
 		}
+
+		[Fact]
+		public void WithNoFuelLeftTheNeedGasPanelOpensAndBuyingFillsTheTankFor50Coins()
+		{
+			LaunchCar();
+			ItemStateManager.instance.SetAvailableFuelForVehicleUID(CAR, 1);
+			Run("tap GymButton");
+			Assert.Equal(0, ItemStateManager.instance.GetAvailableFuelForVehicleUID(CAR));
+
+			// Back to the house and out again: the empty tank sends a destination to the need-gas panel.
+			PlayerHost.Wait(4.1f);
+			Run("tap PauseButton");
+			Run("tap QuitButton");
+			Run("tap RightButton");
+			PlayerHost.Wait(0.2f);
+			OpenCar();
+			Run("tap GymButton");
+			Assert.Equal("DrivingNeedGasPanel", UIPanelManager.instance.CurrentPanel.name);
+
+			Run("tap BuyGasButton");
+			Assert.Contains("EZGUIController/PopupPanel/Title: INSUFFICIENT FUNDS", Show());
+			Assert.Equal(0, ItemStateManager.instance.GetAvailableFuelForVehicleUID(CAR));
+			Run("tap CenterButton");
+
+			NewPlayer.Model.houseHold.AddToBankBalance(120);
+			Run("tap BuyGasButton");
+			Assert.Equal(5, ItemStateManager.instance.GetAvailableFuelForVehicleUID(CAR));
+			Assert.Equal(70, NewPlayer.Model.houseHold.BankBalance);
+			Assert.Equal("ChooseDrivingDestinationPanel", UIPanelManager.instance.CurrentPanel.name);
+			Assert.Equal(0, PlayerHost.ErrorCount);
+		}
 	}
 }

@@ -198,12 +198,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AMovedItemLeavesItsOldCellsTakesTheNewOnesAndIsPosted()
+		public void AMovedAndTurnedItemLeavesItsOldCellsTakesTheNewOnesAndIsPosted()
 		{
 			EnterHouse(2000);
 			Buy("Furniture", 410014);
 			Run("touch " + FreeSpot);
 
+			Run("tap RotateButton");
 			Run("hold " + FreeSpot + " 807.8 56.6");
 			Run("tap ExitButton");
 			PlayerHost.Wait(0.1f);
@@ -215,6 +216,7 @@ namespace Game.Tests
 			PlacedItemData placed = Assert.Single(ServerHousehold.PlacedItems);
 			Assert.Equal((int)moved.z, placed.PosX);
 			Assert.Equal((int)moved.x, placed.PosY);
+			Assert.Equal(90, placed.Orientation);
 		}
 
 		[Fact]
@@ -243,7 +245,9 @@ namespace Game.Tests
 		[Fact]
 		public void BuyingAnotherHouseRebuildsTheHouseFromItsLayout()
 		{
-			EnterHouse(20000);
+			EnterHouse(20200);
+			Buy("Pets", 470002);
+			Run("tap CloseButton");
 			int capeIndoorCells = Grid.GetCells(c => c.floorType == 1).Length;
 
 			Run("tap StoreButton");
@@ -261,6 +265,8 @@ namespace Game.Tests
 			Assert.True(ranchIndoorCells > 0);
 			Assert.NotEqual(capeIndoorCells, ranchIndoorCells);
 			Assert.NotNull(GameObject.Find("House Architecture/Walls"));
+			// the fish goes into the new house's items
+			Assert.NotNull(GameObject.Find("House Architecture/Items/fish"));
 			Assert.Contains("panel: Panels -> (none)", Show());
 		}
 
