@@ -12,4 +12,12 @@ public class StorePetItem : StoreItem
 		_dataName = i_dataName;
 		_petType = i_petType;
 	}
+
+	/// <summary>
+	/// True once the family has bought the pet (its uid is among the player's owned items).
+	/// </summary>
+	public override bool owned
+	{
+		get { return GameObject.Find("Data Model/GlobalDataModel").GetComponent<GlobalDataModel>().Player.OwnedItems.Contains(uid); }
+	}
 }

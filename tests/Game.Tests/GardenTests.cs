@@ -31,16 +31,8 @@ namespace Game.Tests
 		// down in the yard, and a touch on its empty plot 3: the player walks there and the seed choice opens.
 		private static void OpenAnEmptyPlot(int coins)
 		{
-			string[] commands = {
-				"wait 1", "tap CreateAccountButton", "type UserNameEntry gina", "type PasswordEntry secret",
-				"type VerifyPasswordEntry secret", "type EmailEntry gina@example.com", "tap CreateButton", "wait 1",
-				"tap CenterButton", "wait 1", "type NameEntry Gina", "tap AcceptButton", "wait 1", "tap Computing", "wait 3",
-				"tap DoneButton"
-			};
-			foreach (string command in commands)
-			{
-				Run(command);
-			}
+			NewPlayer.EnterHouse("gina");
+			Run("tap DoneButton");
 			// the controller would still hold the data model of an earlier test
 			PlantAndHarvestController.instance.Dispose();
 			Model.houseHold.AddToBankBalance(400 + coins);

@@ -47,11 +47,11 @@ namespace Game.Tests
 			PlayerHost.Wait(0.5f);
 		}
 
-		// A new player in the house (first visit: the tutorial is open).
-		public static void EnterHouse(string userName)
+		// A new player of the career in the house (first visit: the tutorial is open).
+		public static void EnterHouse(string userName, string career = "Computing")
 		{
 			ReachCareerChoice(userName);
-			PlayerHost.Run("tap Computing");
+			PlayerHost.Run("tap " + career);
 			PlayerHost.Wait(3);
 		}
 	}

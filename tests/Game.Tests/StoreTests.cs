@@ -247,7 +247,6 @@ namespace Game.Tests
 		{
 			EnterHouse(20200);
 			Buy("Pets", 470002);
-			Run("tap CloseButton");
 			int capeIndoorCells = Grid.GetCells(c => c.floorType == 1).Length;
 
 			Run("tap StoreButton");

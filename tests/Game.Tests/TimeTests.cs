@@ -31,16 +31,8 @@ namespace Game.Tests
 		// A new player (tina, computing) in the house, the tutorial closed.
 		private static void EnterHouse()
 		{
-			string[] commands = {
-				"wait 1", "tap CreateAccountButton", "type UserNameEntry tina", "type PasswordEntry secret",
-				"type VerifyPasswordEntry secret", "type EmailEntry tina@example.com", "tap CreateButton", "wait 1",
-				"tap CenterButton", "wait 1", "type NameEntry Tina", "tap AcceptButton", "wait 1", "tap Computing", "wait 3",
-				"tap DoneButton"
-			};
-			foreach (string command in commands)
-			{
-				Run(command);
-			}
+			NewPlayer.EnterHouse("tina");
+			Run("tap DoneButton");
 		}
 
 		private static TimedAction Action(TimedActionType type, string objectId = "default")
