@@ -137,7 +137,6 @@ namespace Game.Tests
 			PlayerHost.Wait(2.2f);
 			Assert.Equal("AtticSuccessPanel", UIPanelManager.instance.CurrentPanel.name);
 			string atticScore = Shown("AtticSuccessPanel/TotalScore");
-			System.Console.WriteLine(Show());
 
 			Run("tap PlayAgainButton");
 			PlayerHost.Wait(0.1f);
@@ -145,7 +144,6 @@ namespace Game.Tests
 			Assert.Equal(atticScore, Shown("AppraisalGame/TopBar/ScoreText"));
 			Run("tap PlayNowButton");
 			PlayerHost.Wait(0.1f);
-			System.Console.WriteLine(Show());
 			HiddenAtticThing[] slots = GameObject.Find("AppraisalGame/Slots").GetComponentsInChildren<HiddenAtticThing>();
 			Assert.Equal(found.OrderBy(n => n), slots.Select(t => t.itemname).OrderBy(n => n));
 
@@ -156,8 +154,10 @@ namespace Game.Tests
 				Touch(gui.WorldToScreenPoint(slot.transform.position));
 			}
 			PlayerHost.Frame();
-			System.Console.WriteLine(Show());
 			Assert.Equal("AppraisalSuccessPanel", UIPanelManager.instance.CurrentPanel.name);
+			string[] clock = Shown("AppraisalGame/TopBar/TimeText").Split(':');
+			int secondsLeft = int.Parse(clock[0]) * 60 + int.Parse(clock[1]);
+			Assert.Equal((int.Parse(atticScore) + 10 * 500 + 100 * secondsLeft).ToString(), Shown("AppraisalSuccessPanel/TotalScore"));
 			Assert.Equal(0, PlayerHost.ErrorCount);
 		}
 	}
