@@ -14,6 +14,27 @@ namespace Game.Tests
 			{
 				EquipedHouseholdItemManager.instance.Dispose();
 			}
+			MetalDetectorManager.dispose();
+		}
+
+		private static GlobalDataModel Model
+		{
+			get { return NewPlayer.Model; }
+		}
+
+		// Buys a household item the way the store does: toolbar store, household list, category, item.
+		private static void Buy(string category, long uid)
+		{
+			Run("tap StoreButton");
+			Run("tap HouseholdButton");
+			Run("tap " + category);
+			Assert.Equal("", Run("tap Item" + uid));
+			PlayerHost.Wait(0.1f);
+		}
+
+		private static GameObject Item(string name)
+		{
+			return GameObject.Find("House Architecture/Items/" + name);
 		}
 
 		private static Grid Grid
@@ -63,6 +84,105 @@ namespace Game.Tests
 			Assert.True(pile == null);
 			Assert.True(cell.empty);
 			Assert.Equal(0, PlayerHost.ErrorCount);
+		}
+
+		[Fact]
+		public void UsingAnItemGivesTheCharacterItsBonus()
+		{
+			MinigameTests.EnterHouse("Computing");
+			Model.houseHold.AddToBankBalance(1000);
+			PlayerHost.Wait(0.1f);
+			Buy("Electronics", 410026);
+			int before = Model.CurrentCharacter.UnadjPositivesForDB;
+
+			Touch(Camera.main.WorldToScreenPoint(Item("AFItem_Electronics_Flat_Screen_TV").transform.position + new Vector3(0, 40, 0)));
+			PlayerHost.Wait(8);
+
+			Assert.Equal(before + 1, Model.CurrentCharacter.UnadjPositivesForDB);
+			Assert.Equal(0, PlayerHost.ErrorCount);
+		}
+
+		[Fact]
+		public void CookingWithNoFoodShowsTheCupboardIsBare()
+		{
+			MinigameTests.EnterHouse("Computing");
+			Model.houseHold.AddToBankBalance(2000);
+			PlayerHost.Wait(0.1f);
+			Buy("Appliances", 410031);
+			Buy("Appliances", 410030);
+
+			Touch(Camera.main.WorldToScreenPoint(Item("AFItem_Appliances_Fridge").transform.position + new Vector3(0, 150, 0)));
+			PlayerHost.Wait(8);
+			Assert.Equal("OpenFridgePanel", UIPanelManager.instance.CurrentPanel.name);
+			Assert.Equal(0, Model.houseHold.FoodSupply);
+
+			Run("tap CookButton");
+			Assert.Contains("The Cupboard is Bare!", Run("show"));
+		}
+
+		[Fact]
+		public void AChildAtTheLemonadeStandSellsALemonForTenCoins()
+		{
+			MinigameTests.EnterHouse("Computing");
+			Run("tap StatsButton");
+			Run("tap DatingButton");
+			PlayerHost.Wait(1);
+			Run("tap SelectButton1");
+			PlayerHost.Wait(1);
+			Run("tap StatsButton");
+			Run("tap StorkButton");
+			PlayerHost.Wait(1);
+			Run("tap CenterButton");
+			Model.houseHold.AddLemons(2);
+			int balance = Model.houseHold.BankBalance;
+			for (int i = 0; i < 4 && !(Model.CurrentCharacter is ChildCharacter); i++)
+			{
+				Run("tap NextCharacterButton");
+			}
+			Assert.IsType<ChildCharacter>(Model.CurrentCharacter);
+
+			Touch(Camera.main.WorldToScreenPoint(GameObject.Find("AFItem_Outdoor_Lemonade_Stand").transform.position));
+			for (int i = 0; i < 600 && Model.houseHold.LemonSupply == 2; i++)
+			{
+				PlayerHost.Wait(0.1f);
+			}
+
+			Assert.Equal(1, Model.houseHold.LemonSupply);
+			Assert.Equal(balance + 10, Model.houseHold.BankBalance);
+		}
+
+		[Fact]
+		public void TheMetalDetectorMeterRisesNearTheTreasureAndDiggingItUpEndsTheHunt()
+		{
+			MinigameTests.EnterHouse("Computing");
+			int balance = Model.houseHold.BankBalance;
+			CharacterControls controls = Model.CurrentCharacter.playerControls;
+			controls.startTreasureHunt();
+			PlayerHost.Frame();
+			MetalDetectorManager detector = MetalDetectorManager.instance;
+			Vector3 treasure = (Vector3)typeof(MetalDetectorManager).GetField("position",
+				System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(detector);
+			GameObject[] bars = detector.metalDetectorUI.bars;
+			Assert.Equal("ToolBarPanel", detector.metalDetectorUI.transform.parent.name);
+
+			int last = -1;
+			foreach (float offset in new[] { 600f, 300f, 200f, 0f })
+			{
+				controls.MakeJump(treasure + new Vector3(offset, 0, 0));
+				PlayerHost.Frame();
+				int lit = bars.Count(b => b.activeSelf);
+				Assert.True(lit > last);
+				last = lit;
+			}
+			Assert.Equal(4, last);
+
+			GameObject chest = Item("AFItem_Outdoor_Buried_Treasure");
+			Touch(Camera.main.WorldToScreenPoint(chest.transform.position));
+			PlayerHost.Wait(10);
+
+			Assert.True(chest == null);
+			Assert.False(detector.metalDetectorModeOn);
+			Assert.Equal(balance + 50, Model.houseHold.BankBalance);
 		}
 	}
 }
