@@ -11,21 +11,8 @@ namespace Game.Tests
 		// A new account's player of that career, waiting in the house with the tutorial closed.
 		internal static void EnterHouse(string career)
 		{
-			PlayerHost.Wait(1);
-			Run("tap CreateAccountButton");
-			Run("type UserNameEntry alice");
-			Run("type PasswordEntry secret1");
-			Run("type VerifyPasswordEntry secret1");
-			Run("type EmailEntry alice@example.com");
-			Run("tap CreateButton");
-			PlayerHost.Wait(1);
-			Run("tap CenterButton");
-			PlayerHost.Wait(1);
-			Run("type NameEntry Alice");
-			Run("tap AcceptButton");
-			PlayerHost.Wait(1);
-			Run("tap " + career);
-			PlayerHost.Wait(5);
+			NewPlayer.EnterHouse("alice", career);
+			PlayerHost.Wait(2);
 			Run("tap DoneButton");
 		}
 
