@@ -91,7 +91,8 @@ public static class UIHost
 	// What the screen shows: each panel manager's current panel, then every active, visible text (labels,
 	// control texts, text-field texts) as "path: text" in hierarchy order; line breaks in a text show as \n.
 	// An object with same-named siblings shows as "NAME#K" (K from 1); an enabled toggle button without
-	// text (a picture tile) shows its state and its place on screen as "[StateName @x,y]".
+	// text (a picture tile) shows its state and its place on screen as "[StateName @x,y]"; a progress bar
+	// shows its value as "[N%]".
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -136,6 +137,11 @@ public static class UIHost
 			if (c.IsHidden())
 			{
 				return null;
+			}
+			UIProgressBar bar = c as UIProgressBar;
+			if (bar != null)
+			{
+				return "[" + Mathf.Round(bar.Value * 100f) + "%]";
 			}
 			SpriteText label = c.FindSpriteText();
 			if (label != null)

@@ -112,6 +112,8 @@ namespace UnityEngine
 						return Line(UIHost.Type(nameText[0], nameText.Length > 1 ? nameText[1] : ""));
 					case "show":
 						return Line(UIHost.Show());
+					case "look":
+						return Line(Look(rest));
 					case "touch":
 						FingerGestures.HostTap(Point(rest, 0));
 						return "";
@@ -152,6 +154,49 @@ namespace UnityEngine
 				Debug.LogError(ex);
 				return "error: " + cmd + " failed: " + ex.Message + "\n";
 			}
+		}
+
+		// Each active object with a collider or a renderer whose path contains text, as "path @X,Y (x,y,z)": its
+		// screen point under the camera the game picks it with, and its world position. Objects behind that
+		// camera or off the screen are left out.
+		public static string Look(string text)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject root in RootObjects())
+				Look(root.transform, null, text, sb);
+			return sb.ToString();
+		}
+
+		private static void Look(Transform t, string path, string text, StringBuilder sb)
+		{
+			if (!t.gameObject.activeSelf)
+				return;
+			path = path == null ? t.name : path + "/" + t.name;
+			if (path.Contains(text) && (t.GetComponent<Collider>() != null || t.GetComponent<Renderer>() != null))
+			{
+				Camera cam = LookCamera(t);
+				Vector3 p = cam != null ? cam.WorldToScreenPoint(t.position) : Vector3.zero;
+				Vector3 w = t.position;
+				if (p.z > 0f && p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height)
+					sb.AppendFormat(CultureInfo.InvariantCulture, "{0} @{1},{2} ({3},{4},{5})\n", path,
+						Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(w.x), Mathf.Round(w.y), Mathf.Round(w.z));
+			}
+			for (int i = 0; i < t.childCount; i++)
+				Look(t.GetChild(i), path, text, sb);
+		}
+
+		// The camera the game casts touch rays from for t: the one in t's own hierarchy (the GUI's, the driving
+		// game's, the current family member's), else the GUI camera for GUI-layer objects (the hidden-object
+		// games), else the main one (the house's: Camera2 or the current family member's).
+		private static Camera LookCamera(Transform t)
+		{
+			Camera cam = t.root.GetComponentInChildren<Camera>();
+			if (cam != null && cam.enabled)
+				return cam;
+			GameObject gui = GameObject.Find("House GUI/EZGui Camera");
+			if (gui != null && t.gameObject.layer == LayerMask.NameToLayer("GUI"))
+				return gui.GetComponent<Camera>();
+			return Camera.main;
 		}
 
 		private static string Line(string text)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -203,6 +204,33 @@ namespace Game.Tests
 					}
 				}
 				Run("tap GoButton");
+			}
+
+			AssertResultThenDone("CONGRATULATIONS!", 20);
+		}
+
+		[Fact]
+		public void ThePuzzleIsWonByDraggingEachPieceFromWhereLookShowsItToItsPlaceOnTheBoard()
+		{
+			EnterHouse("Art");
+			StartShift<ArtMinigame>();
+			ArtJigsawPuzzle puzzle = Object.FindObjectOfType<ArtJigsawPuzzle>();
+			Dictionary<string, Vector2> at = new Dictionary<string, Vector2>();
+			foreach (Match m in Regex.Matches(Run("look Puzzle/"), @"/(\w+) @(\d+),(\d+) "))
+			{
+				at[m.Groups[1].Value] = new Vector2(float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value));
+			}
+			Assert.Equal(12, at.Keys.Count(k => k.StartsWith("3x4")));
+
+			// The board's centre is puzzlePlane's point; the GUI camera shows one world unit a pixel. Piece "3x4B1" is
+			// column B, row 1 (the top).
+			Vector2 board = at["puzzlePlane"];
+			Vector2 piece = new Vector2(puzzle.boardSize.x / puzzle.size.x, puzzle.boardSize.y / puzzle.size.y);
+			foreach (string name in at.Keys.Where(k => k.StartsWith("3x4")))
+			{
+				float x = board.x - puzzle.boardSize.x / 2 + (name[3] - 'A' + 0.5f) * piece.x;
+				float y = board.y + puzzle.boardSize.y / 2 - (name[4] - '1' + 0.5f) * piece.y;
+				Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", at[name].x, at[name].y, x, y));
 			}
 
 			AssertResultThenDone("CONGRATULATIONS!", 20);
