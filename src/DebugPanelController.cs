@@ -86,6 +86,8 @@ public class DebugPanelController : System.IDisposable {
 		firstPage.buttonActions.Add ( new ButtonAction( "Fast Actions", ToggleShortenedActionTimer ));
 		_pages.Add (firstPage);
 		_currentPageIndex = 0;
+		AddDebugAction( "Newspaper", StartNewspaperPanel );
+		AddDebugAction( "Fast Garden", GardenPlotManager.Instance.ToggleShortenedGardenTimer );
 	}
 	
 	/// <summary>

@@ -40,7 +40,8 @@ namespace Game.Tests
 			Assert.Contains("DebugPanel/Version: v01.00.00.00", shown);
 			Assert.Contains("DebugPanel/op-a: Art Minigame", shown);
 			Assert.Contains("DebugPanel/op-l: Fast Actions", shown);
-			Assert.Contains("DebugPanel/op-m: empty", shown);
+			Assert.Contains("DebugPanel/op-m: Newspaper", shown);
+			Assert.Contains("DebugPanel/op-n: Fast Garden", shown);
 			Assert.DoesNotContain("DebugMenuButton", shown);
 		}
 
@@ -111,13 +112,13 @@ namespace Game.Tests
 
 			Run("tap PreviousPageButton");
 			string shown = Show();
-			Assert.Contains("DebugPanel/op-a: Extra 2", shown);
-			Assert.Contains("DebugPanel/op-b: empty", shown);
+			Assert.Contains("DebugPanel/op-c: Extra 2", shown);
+			Assert.Contains("DebugPanel/op-d: empty", shown);
 
 			Run("tap NextPageButton");
 			shown = Show();
-			Assert.Contains("DebugPanel/op-m: Extra 0", shown);
-			Assert.Contains("DebugPanel/op-n: Extra 1", shown);
+			Assert.Contains("DebugPanel/op-a: Art Minigame", shown);
+			Assert.Contains("DebugPanel/op-n: Fast Garden", shown);
 		}
 
 		[Fact]

@@ -125,15 +125,18 @@ namespace Game.Tests
 		public void ASecondVisitBringsInTheNewspaperInsteadOfTheTutorial()
 		{
 			NewPlayer.EnterHouse("alice");
-			NewPlayer.Model.StartOver();
+			Run("tap DoneButton");
+			Run("tap MenuButton");
+			Run("tap LogOutButton");
 			PlayerHost.Wait(3);
 
-			GlobalDataModel model = NewPlayer.Model;
-			model.Login("alice", "secret", error => LoadManager.Instance.Load(LoadManager.LoadState.LOAD_STATE_PLAY_GAME));
+			Run("type UserNameEntry alice");
+			Run("type PasswordEntry secret");
+			Run("tap LoginButton");
 			PlayerHost.Wait(4);
 
 			Assert.Equal("HouseGame", Application.loadedLevelName);
-			Assert.False(model.FirstLog);
+			Assert.False(NewPlayer.Model.FirstLog);
 			Assert.Equal("NewspaperPanel", UIPanelManager.instance.CurrentPanel.name);
 			Assert.DoesNotContain("TutorialPanel-1", Run("show"));
 		}

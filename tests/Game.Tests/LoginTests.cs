@@ -106,6 +106,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AWrongPasswordShowsTheServersErrorAndStaysOnTheLoginPanel()
+		{
+			GameServer.Instance.CreateUser("erin", "secret", "erin@example.com", (error, session) => { });
+			PlayerHost.Wait(1);
+
+			Run("type UserNameEntry erin");
+			Run("type PasswordEntry wrong");
+			Run("tap LoginButton");
+			PlayerHost.Wait(0.5f);
+
+			string shown = Show();
+			Assert.Contains(Popup + "Title: We're Sorry", shown);
+			Assert.Contains(Popup + "Message: Your user name or password is incorrect.  Please try again.", shown);
+			Assert.Contains("panel: LoginCreateGUI -> LoginPanel", shown);
+			Assert.Equal("LoginCreate", Application.loadedLevelName);
+		}
+
+		[Fact]
 		public void TheAvatarChoicesWrapWithinTheSettingsCountsAndGoToTheProfile()
 		{
 			NewPlayer.CreateAccount("bobby");

@@ -1,0 +1,6 @@
+public class SettingsPanel : AFUIPanel
+{
+    private void LogOutButtonPressed() {
+        globalDataModel.StartOver();
+    }
+}
