@@ -152,12 +152,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMetalDetectorMeterRisesNearTheTreasureAndDiggingItUpEndsTheHunt()
+		public void ABoughtMetalDetectorsGateStartsTheHuntWhoseMeterRisesNearTheTreasureThatPaysItsReward()
 		{
 			MinigameTests.EnterHouse("Computing");
+			Model.houseHold.AddToBankBalance(300);
+			PlayerHost.Wait(0.1f);
+			Buy("Outdoor", 410048);
 			int balance = Model.houseHold.BankBalance;
 			CharacterControls controls = Model.CurrentCharacter.playerControls;
-			controls.startTreasureHunt();
+			Run("tap MinigamesButton");
+			Run("tap MetalDetector");
+			Assert.Equal("", Run("tap WatchAdButton"));
 			PlayerHost.Frame();
 			MetalDetectorManager detector = MetalDetectorManager.instance;
 			Vector3 treasure = (Vector3)typeof(MetalDetectorManager).GetField("position",
