@@ -362,5 +362,15 @@ namespace Game.Tests
 			Assert.Equal(PlantSeedType.CARROT.typeID, Assert.Single(ServerHousehold.GardenPlots, g => g.Position == 3).PlotType);
 			Assert.Single(ServerHousehold.PlacedItems);
 		}
+
+		[Fact]
+		public void TheCurrentCharactersModelHoldsTheBoughtClothing()
+		{
+			EnterHouse(1000);
+
+			Buy("ClothingButton", 20003);
+
+			Assert.NotNull(Model.CurrentCharacter.objPlayer.transform.Find("accs_m_03"));
+		}
 	}
 }
