@@ -1120,6 +1120,8 @@ public class HouseGame : MonoBehaviour
 					}
 					else
 					{
+						editState = SELECTED;
+						editGui.ShowExit(true);
 						// set the new item datamodel ItemDefinition.Orientation so it will display in the right place when adding back to the scene
 						EquippedHouseholdItem anItem = EquipedHouseholdItemManager.instance.FindItemByInstance(selectedItem.GetInstanceID());
 						if(anItem != null)

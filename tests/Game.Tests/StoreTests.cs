@@ -372,5 +372,19 @@ namespace Game.Tests
 
 			Assert.NotNull(Model.CurrentCharacter.objPlayer.transform.Find("accs_m_03"));
 		}
+
+		[Fact]
+		public void AnItemTurnedFromAWallIntoAFittingTurnCanLeaveEditMode()
+		{
+			EnterHouse(1000);
+			Buy("Furniture", 410021);
+			Run("touch 150 300.7");
+			Assert.DoesNotContain("ExitButton", Show());
+
+			Run("tap RotateButton");
+			Assert.Equal("", Run("tap ExitButton"));
+
+			Assert.Contains("HUD/ToolBarPanel/StoreButton: Store", Show());
+		}
 	}
 }
