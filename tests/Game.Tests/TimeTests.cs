@@ -192,5 +192,26 @@ namespace Game.Tests
 			Assert.Equal(35, Model.houseHold.BankBalance);
 			Assert.Equal(2, Model.Player.PositionId);
 		}
+
+		[Fact]
+		public void RainInTheWeatherDataBringsRainToTheHouse()
+		{
+			string path = System.IO.Path.Combine(PlayerHost.DataRoot, "Services", "weather.xml");
+			string saved = System.IO.File.ReadAllText(path);
+			try
+			{
+				System.IO.File.WriteAllText(path, "<Weather condition=\"5\" temperature=\"55\" reachable=\"true\"/>");
+				PlayerHost.Boot();
+				EnterHouse();
+
+				Assert.Equal(WeatherType.RAIN, Model.weatherManager.currentWeather);
+				Assert.Equal(55, Model.weatherManager.currentTemp);
+				Assert.NotNull(GameObject.Find("rain(Clone)"));
+			}
+			finally
+			{
+				System.IO.File.WriteAllText(path, saved);
+			}
+		}
 	}
 }
