@@ -399,11 +399,6 @@ public class CharacterControls : CameraControl
 		stopAction(true, true);
 		data.character = character;
 
-		if (data.action == "cook" && !HasFood())
-		{
-			return;
-		}
-
 		GameObject item = data.item as GameObject;
 		if (item == null)
 		{
@@ -495,6 +490,10 @@ public class CharacterControls : CameraControl
 				idle();
 				return;
 			}
+		}
+		if (data.action == "cook" && !HasFood())
+		{
+			return;
 		}
 
 		switch (data.action)

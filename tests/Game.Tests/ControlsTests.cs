@@ -189,5 +189,24 @@ namespace Game.Tests
 			Assert.False(detector.metalDetectorModeOn);
 			Assert.Equal(balance + 50, Model.houseHold.BankBalance);
 		}
+
+		[Fact]
+		public void TouchingABurntStoveWithAnEmptyCupboardShowsTheDisaster()
+		{
+			MinigameTests.EnterHouse("Computing");
+			Model.houseHold.AddToBankBalance(600);
+			PlayerHost.Wait(0.1f);
+			Buy("Appliances", 410030);
+			DisasterManager.instance.DebugCauseDisaster(DisasterType.FIRE);
+			PlayerHost.Wait(0.5f);
+			Run("tap IgnoreButton");
+
+			Touch(Camera.main.WorldToScreenPoint(Item("AFItem_Appliances_Stove").transform.position + new Vector3(0, 40, 0)));
+			PlayerHost.Wait(8);
+
+			string screen = Show();
+			Assert.Contains("DisasterPopupPanel/PopupLabel: Fire!", screen);
+			Assert.DoesNotContain("The Cupboard is Bare!", screen);
+		}
 	}
 }
