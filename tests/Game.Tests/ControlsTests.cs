@@ -152,12 +152,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMetalDetectorMeterRisesNearTheTreasureAndDiggingItUpEndsTheHunt()
+		public void ABoughtMetalDetectorsGateStartsTheHuntWhoseMeterRisesNearTheTreasureThatPaysItsReward()
 		{
 			MinigameTests.EnterHouse("Computing");
+			Model.houseHold.AddToBankBalance(300);
+			PlayerHost.Wait(0.1f);
+			Buy("Outdoor", 410048);
 			int balance = Model.houseHold.BankBalance;
 			CharacterControls controls = Model.CurrentCharacter.playerControls;
-			controls.startTreasureHunt();
+			Run("tap MinigamesButton");
+			Run("tap MetalDetector");
+			Assert.Equal("", Run("tap WatchAdButton"));
 			PlayerHost.Frame();
 			MetalDetectorManager detector = MetalDetectorManager.instance;
 			Vector3 treasure = (Vector3)typeof(MetalDetectorManager).GetField("position",
@@ -183,6 +188,25 @@ namespace Game.Tests
 			Assert.True(chest == null);
 			Assert.False(detector.metalDetectorModeOn);
 			Assert.Equal(balance + 50, Model.houseHold.BankBalance);
+		}
+
+		[Fact]
+		public void TouchingABurntStoveWithAnEmptyCupboardShowsTheDisaster()
+		{
+			MinigameTests.EnterHouse("Computing");
+			Model.houseHold.AddToBankBalance(600);
+			PlayerHost.Wait(0.1f);
+			Buy("Appliances", 410030);
+			DisasterManager.instance.DebugCauseDisaster(DisasterType.FIRE);
+			PlayerHost.Wait(0.5f);
+			Run("tap IgnoreButton");
+
+			Touch(Camera.main.WorldToScreenPoint(Item("AFItem_Appliances_Stove").transform.position + new Vector3(0, 40, 0)));
+			PlayerHost.Wait(8);
+
+			string screen = Show();
+			Assert.Contains("DisasterPopupPanel/PopupLabel: Fire!", screen);
+			Assert.DoesNotContain("The Cupboard is Bare!", screen);
 		}
 	}
 }

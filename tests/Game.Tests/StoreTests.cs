@@ -362,5 +362,29 @@ namespace Game.Tests
 			Assert.Equal(PlantSeedType.CARROT.typeID, Assert.Single(ServerHousehold.GardenPlots, g => g.Position == 3).PlotType);
 			Assert.Single(ServerHousehold.PlacedItems);
 		}
+
+		[Fact]
+		public void TheCurrentCharactersModelHoldsTheBoughtClothing()
+		{
+			EnterHouse(1000);
+
+			Buy("ClothingButton", 20003);
+
+			Assert.NotNull(Model.CurrentCharacter.objPlayer.transform.Find("accs_m_03"));
+		}
+
+		[Fact]
+		public void AnItemTurnedFromAWallIntoAFittingTurnCanLeaveEditMode()
+		{
+			EnterHouse(1000);
+			Buy("Furniture", 410021);
+			Run("touch 150 300.7");
+			Assert.DoesNotContain("ExitButton", Show());
+
+			Run("tap RotateButton");
+			Assert.Equal("", Run("tap ExitButton"));
+
+			Assert.Contains("HUD/ToolBarPanel/StoreButton: Store", Show());
+		}
 	}
 }
