@@ -465,13 +465,13 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 	
 	
 	/// <summary>
-	/// Accepts only the tap event of a press, and only on an enabled UIButton. The handlers
+	/// Accepts only the release part of a press, and only on an enabled UIButton. The handlers
 	/// therefore act once per tap.
 	/// </summary>
 	private bool IsValidButtonPress(ref POINTER_INFO ptr)
     {
         // Grab the target UIButton.
-        if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
+        if (ptr.evt != POINTER_INFO.INPUT_EVENT.RELEASE)
         {
             return false;
         }

@@ -564,15 +564,14 @@ public class HouseBuilder : MonoBehaviour
                         outside = WallCubeFaces.posX;
                     }
                 }
-                // Arguments go outside first, then inside, filling CreateWall's outsideFaceIndex
-                // and insideFaceIndex, so the layout's src goes on the indoor face and the siding
-                // outside.
+                // Arguments go inside first, then outside, filling CreateWall's fifth and sixth
+                // parameters.
                 newWall = CreateWall(wallName,
                                 wallPosition,
                                 wallScale,
                                 wallType,
-                                outside,
-                                inside);
+                                inside,
+                                outside);
                 newWall.transform.parent = wallGroup.transform;
                 walls.Add(newWall);
             }
@@ -589,8 +588,8 @@ public class HouseBuilder : MonoBehaviour
     {
         // Instantiates the prefab and fills its six material slots: materials for the two long
         // faces and stucco for the rest. It then adds a FootprintComponent and registers the wall
-        // in the grid. The fifth argument carries the face bordering other floor, and the sixth
-        // carries the face bordering indoor floor.
+        // in the grid. The fifth argument carries the face bordering indoor floor, and the sixth
+        // carries the face bordering other floor.
         GameObject wall = Instantiate(_wallCubeTemplate) as GameObject;
         wall.name = name;
         wall.transform.position = position;
@@ -614,8 +613,8 @@ public class HouseBuilder : MonoBehaviour
         string interiorPath = "AFMaterials_House_Siding";
         string nonFacingMatPath = "AFMaterials_Wall_Tile_Stucco_Beige";
 
-        // If the sixth argument is -1 (no side indoor), it becomes the face opposite the fifth,
-        // and both faces get "AFMaterials_House_Siding". If the fifth is -1 (both sides indoor), it
+        // If the sixth argument is -1 (both sides indoor), it becomes the face opposite the fifth,
+        // and both faces get "AFMaterials_House_Siding". If the fifth is -1 (no side indoor), it
         // becomes the face opposite the sixth, and both faces get src.
         if (insideFaceIndex == -1)
         {

@@ -124,8 +124,8 @@ public class StartPanel : AFUIPanel
 	}
 	
 	protected void TryGetVersionAgainHandler( ref POINTER_INFO ptr ) {
-		// Acts only on a tap, so other pointer events on the popup button do nothing.
-		if( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP ) {
+		// Acts only on release, so other pointer events on the popup button do nothing.
+		if( ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE ) {
 			// Restarts a failed asset load along with the version check, so a good version result
 			// can still reach a ready loader.
 			if (_loader.DidLoadFail) {
@@ -139,7 +139,7 @@ public class StartPanel : AFUIPanel
 	}
 
 	protected void TryLoadAgainHandler( ref POINTER_INFO ptr ) {
-		if( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP ) {
+		if( ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE ) {
 			// Its outcome arrives through the handlers that VersionStatusHandler already attached.
 			_loader.RetryInitialLoad();
 			EZGUIController.FindPopupPanel().Dismiss();
