@@ -25,9 +25,6 @@ public class ClaimScreen2 : AFUIPanel
 			case "yesbutton":
 				MakeClaim();
 				break;
-			case "nobutton":
-				UIPanelManager.instance.Dismiss();
-				break;
 			default:
 				break;
 		}
@@ -57,6 +54,7 @@ public class ClaimScreen2 : AFUIPanel
 		if(globalDataModel.houseHold.BankBalance < _currentDeductable)
 		{
 			_description.Text = "Sorry, you can't afford the deductable at the moment. Come back when you are financially able to complete this transaction.";
+			_noButton.Hide(true);
 			_yesButton.Hide(true);
 		}
 		else

@@ -276,7 +276,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClaimThatCannotPayTheDeductableLeavesNoAsTheWayOut()
+		public void AClaimThatCannotPayTheDeductableLeavesCloseAsTheWayOut()
 		{
 			MoveInWithStove(1000);
 			BuyPolicy("homeInsurance");
@@ -290,7 +290,7 @@ namespace Game.Tests
 			string screen = Show();
 			Assert.Contains("Sorry, you can't afford the deductable", screen);
 			Assert.DoesNotContain("YesButton", screen);
-			Assert.Equal("", Run("tap NoButton"));
+			Assert.Equal("", Run("tap CloseButton"));
 
 			Assert.Contains("panel: Panels -> (none)", Show());
 			Assert.True(Home.hasDisaster(DisasterType.FIRE));
