@@ -27,7 +27,7 @@ public class LeaveNestPanel : AFUIPanel
             Debug.Log("_mainLabel reference set to null");
             _childName = "Your Child";
         }
-        else
+
         _mainLabel.Text = _childName 
             + " is ready to move on and leave the nest.  " 
             + "What would you like " + _childName + " to do?";
@@ -90,10 +90,10 @@ public class LeaveNestPanel : AFUIPanel
                             {
                                 friendsPanel.StartCoroutine(friendsPanel.SetupForMarriage(_childName));
                             }
+                            handled = true;
                         } else {
                             EZGUIController.AddPopup("Oops", "\n\n\nPlease first connect with facebook\nto marry off your children\nto your friends children.",ReturnToStatsPanel);
                         }
-                        handled = true;
                         break;
                     default:
                         break;
