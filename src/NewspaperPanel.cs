@@ -89,11 +89,6 @@ public class NewspaperPanel : AFUIPanel
 	{
 		WWW rssWww = new WWW(url);
 		yield return rssWww;
-		if (rssWww.error != null)
-		{
-			Debug.Log("Could not read the news feed: " + rssWww.error);
-			yield break;
-		}
 		//define reader.
 		XMLReader reader = new XMLReader();
 		//define root node.
@@ -112,7 +107,7 @@ public class NewspaperPanel : AFUIPanel
 			int count = 0;
 			foreach(XMLNode childNode in itemList)
 			{
-				if(childNode.name == "item" && count < headlines.Length)
+				if(childNode.name == "item")
 				{
 					UIBtnWWW itemButton = headlines[count];
 					if (itemButton)

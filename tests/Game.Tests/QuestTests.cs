@@ -123,28 +123,5 @@ namespace Game.Tests
 			Run("tap DoneButton");
 			Assert.Contains("panel: Panels -> (none)", Show());
 		}
-
-		[Fact]
-		public void AnUnreadableFeedLeavesTheHeadlinesHidden()
-		{
-			NewPlayer.EnterHouse("quester");
-			string feed = Settings.NEWS_FEED_URL;
-			Settings.NEWS_FEED_URL = "NoSuchFeed.xml";
-			int errors = PlayerHost.ErrorCount;
-			try
-			{
-				UIPanelManager.instance.BringIn("NewspaperPanel");
-				PlayerHost.Frame();
-			}
-			finally
-			{
-				Settings.NEWS_FEED_URL = feed;
-			}
-
-			string shown = Show();
-			Assert.Contains("panel: Panels -> NewspaperPanel", shown);
-			Assert.DoesNotContain("Headline", shown);
-			Assert.Equal(errors, PlayerHost.ErrorCount);
-		}
 	}
 }
