@@ -397,7 +397,7 @@ public class DisasterManager : System.IDisposable {
 			{
 				
 				popupTitle = "Item Repaired!";
-				popupMessage = "This item was successfully " + buttonText + (buttonText.EndsWith("e") ? "d" : "ed") + " for " + currentDisaster.repairCost + " coins.";
+				popupMessage = "This item was succesfully " + buttonText + (buttonText.EndsWith("e") ? "d" : "ed") + " for " + currentDisaster.repairCost + " coins.";
 				fixCurrentDisaster();
 			}
 			else

@@ -119,7 +119,7 @@ namespace Game.Tests
 			Assert.True(damaged == null);
 			Assert.NotNull(StoveInTheHouse());
 			Assert.DoesNotContain(520008L, ServerHome().ActiveItems);
-			Assert.Contains("PopupPanel/Message: This item was successfully Repaired for 500 coins.", Show());
+			Assert.Contains("PopupPanel/Message: This item was succesfully Repaired for 500 coins.", Show());
 		}
 
 		[Fact]
@@ -145,7 +145,7 @@ namespace Game.Tests
 			Assert.Contains("DisasterPopupPanel/RepairButton: Replace", Show());
 
 			Run("tap RepairButton");
-			Assert.Contains("This item was successfully Replaced for 300 coins.", Show());
+			Assert.Contains("This item was succesfully Replaced for 300 coins.", Show());
 			Run("tap CenterButton");
 
 			DisasterManager.instance.displayDisasterDialog(DisasterType.FIRE);
