@@ -824,7 +824,6 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 	protected void addListenersToThings(){
 		
 		print ("Adding listeners to things...");
-		FingerGestures.OnFingerDown -= FingerGestures_OnFingerDown;
 		FingerGestures.OnFingerDown += FingerGestures_OnFingerDown;
 	}
 	
