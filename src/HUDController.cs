@@ -205,6 +205,7 @@ public class HUDController : MonoBehaviour
     #region Quest Count Visibility
     void SetupUnfinishedQuestCount()
     {
+        int oldUnfinishedQuestCount = Convert.ToInt32(_questCount.Text);
         int newUnfinishedQuestCount = QuestManager.instance.GetUnfinishedQuestCount();
         _questCount.Text = newUnfinishedQuestCount.ToString();
     }
@@ -217,6 +218,9 @@ public class HUDController : MonoBehaviour
 
     void SetupItemLimitCount()
     {
+        string oldCountText = _itemCount.Text;
+        oldCountText = oldCountText.Split('/')[0];
+        int oldUnplacedItemCount = Convert.ToInt32(oldCountText);
         int newUnplacedItemCount = EquipedHouseholdItemManager.instance.GetPlacedItemsCount();
         _itemCount.Text = newUnplacedItemCount.ToString() + '/' + Settings.MAX_ITEM_COUNT;
 
