@@ -2,7 +2,7 @@
  * Adds console commands for logging and settings. On wake it registers log, stoplog, loglevel and
  * clearprefs with DebugConsole; each receives the typed words, with the command name at index 0,
  * and returns the text to print. Log targets are delegates added to or removed from
- * Logger.LogFunc, and LogOut clears player prefs and loads the login scene, LoginCreate.
+ * Logger.LogFunc, and LogOut clears player prefs and reloads UIScene.
  */
 using UnityEngine;
 
@@ -39,7 +39,7 @@ public class DebugConsoleScript : MonoBehaviour
     {
         ClearPlayerPrefs(args);
         
-        Application.LoadLevel( "LoginCreate" );
+        Application.LoadLevel( "UIScene" );
         
         return "logging out";
     }
