@@ -16,14 +16,6 @@ public class AFCharacter : MonoBehaviour
 	private CharacterPath _path;
 
 	/// <summary>
-	/// True while the character is walking.
-	/// </summary>
-	public bool isMoving
-	{
-		get { return _route.Count > 0; }
-	}
-
-	/// <summary>
 	/// Walks through the points in order; arrived is called once the last one is reached.
 	/// </summary>
 	public void WalkAlong(List<Vector3> points, BraveBexUtils.Action arrived)

@@ -1,6 +1,7 @@
 /*
  * One entry of the "Gifts" text asset: an item that can be sent to a friend, with its rarity
- * (eItemRarity), price, texts, the store item of the same uid (or null) and its social id.
+ * (eItemRarity), price, texts and its social id. The catalogue also passes the store item of the
+ * same uid, which nothing reads.
  */
 public class GiftItem
 {
@@ -10,7 +11,6 @@ public class GiftItem
 	public string name;
 	public string description;
 	public string iconName;
-	public StoreItem storeItem;
 	public string fbid;
 
 	public GiftItem(long uid, int rarity, int price, string name, string description, string iconName, StoreItem storeItem, string fbid)
@@ -21,7 +21,6 @@ public class GiftItem
 		this.name = name;
 		this.description = description;
 		this.iconName = iconName;
-		this.storeItem = storeItem;
 		this.fbid = fbid;
 	}
 }

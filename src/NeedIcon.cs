@@ -23,11 +23,6 @@ public class NeedIcon : MonoBehaviour
 		get { return _showing ? _need : null; }
 	}
 
-	public bool isShowing
-	{
-		get { return _showing; }
-	}
-
 	private void Awake()
 	{
 		Show(false);

@@ -40,11 +40,6 @@ public class QuestListItem
 		get { return _description; }
 	}
 
-	public int DreamQuest
-	{
-		get { return _dreamQuest; }
-	}
-
 	public int ActionType
 	{
 		get { return _actionType; }

@@ -7,18 +7,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class RandomEventManager : System.IDisposable {
-
-	// singleton instance
-	public static RandomEventManager instance;
+public class RandomEventManager {
 
 	private Timer eventTimer;
 	private GlobalDataModel globalDataModel;
-
-	public RandomEventManager()
-	{
-		instance = this;
-	}
 
 	public void init()
 	{
@@ -29,13 +21,6 @@ public class RandomEventManager : System.IDisposable {
 		eventTimer.call = new BraveBexUtils.Action< Timer >( eventCheckHandler );
 
 		startTimer();
-	}
-
-	public void Dispose()
-	{
-		if (instance == this) {
-			instance = null;
-		}
 	}
 
 	private void startTimer()
@@ -55,27 +40,26 @@ public class RandomEventManager : System.IDisposable {
 	}
 
 	/// <summary>
-	/// Pays one event the household qualifies for, picked at random; the event, or null when
-	/// none comes (a mini-game is on, or the household qualifies for none).
+	/// Pays one event the household qualifies for, picked at random; none comes while a mini-game
+	/// is on, or when the household qualifies for none.
 	/// </summary>
-	public PositiveEventType causeRandomEvent()
+	private void causeRandomEvent()
 	{
 		if (EZGUIController.minigameActive) {
-			return null;
+			return;
 		}
 
 		PositiveEventManager positives = globalDataModel.houseHold.positiveEventManager;
 		if (positives == null) {
-			return null;
+			return;
 		}
 
 		List< PositiveEventType > available = positives.getAvailableEvents();
 		if (available.Count == 0) {
-			return null;
+			return;
 		}
 
 		PositiveEventType positiveEvent = available[ Random.Range( 0, available.Count ) ];
 		positives.triggerEvent( positiveEvent );
-		return positiveEvent;
 	}
 }

@@ -34,8 +34,7 @@ namespace Game.Tests
 			Assert.True(XMLData.houseHoldItems.Count > 0);
 			Assert.Equal((int)TileGrid.FloorType.INSIDE, XMLData.floorAndDirtTypes["AFMaterials_Floor_Wood"]);
 			Assert.True(XMLStoreItemProvider.IsDataReady());
-			GiftItem gift = Assert.Single(XMLGiftCatalogProvider.giftItems, g => g.uid == 410014);
-			Assert.Same(XMLStoreItemProvider.findItemByUID(410014), gift.storeItem);
+			Assert.Single(XMLGiftCatalogProvider.giftItems, g => g.uid == 410014);
 			Assert.Equal("Cape Style House", HouseType.allTypes[(int)HouseType.eHouseType.CAPE].name);
 			Assert.Equal("Art", CareerManager.GetCareerById(5).name);
 			Assert.Equal(14400000f, TimedActionType.WAITING_TO_WORK.waitTime);

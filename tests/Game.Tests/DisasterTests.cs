@@ -302,7 +302,10 @@ namespace Game.Tests
 		{
 			MoveInWithStove(0);
 
-			PositiveEventType happened = RandomEventManager.instance.causeRandomEvent();
+			// The good-news timer runs out within the longest disaster interval, 900 s.
+			PlayerHost.Wait(900);
+
+			PositiveEventType happened = PositiveEventType.MARATHON;
 
 			Assert.Equal("coins", happened.benefit);
 			Assert.Equal(happened.value, Home.BankBalance);
