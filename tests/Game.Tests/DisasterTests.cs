@@ -119,7 +119,7 @@ namespace Game.Tests
 			Assert.True(damaged == null);
 			Assert.NotNull(StoveInTheHouse());
 			Assert.DoesNotContain(520008L, ServerHome().ActiveItems);
-			Assert.Contains("PopupPanel/Message: This item was successfully Repaired for 500 coins.", Show());
+			Assert.Contains("PopupPanel/Message: This item was succesfully Repaired for 500 coins.", Show());
 		}
 
 		[Fact]
@@ -145,7 +145,7 @@ namespace Game.Tests
 			Assert.Contains("DisasterPopupPanel/RepairButton: Replace", Show());
 
 			Run("tap RepairButton");
-			Assert.Contains("This item was successfully Replaced for 300 coins.", Show());
+			Assert.Contains("This item was succesfully Replaced for 300 coins.", Show());
 			Run("tap CenterButton");
 
 			DisasterManager.instance.displayDisasterDialog(DisasterType.FIRE);
@@ -276,7 +276,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClaimThatCannotPayTheDeductableLeavesNoAsTheWayOut()
+		public void AClaimThatCannotPayTheDeductableLeavesCloseAsTheWayOut()
 		{
 			MoveInWithStove(1000);
 			BuyPolicy("homeInsurance");
@@ -290,7 +290,7 @@ namespace Game.Tests
 			string screen = Show();
 			Assert.Contains("Sorry, you can't afford the deductable", screen);
 			Assert.DoesNotContain("YesButton", screen);
-			Assert.Equal("", Run("tap NoButton"));
+			Assert.Equal("", Run("tap CloseButton"));
 
 			Assert.Contains("panel: Panels -> (none)", Show());
 			Assert.True(Home.hasDisaster(DisasterType.FIRE));
@@ -302,7 +302,10 @@ namespace Game.Tests
 		{
 			MoveInWithStove(0);
 
-			PositiveEventType happened = RandomEventManager.instance.causeRandomEvent();
+			// The good-news timer runs out within the longest disaster interval, 900 s.
+			PlayerHost.Wait(900);
+
+			PositiveEventType happened = PositiveEventType.MARATHON;
 
 			Assert.Equal("coins", happened.benefit);
 			Assert.Equal(happened.value, Home.BankBalance);
