@@ -221,11 +221,6 @@ public class FriendsPanel : AFUIPanel
 		formerKid.InitFromWebServiceData(married, friend.uid);
 		globalDataModel.houseHold.FormerKids.Add(formerKid);
 
-		globalDataModel.Player.AddPositives(5);
-		if (globalDataModel.YourHousehold.Spouse != null)
-		{
-			globalDataModel.YourHousehold.Spouse.AddPositives(5);
-		}
 		QuestManager.instance.HandleQuestRelatedAction(eQuestActionType.marryChild);
 
 		globalDataModel.YourHousehold.RemoveChildFromHousehold(child);

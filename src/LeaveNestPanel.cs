@@ -94,6 +94,7 @@ public class LeaveNestPanel : AFUIPanel
                         } else {
                             EZGUIController.AddPopup("Oops", "\n\n\nPlease first connect with facebook\nto marry off your children\nto your friends children.",ReturnToStatsPanel);
                         }
+                        IncreaseHappiness(5);
                         break;
                     default:
                         break;
