@@ -46,17 +46,6 @@ public class AutoSpriteBase : SpriteBase
 		set { m_states = value; }
 	}
 
-	// the frame and the visual state last set
-	public int CurFrame
-	{
-		get { return m_curFrame; }
-	}
-
-	public int CurState
-	{
-		get { return m_curState; }
-	}
-
 	public override void PlayAnim(int index)
 	{
 		base.PlayAnim(index);

@@ -4,5 +4,4 @@ using UnityEngine;
 public struct Rect3D
 {
 	public Vector3 topLeft;
-	public Vector3 bottomRight;
 }

@@ -7,20 +7,10 @@ public class SpriteBase : SpriteRoot
 	protected string m_curAnimName;
 	protected bool m_animPlaying;
 
-	// the animation last played (-1 and null before any)
-	public int CurAnimIndex
-	{
-		get { return m_curAnimIndex; }
-	}
-
+	// the animation last played (null before any)
 	public string CurAnimName
 	{
 		get { return m_curAnimName; }
-	}
-
-	public bool IsAnimating()
-	{
-		return m_animPlaying;
 	}
 
 	public virtual void PlayAnim(int index)

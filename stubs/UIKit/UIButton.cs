@@ -14,12 +14,6 @@ public class UIButton : AutoSpriteControlBase
 	// played on a tap in the game; kept here, nothing sounds
 	public AudioSource soundOnClick;
 
-	// The state the button shows. It only changes the look: input still follows controlIsEnabled.
-	public CONTROL_STATE controlState
-	{
-		get { return (CONTROL_STATE)m_curState; }
-	}
-
 	public void SetControlState(CONTROL_STATE s)
 	{
 		SetState((int)s);

@@ -11,7 +11,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 
 	protected List<IUIListObject> items = new List<IUIListObject>();
 	protected IUIListObject selectedItem;
-	protected IUIObject lastClickedControl;
 	protected IUIContainer m_container;
 	protected EZValueChangedDelegate changeDelegate;
 
@@ -43,17 +42,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	public int Count
 	{
 		get { return items.Count; }
-	}
-
-	public IUIListObject SelectedItem
-	{
-		get { return selectedItem; }
-	}
-
-	// the item last tapped
-	public IUIObject LastClickedControl
-	{
-		get { return lastClickedControl; }
 	}
 
 	public void AddValueChangedDelegate(EZValueChangedDelegate del)
@@ -139,7 +127,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		}
 		items.Clear();
 		selectedItem = null;
-		lastClickedControl = null;
 	}
 
 	// Makes item the selected one, clearing the one before.
@@ -156,10 +143,9 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		}
 	}
 
-	// An item was tapped: it is the last clicked, and the list's value-changed delegates run.
+	// An item was tapped: the list's value-changed delegates run.
 	public void DidClick(IUIObject item)
 	{
-		lastClickedControl = item;
 		if (changeDelegate != null)
 		{
 			changeDelegate(this);

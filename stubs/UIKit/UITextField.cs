@@ -5,8 +5,6 @@ public class UITextField : AutoSpriteControlBase, IKeyFocusable
 {
 	public delegate void FocusDelegate(UITextField field);
 	public delegate void CommitDelegate(IKeyFocusable control);
-	// may change the typed text before it is set
-	public delegate string ValidationDelegate(UITextField field, string text);
 
 	// commit (commit delegates, then methodToInvoke) when the field loses focus
 	public bool commitOnLostFocus = false;
@@ -34,7 +32,6 @@ public class UITextField : AutoSpriteControlBase, IKeyFocusable
 
 	protected FocusDelegate focusDelegate;
 	protected CommitDelegate commitDelegate;
-	protected ValidationDelegate validationDelegate;
 
 	public override void Start()
 	{
@@ -51,11 +48,6 @@ public class UITextField : AutoSpriteControlBase, IKeyFocusable
 	{
 		get { return transitions; }
 		set { transitions = value; }
-	}
-
-	public bool HasFocus
-	{
-		get { return m_hasFocus; }
 	}
 
 	#region delegates
@@ -77,11 +69,6 @@ public class UITextField : AutoSpriteControlBase, IKeyFocusable
 	public void RemoveCommitDelegate(CommitDelegate del)
 	{
 		commitDelegate -= del;
-	}
-
-	public void SetValidationDelegate(ValidationDelegate del)
-	{
-		validationDelegate = del;
 	}
 	#endregion
 
@@ -112,18 +99,13 @@ public class UITextField : AutoSpriteControlBase, IKeyFocusable
 		}
 	}
 
-	// Text typed on the keyboard: the validation delegate may change it, then it is set and the
-	// value-changed delegates run.
+	// Text typed on the keyboard: it is set and the value-changed delegates run.
 	public void TypeText(string typed)
 	{
 		string t = typed == null ? string.Empty : typed;
 		if (!multiline)
 		{
 			t = t.Replace("\r", string.Empty).Replace("\n", string.Empty);
-		}
-		if (validationDelegate != null)
-		{
-			t = validationDelegate(this, t);
 		}
 		Text = t;
 		insert = Text.Length;

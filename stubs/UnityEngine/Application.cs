@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		private static string _pendingLevel;
 		private static AsyncOperation _pendingOp;
-		private static int _loadedLevel = -1;
 		private static string _loadedLevelName = "";
 		internal static bool QuitRequested;
 
@@ -17,9 +16,7 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
-		public static int loadedLevel { get { return _loadedLevel; } }
 		public static string loadedLevelName { get { return _loadedLevelName; } }
-		public static int levelCount { get { return LevelNames().Count; } }
 
 		// The level names in build order, from Levels/levels.txt.
 		internal static List<string> LevelNames()
@@ -41,15 +38,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			LoadLevelAsync(name);
-		}
-
-		public static void LoadLevel(int index)
-		{
-			List<string> names = LevelNames();
-			if (index < 0 || index >= names.Count)
-				Debug.LogError("Level index " + index + " is not in the build.");
-			else
-				LoadLevel(names[index]);
 		}
 
 		// progress stays 0 until the level is loaded on the next frame, then is 1 and isDone true.
@@ -96,7 +84,6 @@ namespace UnityEngine
 		{
 			int index = LevelNames().IndexOf(name);
 			EngineCore.ClearScene(false);
-			_loadedLevel = index;
 			_loadedLevelName = name;
 			string file = Path.Combine(Resources.Root, "Levels", name + ".xml");
 			List<GameObject> roots = File.Exists(file) ? SceneFile.Load(file, true) : new List<GameObject>();
@@ -124,7 +111,6 @@ namespace UnityEngine
 		{
 			_pendingLevel = null;
 			_pendingOp = null;
-			_loadedLevel = -1;
 			_loadedLevelName = "";
 			QuitRequested = false;
 			backgroundLoadingPriority = ThreadPriority.BelowNormal;

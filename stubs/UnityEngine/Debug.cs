@@ -14,8 +14,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("Warning: ", message, context); }
 		public static void LogError(object message) { ErrorCount++; Write("Error: ", message, null); }
 		public static void LogError(object message, Object context) { ErrorCount++; Write("Error: ", message, context); }
-		public static void LogException(Exception exception) { ErrorCount++; Write("Exception: ", exception, null); }
-		public static void LogException(Exception exception, Object context) { ErrorCount++; Write("Exception: ", exception, context); }
 
 		private static void Write(string kind, object message, Object context)
 		{

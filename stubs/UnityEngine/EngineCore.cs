@@ -20,8 +20,6 @@ namespace UnityEngine
 		// Counts frames begun; a coroutine waiting a frame resumes once this passes the count it yielded at.
 		internal static int FrameSerial;
 		internal static double TimeNow;
-		internal static int FrameCount;
-		internal static float TimeScale = 1f;
 		internal const float FrameTime = 1f / 30f;
 
 		private class InvokeEntry
@@ -305,16 +303,6 @@ namespace UnityEngine
 			_invokes.Add(new InvokeEntry { Target = target, Method = method, Due = TimeNow + delay, Repeat = repeat });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target, string method)
-		{
-			_invokes.RemoveAll(i => i.Target == (object)target && (method == null || i.Method == method));
-		}
-
-		internal static bool HasInvoke(MonoBehaviour target, string method)
-		{
-			return _invokes.Exists(i => i.Target == (object)target && (method == null || i.Method == method));
-		}
-
 		private static void RunInvokes()
 		{
 			foreach (InvokeEntry i in _invokes.ToArray())
@@ -511,8 +499,7 @@ namespace UnityEngine
 			}
 			RunCoroutines(true);
 			RunDestroys();
-			FrameCount++;
-			TimeNow += FrameTime * TimeScale;
+			TimeNow += FrameTime;
 		}
 
 		static void RunDestroys()
@@ -549,8 +536,6 @@ namespace UnityEngine
 		{
 			FrameSerial = 0;
 			TimeNow = 0;
-			FrameCount = 0;
-			TimeScale = 1f;
 		}
 	}
 }

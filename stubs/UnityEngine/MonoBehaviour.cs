@@ -14,16 +14,6 @@ namespace UnityEngine
 			return EngineCore.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineCore.StopCoroutines(this, c => c._routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			EngineCore.StopCoroutines(this, c => c == routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineCore.StopCoroutines(this, c => true);
@@ -38,26 +28,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			EngineCore.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			EngineCore.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EngineCore.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return EngineCore.HasInvoke(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineCore.HasInvoke(this, methodName);
 		}
 
 		public static void print(object message)

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public float orthographicSize { get { return _orthographicSize; } set { _orthographicSize = value; } }
 		// The view's full vertical angle in degrees, for a perspective camera.
 		public float fieldOfView { get { return _fieldOfView; } set { _fieldOfView = value; } }
-		public float nearClipPlane { get { return _nearClipPlane; } set { _nearClipPlane = value; } }
 		public int cullingMask { get { return _cullingMask; } set { _cullingMask = value; } }
 
 		public float aspect
