@@ -1,4 +1,4 @@
-// Stand-in for the game's customised UI-kit UIBtnWWW (a headline button that opens its link on a tap).
+// Stand-in for the UI kit's UIBtnWWW (a button that opens its link on a tap).
 using System.Text.RegularExpressions;
 using UnityEngine;
 
