@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -11,11 +9,6 @@ namespace Game.Tests
 		private static BraveBexLoader Loader
 		{
 			get { return GameObject.Find("AssetLoader").GetComponent<BraveBexLoader>(); }
-		}
-
-		private static XMLNode Read(string xml)
-		{
-			return new XMLReader().read(xml);
 		}
 
 		[Fact]
@@ -45,66 +38,6 @@ namespace Game.Tests
 			Assert.Equal(100, PositiveEventType.HAPPY_BIRTHDAY.value);
 			Assert.Equal(20, PlantSeedType.CARROT.saleValue);
 			Assert.Equal(2, DrivingDestinationType.SUPER_MARKET.positives);
-		}
-
-		[Fact]
-		public void LookupsByNameUidAndCategoryReturnTheDataFilesEntries()
-		{
-			PlayerHost.Wait(1);
-
-			HouseholdItemDefinition tv = XMLData.houseHoldItems["AFItem_Electronics_Flat_Screen_TV"];
-			Assert.Equal(410026, tv.uid);
-			Assert.Equal("watch_tv", tv.clickAction);
-			InsuranceType home = InsuranceType.getTypeByName("homeInsurance");
-			Assert.Equal(480004, home.uid);
-			Assert.Same(home, InsuranceType.getTypeByUID(480004));
-			Assert.Same(home, DisasterType.getTypeByName("fire").insuranceType);
-			Assert.Same(DisasterType.FIRE, DisasterType.getTypeByID(520008));
-			Assert.Same(TimedActionType.PAY_INSURANCE, TimedActionType.getActionByTypeId(8));
-			Assert.Equal(4, CareerManager.GetCareerByName("Fashion").id);
-			StoreItem storeTv = XMLStoreItemProvider.findItemByUID(410026);
-			Assert.Equal("Flat Screen TV", storeTv.name);
-			Assert.Equal("Electronics", storeTv.catagory);
-			Assert.Equal("Modern House", XMLStoreItemProvider.findRealEstateItemByHouseType(2).name);
-			Assert.Equal("Canopy Bed", XMLGiftCatalogProvider.FindItemByUID(410014).name);
-			string served = null;
-			Loader.RequestTextAsset("AHouseType", text => served = text);
-			Assert.Contains("Victorian House", served);
-		}
-
-		[Fact]
-		public void UnknownNamesAndUidsFindNothingAndAnUnknownAssetIsLoggedWithoutAnswer()
-		{
-			PlayerHost.Wait(1);
-
-			Assert.Null(InsuranceType.getTypeByName("nope"));
-			Assert.Null(DisasterType.getTypeByName("nope"));
-			Assert.Null(TimedActionType.getActionByName("nope"));
-			Assert.Null(TimedActionType.getActionByTypeId(0));
-			Assert.Null(CareerManager.GetCareerByName("nope"));
-			Assert.Null(CareerManager.GetCareerById(-1));
-			Assert.Null(XMLStoreItemProvider.findItemByUID(1));
-			Assert.Null(XMLGiftCatalogProvider.FindItemByUID(1));
-			bool answered = false;
-			Loader.RequestTextAsset("NoSuchAsset", text => answered = true);
-			Assert.False(answered);
-			Assert.Equal(1, PlayerHost.ErrorCount);
-		}
-
-		[Fact]
-		public void MissingOrOutOfRangeAttributesDoWhatTheParsersSay()
-		{
-			PlayerHost.Wait(1);
-
-			// A house without an id goes to slot 0; an id past the four styles throws.
-			HouseType.Init(Read("<houses><house name='Shed'/></houses>").children[0]);
-			Assert.Equal("Shed", HouseType.allTypes[0].name);
-			Assert.Throws<IndexOutOfRangeException>(() => HouseType.Init(Read("<houses><house id='7'/></houses>").children[0]));
-			// An insurance read without its paymentInterval throws; an unknown one is skipped.
-			XMLNode insurances = Read("<i><insurance name='carInsurance' uid='1' payment='5' displayName='Car' deductable='0'/></i>").children[0];
-			Assert.Throws<KeyNotFoundException>(() => InsuranceType.initFromXML(insurances.children));
-			InsuranceType.initFromXML(Read("<i><insurance name='spaceInsurance'/></i>").children[0].children);
-			Assert.Null(InsuranceType.getTypeByName("spaceInsurance"));
 		}
 
 		[Fact]

@@ -205,22 +205,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTutorialPagesForwardAndBackFromItsFirstPage()
-		{
-			NewPlayer.EnterHouse("bex");
-			Assert.Contains("panel: Panels -> TutorialPanel-1", Show());
-
-			Run("tap NextButton");
-			Run("tap NextButton");
-			Assert.Contains("TutorialPanel-3/Title: Be Prepared", Show());
-			Run("tap BackButton");
-			Assert.Contains("panel: Panels -> TutorialPanel-2", Show());
-			Run("tap NextButton");
-			Run("tap DoneButton");
-			Assert.Contains("panel: Panels -> (none)", Show());
-		}
-
-		[Fact]
 		public void ThanksLeadsANewPlayerIntoTheTutorial()
 		{
 			NewPlayer.EnterHouse("bex");

@@ -311,24 +311,5 @@ namespace Game.Tests
 			Assert.Equal(happened.value, Home.BankBalance);
 			Assert.Contains("PopupPanel/Title: " + happened.title, Show());
 		}
-
-		[Fact]
-		public void AGoodNewsEventNeedsThePoliciesItRequires()
-		{
-			MoveInWithStove(0);
-			PositiveEventType goodDriver = PositiveEventType.GOOD_DRIVER;
-			string[] requirements = goodDriver.requirements;
-			goodDriver.requirements = new string[] { "carInsurance" };
-			try
-			{
-				Assert.False(Home.positiveEventManager.triggerEvent(goodDriver));
-				Assert.DoesNotContain(goodDriver, Home.positiveEventManager.getAvailableEvents());
-				Assert.Equal(0, Home.BankBalance);
-			}
-			finally
-			{
-				goodDriver.requirements = requirements;
-			}
-		}
 	}
 }

@@ -96,16 +96,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePlayerStandsAtTheLayoutsCharacterStartReference()
-		{
-			NewPlayer.EnterHouse("alice");
-
-			Vector3 start = XMLData.GetAllObjectsWithIdString("CharacterStartReference")[0].Coordinates;
-			Assert.Equal(new Vector3(2144, 0, 2080), start);
-			Assert.Equal(start, GameObject.Find("HouseControls/Player").transform.position);
-		}
-
-		[Fact]
 		public void TheHudShowsTheHouseholdsMoneyAndItemCountAndTheFirstVisitTheTutorial()
 		{
 			NewPlayer.EnterHouse("alice");

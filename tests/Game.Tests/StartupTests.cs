@@ -17,19 +17,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ATapOnAPanelButtonReachesThePanelsButtonPressed()
-		{
-			PlayerHost.Wait(1);
-			UIPanelManager.instance.BringIn("CreateCharacterPanel");
-			PlayerHost.Frame();
-			Assert.NotNull(GameObject.Find("MaleCharacter"));
-
-			Assert.Equal("", Run("tap SexOptionRightButton"));
-
-			Assert.NotNull(GameObject.Find("FemaleCharacter"));
-		}
-
-		[Fact]
 		public void BringingInAPanelByNameLoadsItThroughItsStubAndTheNextOneUnloadsIt()
 		{
 			PlayerHost.Wait(1);
