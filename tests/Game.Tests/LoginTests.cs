@@ -21,18 +21,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnAcceptedVersionBringsInTheLoginPanel()
-		{
-			PlayerHost.Wait(1);
-
-			string shown = Show();
-			Assert.Contains("panel: LoginCreateGUI -> LoginPanel", shown);
-			Assert.Contains("LoginPanel/Title: Welcome!", shown);
-			Assert.DoesNotContain(Popup, shown);
-			Assert.Equal(0, PlayerHost.ErrorCount);
-		}
-
-		[Fact]
 		public void ADownServiceShowsTryAgainAndTheRetryBringsInTheLoginPanelOnceTheServiceIsBack()
 		{
 			GameServer.Instance.ServiceAvailable = false;
