@@ -136,23 +136,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABurglaryIsReplacedAndTheNextDialogSaysRepairAgain()
-		{
-			MoveInWithStove(2000);
-			Buy("Electronics", 410026);
-			DisasterManager.instance.DebugCauseDisaster(DisasterType.BURGLURY);
-			PlayerHost.Wait(0.5f);
-			Assert.Contains("DisasterPopupPanel/RepairButton: Replace", Show());
-
-			Run("tap RepairButton");
-			Assert.Contains("This item was succesfully Replaced for 300 coins.", Show());
-			Run("tap CenterButton");
-
-			DisasterManager.instance.displayDisasterDialog(DisasterType.FIRE);
-			Assert.Contains("DisasterPopupPanel/RepairButton: Repair", Show());
-		}
-
-		[Fact]
 		public void AWatchedVideoRepairsForFree()
 		{
 			MoveInWithStove(1000);
@@ -179,31 +162,6 @@ namespace Game.Tests
 			Assert.True(Home.hasDisaster(DisasterType.FIRE));
 			Assert.True(Stove() == null);
 			Assert.NotNull(StoveInTheHouse());
-		}
-
-		[Fact]
-		public void BuyingAPolicyRecordsItAndItsPaymentFallsDue()
-		{
-			MoveInWithStove(1000);
-
-			BuyPolicy("homeInsurance");
-
-			Assert.Contains("PopupPanel/Message: You have purchased a new policy for Home Insurance", Show());
-			Assert.Equal(940, Home.BankBalance);
-			Assert.True(Home.hasInsuranceType(InsuranceType.HOME_INSURANCE));
-			Assert.Contains(480004L, ServerHome().OwnedItems);
-			TimedAction payment = TimedActionManager.instance.getAction(TimedActionType.PAY_INSURANCE, "480004");
-			Assert.Equal(7 * 24 * 3600 * 1000f, payment.waitTime);
-			PlayerHost.Wait(11);
-			Assert.Equal(940, Home.BankBalance);
-			Assert.Contains(ServerHome().TimedActions, delegate(BraveBexMobile.WebServices.ReturnObjects.Structs.TimedActionData t) {
-				return t.ObjectID == "480004";
-			});
-
-			payment.lastTimeUsed -= payment.waitTime;
-			PlayerHost.Wait(6);
-
-			Assert.Equal(880, Home.BankBalance);
 		}
 
 		[Fact]

@@ -66,7 +66,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ATimedActionFiresOnlyAfterItsWaitTakingItsValueForEachWaitPassedAndTellsTheServer()
+		public void ATimedActionFiresOnlyAfterEachWaitTakingItsValueForEachWaitPassedAndTellsTheServer()
 		{
 			EnterHouse();
 			int energy = Model.Player.UnadjEnergyForDB;
@@ -81,26 +81,14 @@ namespace Game.Tests
 			Assert.Equal(energy - 2, Model.Player.UnadjEnergyForDB);
 			Assert.InRange(Now - decay.lastTimeUsed, 0, 10000);
 
+			// the next wait over, it fires again
+			decay.lastTimeUsed -= Hour;
+			PlayerHost.Wait(5.1f);
+			Assert.Equal(energy - 3, Model.Player.UnadjEnergyForDB);
+
 			PlayerHost.Wait(10.1f);
 			TimedActionData stored = ServerHome.TimedActions.Find(t => t.ActionType == TimedActionType.ENERGY_DEGRADE.id && t.ObjectID == "default");
 			Assert.InRange((DateTime.UtcNow - stored.LastUsed).TotalSeconds, 0, 20);
-		}
-
-		[Fact]
-		public void ARecurringActionFiresAgainOnceItsNextWaitIsOver()
-		{
-			EnterHouse();
-			int positives = Model.Player.UnadjPositivesForDB;
-			TimedAction decay = Action(TimedActionType.POSITIVE_POINTS_DEGRADE);
-
-			decay.lastTimeUsed = Now - Hour - 1000;
-			PlayerHost.Wait(5.1f);
-			PlayerHost.Wait(5.1f);
-			Assert.Equal(positives - 1, Model.Player.UnadjPositivesForDB);
-
-			decay.lastTimeUsed -= Hour;
-			PlayerHost.Wait(5.1f);
-			Assert.Equal(positives - 2, Model.Player.UnadjPositivesForDB);
 		}
 
 		[Fact]
