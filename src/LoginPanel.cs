@@ -14,7 +14,7 @@ public class LoginPanel : AFUIPanel
 
     private void LoginCompleteHandler(int errorVal) {
         if (errorVal != 0) {
-            EZGUIController.AddPopup("We're Sorry", "Your " + BraveBexMobile.WebServices.Enums.eBraveBexErrorLookup.eBraveBexErrorToString((BraveBexMobile.WebServices.Enums.eBraveBexError)errorVal) + ".  Please try again.", (BraveBexUtils.Action)null);
+            EZGUIController.AddPopup("We're Sorry", "Your " + BraveBexMobile.WebServices.Enums.eBraveBexErrorLookup.eBraveBexErrorToString((BraveBexMobile.WebServices.Enums.eBraveBexError)errorVal) + ".  Please try again.");
             return;
         }
         LoadManager.Instance.Load(LoadManager.LoadState.LOAD_STATE_PLAY_GAME);

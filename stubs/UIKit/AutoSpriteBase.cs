@@ -15,9 +15,6 @@ public class AutoSpriteBase : SpriteBase
 	[SerializeField]
 	protected TextureAnim[] m_states = new TextureAnim[0];
 
-	protected int m_curFrame;
-	protected int m_curState;
-
 	// The animations by name, for prefab and level files ("idle,walk").
 	public string[] AnimationNames
 	{
@@ -53,44 +50,20 @@ public class AutoSpriteBase : SpriteBase
 		{
 			m_curAnimName = animations[index].name;
 		}
-		m_curFrame = 0;
 	}
 
-	public override void PlayAnim(string name)
-	{
-		base.PlayAnim(name);
-		if (animations != null)
-		{
-			for (int i = 0; i < animations.Length; i++)
-			{
-				if (animations[i] != null && animations[i].name == name)
-				{
-					m_curAnimIndex = i;
-					break;
-				}
-			}
-		}
-		m_curFrame = 0;
-	}
-
+	// Frames and visual states only change the look, and nothing is drawn here.
 	public void DoAnim(FRAME_ACTION a)
 	{
-		m_animPlaying = (a == FRAME_ACTION.PLAY);
-		if (a == FRAME_ACTION.STOP)
-		{
-			m_curFrame = 0;
-		}
 	}
 
 	public void SetCurFrame(int index)
 	{
-		m_curFrame = index;
 	}
 
 	// Shows the sprite's visual state number index (for a button: normal, over, active, disabled).
 	public virtual void SetState(int index)
 	{
-		m_curState = index;
 	}
 
 	public override void Copy(SpriteRoot s)
@@ -100,9 +73,7 @@ public class AutoSpriteBase : SpriteBase
 		if (a != null)
 		{
 			animations = a.animations;
-			m_curAnimIndex = a.m_curAnimIndex;
 			m_curAnimName = a.m_curAnimName;
-			m_curFrame = a.m_curFrame;
 		}
 	}
 }
