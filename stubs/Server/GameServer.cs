@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml;
 using UnityEngine;
 using BraveBexMobile.WebServices.Enums;
@@ -41,15 +40,7 @@ namespace BraveBexMobile.WebServices.ServiceProxies
 		/// <summary>Server/server.xml in the host's data folder (next to the program), else stubs/Server/server.xml there (the repository).</summary>
 		public static string DataPath
 		{
-			get
-			{
-				string beside = Path.Combine(PlayerHost.DataRoot, "Server", "server.xml");
-				if (File.Exists(beside))
-				{
-					return beside;
-				}
-				return Path.Combine(PlayerHost.DataRoot, "stubs", "Server", "server.xml");
-			}
+			get { return PlayerHost.DataFile("Server", "server.xml"); }
 		}
 
 		/// <summary>Lowest client version (BuildVersion.versionCode, compared as a number) the server accepts.</summary>

@@ -14,11 +14,7 @@ public class GeoV2
 
 	public GeoV2()
 	{
-		string path = Path.Combine(PlayerHost.DataRoot, "Services", "weather.xml");
-		if (!File.Exists(path))
-		{
-			path = Path.Combine(PlayerHost.DataRoot, "stubs", "Services", "weather.xml");
-		}
+		string path = PlayerHost.DataFile("Services", "weather.xml");
 		if (!File.Exists(path))
 		{
 			Debug.LogWarning("GeoV2: no data file at " + path);

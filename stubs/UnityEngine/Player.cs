@@ -80,6 +80,14 @@ namespace UnityEngine
 		// current folder at Game.csproj); settable for tests.
 		public static string DataRoot { get { return Resources.Root; } set { Resources.Root = value; } }
 
+		// A stand-in's data file: folder/file in the data folder (next to the program), else
+		// stubs/folder/file there (the repository).
+		public static string DataFile(string folder, string file)
+		{
+			string beside = Path.Combine(DataRoot, folder, file);
+			return File.Exists(beside) ? beside : Path.Combine(DataRoot, "stubs", folder, file);
+		}
+
 		// Errors and exceptions logged since the last reset.
 		public static int ErrorCount { get { return Debug.ErrorCount; } }
 
