@@ -690,6 +690,8 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 		_paused = true;
 		_gameEnding = false;
 		
+		// Undoes StartGame's subscription, so a new round's countdown takes no taps.
+		removeListenersFromThings();
 		UIPanelManager.instance.BringIn("HiddenObjectInstructionsPanel");
 
 		

@@ -83,7 +83,10 @@ namespace Game.Tests
 			int balance = 0;
 			for (int round = 1; round <= 4; round++)
 			{
-				PlayNow();
+				// A touch on a listed item during the countdown finds nothing, in later rounds too.
+				Run("tap PlayNowButton");
+				Touch(ScreenPointOf(Wanted("HiddenObjectGame")[0]));
+				PlayerHost.Wait(4.1f);
 				Assert.Equal(10, Wanted("HiddenObjectGame").Length);
 				FindAll("HiddenObjectGame");
 				PlayerHost.Wait(2.2f);
