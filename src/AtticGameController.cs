@@ -643,6 +643,7 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 		_paused = false;
 		_doCountdown = false;
 		_elapsedGameTime = 0;
+		_timeOfLastFind = 0;
 		
 		// Each call adds the handler once more, so each call needs its own removal.
 		addListenersToThings();
@@ -683,9 +684,8 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 		_scoreText.Text =  "0";
 		_speedBar.Value = 0;
 		
-		// This disables the component itself, which IsValidButtonPress checks, rather than only
-		// the controlIsEnabled flag.
-		_pauseButton.enabled = false;
+		// Only the flag and the look, as in ResetGame, so StartGame can turn the button back on.
+		SetPauseButtonEnabled(false);
 		
 		_elapsedGameTime = 0;
 		
@@ -723,6 +723,8 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 		_paused = true;
 		_gameEnding = false;
 		
+		// Undoes StartGame's subscription, so a new round's countdown takes no taps.
+		removeListenersFromThings();
 		
 		
 		// While this panel is showing, the game stays paused.
