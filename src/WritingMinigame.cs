@@ -658,6 +658,7 @@ public class WritingMinigame : MinigamePanel
 		this._board.SelectionChanged += this.OnBoardTileSelectionChanged;
 		this._board.LetterTileTapped -= this.LetterButtonPressed;
 		this._board.LetterTileTapped += this.LetterButtonPressed;
+		this._board.clearSelection();
 		
 		SetupDisplay();
 		nowPlaying = true;

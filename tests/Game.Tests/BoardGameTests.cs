@@ -295,10 +295,19 @@ namespace Game.Tests
 		public void WritingRunningOutOfTimeLoses()
 		{
 			MinigameTests.EnterHouse("Writing");
-			MinigameTests.StartShift<WritingMinigame>();
+			WritingMinigame game = MinigameTests.StartShift<WritingMinigame>();
+			MinigameTests.Tap(Letters(game)[0]);
+			MinigameTests.Tap(Letters(game)[1]);
 
 			PlayerHost.Wait(61);
 
+			// Letters still selected when time ran out are no part of the next round's word.
+			Assert.Contains("PopupPanel/Title: OH NO!", Show());
+			Run("tap LeftButton");
+			Run("tap PlayNowButton");
+			MinigameTests.Tap(Letters(game)[5]);
+			Assert.Equal(Letters(game)[5].LetterValue.ToString(), Text(game, "CurrentWord"));
+			PlayerHost.Wait(61);
 			MinigameTests.AssertResultThenDone("OH NO!", 10);
 		}
 		#endregion
