@@ -71,7 +71,7 @@ public class ArtJigsawPuzzle : AFJigsawPuzzle
 			//so we can revert the tag in this object's destructor)
 			else if(c.tag == "MainCamera")
 			{
-				c.tag = null;
+				c.tag = "Untagged";
 				camstoreset.Add(c.name);
 			}
 		}
@@ -88,7 +88,7 @@ public class ArtJigsawPuzzle : AFJigsawPuzzle
 			//if this camera is EZGui's, remove its main-camera tag
 			if(c.name == "EZGui Camera")
 			{
-				c.tag = null;
+				c.tag = "Untagged";
 			}
 			//else, if this camera's name is contained in the store list,
 			//then it was one we had defaulted at first, so ensure it gets

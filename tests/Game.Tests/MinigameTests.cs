@@ -152,6 +152,8 @@ namespace Game.Tests
 			int columns = (int)puzzle.size.x;
 			int rows = (int)puzzle.size.y;
 			Assert.Equal(12, columns * rows);
+			// While the puzzle runs its camera is the one main camera; the others are untagged, and so is it after.
+			Assert.All(Camera.allCameras, c => Assert.Equal(c == puzzle.cameraToUse ? "MainCamera" : "Untagged", c.tag));
 
 			// Each piece is dragged from where it lies to its place on the board.
 			for (int row = 0; row < rows; row++)
@@ -170,6 +172,7 @@ namespace Game.Tests
 
 			Assert.True(puzzle.solved);
 			AssertResultThenDone("CONGRATULATIONS!", 20);
+			Assert.Equal("Untagged", puzzle.cameraToUse.tag);
 		}
 
 		[Fact]
