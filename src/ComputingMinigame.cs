@@ -30,6 +30,7 @@ public class ComputingMinigame : MinigamePanel {
 		_board = createBoard(new Vector2(-174, 65), width, height, 0f, solution);
 
 		updateActive(_board);
+		_activeCount = _board.getActiveCount();
 	}
 	
 	/// Triggered by static ui button
@@ -128,6 +129,7 @@ public class ComputingMinigame : MinigamePanel {
 			{
 				XMLNode pipedata = null;
 				string pipetype = string.Empty;
+				if (solution != null)
 				foreach (XMLNode child in solution.children)
 				{
 					int x = -1;

@@ -29,7 +29,7 @@ public class SolutionManager
 	/// Gets the solution for the given board size.
 	/// </summary>
 	/// <returns>
-	/// Solution path node.
+	/// Solution path node, or null when no grid of that size is loaded.
 	/// </returns>
 	/// <param name='width'>
 	/// Board width.
@@ -66,9 +66,10 @@ public class SolutionManager
 		}
 		if (xml == null) {
 			Debug.LogError("Error: No solutions found for grid size: " + width + "x" + height);
+			return null;
 		}
 		XMLNodeList koj = xml.children;
-		int k = (int)Mathf.Floor(UnityEngine.Random.value * koj.Count);
+		int k = UnityEngine.Random.Range(0, koj.Count);
 		return koj[k];
 	}
 	
