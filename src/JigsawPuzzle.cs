@@ -195,7 +195,7 @@ public class PipeTile : AFUIStateToggleBtn, IDisposable
 	{
 		if (type == PipeTypes.I)
 		{
-			if (((int)transform.eulerAngles.z)%180 == 90)
+			if (((int)Mathf.Round(transform.eulerAngles.z))%180 == 90)
 			{
 				return new List<string> { PipeSides.N, PipeSides.S };
 			}
@@ -206,19 +206,19 @@ public class PipeTile : AFUIStateToggleBtn, IDisposable
 		}
 		else if (type == PipeTypes.L)
 		{
-			if (((int)transform.eulerAngles.z)%360 == 0)
+			if (((int)Mathf.Round(transform.eulerAngles.z))%360 == 0)
 			{
 				return new List<string> { PipeSides.S, PipeSides.W };
 			}
-			else if (((int)transform.eulerAngles.z)%360 == 270)
+			else if (((int)Mathf.Round(transform.eulerAngles.z))%360 == 270)
 			{
 				return new List<string> { PipeSides.W, PipeSides.N };
 			}
-			else if (((int)transform.eulerAngles.z)%360 == 180)
+			else if (((int)Mathf.Round(transform.eulerAngles.z))%360 == 180)
 			{
 				return new List<string> { PipeSides.N, PipeSides.E };
 			}
-			else if (((int)transform.eulerAngles.z)%360 == 90)
+			else if (((int)Mathf.Round(transform.eulerAngles.z))%360 == 90)
 			{
 				return new List<string> { PipeSides.E, PipeSides.S };
 			}
