@@ -603,11 +603,11 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 			{
 				if (_lastObjectAddedToRow < 0)
 				{
-					lastObjectRow = Mathf.FloorToInt(Random.value * 4);
+					lastObjectRow = Random.Range(0, 4);
 				}
 				else
 				{
-					lastObjectRow = Mathf.FloorToInt(Random.value * 3);
+					lastObjectRow = Random.Range(0, 3);
 					if (_lastObjectAddedToRow <= lastObjectRow)
 					{
 						lastObjectRow++;
@@ -631,7 +631,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 					
 					_obstacles.RemoveAt(0);
 					
-					newObject.Sprite.PlayAnim(Mathf.FloorToInt(Random.value * newObject.Sprite.animations.Length));
+					newObject.Sprite.PlayAnim(Random.Range(0, newObject.Sprite.animations.Length));
 				}
 				
 				newObject.Init(newObjectYPos, _scrollingLayers[0]);

@@ -173,7 +173,7 @@ public class FashionMinigame : MinigamePanel
 		_model = gameObject.GetComponent<ModelStand>();
 		_model.init (this);
 		
-		_model.style = Styles.ALL [(int)Mathf.Floor (UnityEngine.Random.value * Styles.ALL.Length)];
+		_model.style = Styles.ALL [UnityEngine.Random.Range (0, Styles.ALL.Length)];
 	}
 	
 	// ======================================================================================
@@ -207,7 +207,7 @@ public class FashionMinigame : MinigamePanel
 		
 		// remove all clothes from model and set new style
 		_model.removeClothes ();
-		_model.style = Styles.ALL [(int)Mathf.Floor (UnityEngine.Random.value * Styles.ALL.Length)];
+		_model.style = Styles.ALL [UnityEngine.Random.Range (0, Styles.ALL.Length)];
 		
 		// End game if all combos are submitted
 		if (_submitCount == _totalCount) {

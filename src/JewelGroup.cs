@@ -56,7 +56,7 @@ public class JewelGroup
                 }
             }
 			
-            int stateNum = validStates[ (int)Mathf.Floor(Random.value * validStates.Count) ];
+            int stateNum = validStates[ Random.Range(0, validStates.Count) ];
             _center.SetToggleState((stateNum -1) * 2);
         }
     }
