@@ -111,7 +111,9 @@ public class FinanceMinigame : MinigamePanel
         StartRound();
 
         _board.populateBoardNumbers(true);
+        _board.SelectionChanged -= OnBoardTileSelectionChanged;
         _board.SelectionChanged += OnBoardTileSelectionChanged;
+        _board.NumberTileTapped -= NumberButtonPressed;
         _board.NumberTileTapped += NumberButtonPressed;
 		
         nowPlaying = true;

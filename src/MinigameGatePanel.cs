@@ -307,7 +307,7 @@ public class MinigameGatePanel : AFUIPanel {
 			GATrackingSingleton.GenericEvent("minigame", "watchedAdForCareerGame", _gameName);
 			break;
 		case MinigameGatePanel.GameTypes.ITEM:
-			GATrackingSingleton.GenericEvent("minigame", "watchedAdForCareerGame", _gameName);
+			GATrackingSingleton.GenericEvent("minigame", "watchedAdForItemGame", _gameName);
 			break;
 		}
 	}
