@@ -167,10 +167,10 @@ public class CharacterProfile:Profile, ICharacterProfile
         _bodyType = 1;
         _bodyTypeName = "body_f_01";
 
-        _hairStyle = 7;
+        _hairStyle = 1;
         _hairStyleName = "hair_f_01";
 
-        _outfit = 13;
+        _outfit = 1;
         _outfitName = "outfit_f_01";
 
         _accessory = 1;

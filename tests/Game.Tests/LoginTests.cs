@@ -116,6 +116,10 @@ namespace Game.Tests
 		{
 			NewPlayer.CreateAccount("bobby");
 			Assert.Contains(Popup + "Title: Congratulations!", Show());
+			Assert.Contains("panel: LoginCreateGUI -> CreateAccountPanel", Show());
+			CharacterProfile defaults = NewPlayer.Model.PlayerCharacterProfile;
+			Assert.Equal(ProfileUtil.getDescriptionString(ProfileUtil.HAIR, defaults.HairStyle, defaults.Sex), defaults.HairStyleName);
+			Assert.Equal(ProfileUtil.getDescriptionString(ProfileUtil.OUTFIT, defaults.Outfit, defaults.Sex), defaults.OutfitName);
 			NewPlayer.ConfirmAccount();
 			Assert.Contains("panel: LoginCreateGUI -> CreateCharacterPanel", Show());
 
