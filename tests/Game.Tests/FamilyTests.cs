@@ -168,14 +168,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MarriageWithoutAConnectionShowsTheConnectPopup()
+		public void MarriageWithoutAConnectionShowsTheConnectPopupAndGivesNoHappiness()
 		{
 			EnterHouse(true, true);
+			int positives = Model.Player.UnadjPositivesForDB;
 			Run("tap LeaveNestButton1");
 
 			Run("tap MarriageButton");
 
 			Assert.Contains("Please first connect with facebook", Show());
+			Assert.Equal(positives, Model.Player.UnadjPositivesForDB);
 			Assert.Equal(1, Model.houseHold.NumKids);
 			Run("tap CenterButton");
 			Assert.Contains("panel: Panels -> StatsPanel", Show());
