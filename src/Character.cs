@@ -185,6 +185,11 @@ public class Character : Actor
 		if(accessoryName == "k_accs_m_01" || accessoryName == "k_accs_f_01"){
 			accessory = null;
             Profile.Accessory = 1;
+			if (Profile.HairRemovedForAccessory)
+			{
+				Profile.HairRemovedForAccessory = false;
+				ShowHair(true);
+			}
 			return;
 		}
 		
@@ -875,6 +880,7 @@ public class Character : Actor
 		objPlayer = null;
 		
 		_source = null;
+		CancelInvoke("UpdateNeedIcon");
 	}
 	
 	// Change the skin's tone color

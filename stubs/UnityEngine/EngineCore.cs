@@ -303,6 +303,11 @@ namespace UnityEngine
 			_invokes.Add(new InvokeEntry { Target = target, Method = method, Due = TimeNow + delay, Repeat = repeat });
 		}
 
+		internal static void CancelInvokes(MonoBehaviour target, string method)
+		{
+			_invokes.RemoveAll(i => i.Target == (object)target && i.Method == method);
+		}
+
 		private static void RunInvokes()
 		{
 			foreach (InvokeEntry i in _invokes.ToArray())

@@ -30,6 +30,11 @@ namespace UnityEngine
 			EngineCore.AddInvoke(this, methodName, time, repeatRate);
 		}
 
+		public void CancelInvoke(string methodName)
+		{
+			EngineCore.CancelInvokes(this, methodName);
+		}
+
 		public static void print(object message)
 		{
 			Debug.Log(message);
