@@ -22,7 +22,7 @@ public class UITextFieldEMail : UITextField
 	#region UITextField implementation
 	public override void LostFocus()
 	{
-		realText = spriteText.Text;
+		realText = realText ?? spriteText.Text;
 		
 		if (numShowStringChars > 0) 
 		{
@@ -44,6 +44,7 @@ public class UITextFieldEMail : UITextField
 			spriteText.Text = realText;
 			PositionCaret(true);
 		}
+		realText = null;
 		
 		return base.GotFocus();
 	}
