@@ -114,6 +114,7 @@ public class CreateCharacterPanel : AFUIPanel
 			
 			if (characterNameEntry != null)
 			{
+				characterNameEntry.RemoveValueChangedDelegate(OnNameValueChange);
 				characterNameEntry.RemoveInputDelegate(OnNameEntryChange);
 				characterNameEntry.RemoveFocusDelegate(OnNameEntryFocus);
 				characterNameEntry.RemoveCommitDelegate(OnNameEntryCommit);

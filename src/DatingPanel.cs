@@ -158,7 +158,7 @@ public class DatingPanel : AFUIPanel
 		{
 			if(i == index)
 			{
-				_soundManager.PlaySound("bravebex_sfx_Marriage");
+				if( _soundManager != null ) { _soundManager.PlaySound("bravebex_sfx_Marriage"); }
 				globalDataModel.houseHold.Spouse = (SpouseCharacter)_spouseCharacters[i];
 				globalDataModel.CreateCharacter(_spouseCharacters[i], PostCharacterResult);
 				_spouseCharacters[i].AddToScene();
@@ -184,7 +184,7 @@ public class DatingPanel : AFUIPanel
 		spouse.Init(null, null, globalDataModel.houseHold);
 		
 		//set up some stats
-		spouse.CareerId = (int)Math.Floor(UnityEngine.Random.value * Settings.CAREER_NUM);
+		spouse.CareerId = UnityEngine.Random.Range(0, Settings.CAREER_NUM);
 		spouse.PositionId = 1;
 		spouse.SetInitialValues(3, 30);
 		

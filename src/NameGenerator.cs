@@ -79,7 +79,7 @@ public class NameGenerator
         string returnValue = null;
         while ( returnValue == null )
         {
-            returnValue = names[ (int)Mathf.Floor( Random.value * names.Length ) ];
+            returnValue = names[ Random.Range( 0 , names.Length ) ];
         }
 
         return returnValue;
@@ -88,7 +88,7 @@ public class NameGenerator
     public static string getRandomFact ( int gender )
     {
         string[] facts = _factArray[ gender ];
-        int randIndex = (int)Mathf.Floor( Random.value * facts.Length );
+        int randIndex = Random.Range( 0 , facts.Length );
         string returnValue = facts[ randIndex ];
         return returnValue;
     }
