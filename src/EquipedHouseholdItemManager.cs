@@ -582,7 +582,7 @@ public class EquipedHouseholdItemManager : System.IDisposable
             }
         }
 
-        if (oldActiveItem != null)
+        if (oldActiveItem != null && oldActiveItem != i_item)
         {            oldActiveItem.dispose();
         }
     }
