@@ -156,7 +156,10 @@ public class HouseGame : MonoBehaviour
 	{
 		if(_bFlyCameraTwo && cam2.enabled)
 		{
-            flyCameraArrivedAtGoal();
+			cam2FocusXform.position = _flyCameraGoal;
+			_bFlyCameraTwo = false;
+			if(flyCameraArrivedAtGoal != null)
+				flyCameraArrivedAtGoal();
 		}
 	}
 	#endregion
