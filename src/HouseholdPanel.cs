@@ -84,6 +84,8 @@ public class HouseholdPanel : AFUIPanel
 	protected void EnterEditMode()
 	{
 		UIPanelManager.instance.Dismiss();
+		if(houseGame == null)
+			houseGame = GameObject.Find("HouseGame").GetComponent<HouseGame>();
 		houseGame.EnterEdit();
 	}
 
