@@ -219,6 +219,7 @@ public class PetController {
 				if (newBowl.transform.GetComponent<BoxCollider>() != null)
 				{
 					newBowl.AddComponent(typeof(FootprintComponent));
+				}
 				
 					//-------------V  you always want to add it to the grid hashtable, even if you don't
 					//					have a box collider on it.  That way the item is present in the
@@ -227,7 +228,6 @@ public class PetController {
 					{
 						grid.AddObject(newBowl);
 					}
-				}
 
 					XMLData.houseHoldItems[prefab.name].item = newBowl;
 					_petBowl = newBowl;
