@@ -66,6 +66,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FlyingTheHouseCameraToAPointCentresItThereAndTellsOfTheArrivalOnce()
+		{
+			MinigameTests.EnterHouse("Computing");
+			HouseGame house = GameObject.Find("HouseGame").GetComponent<HouseGame>();
+
+			house.FlyCameraTo(new Vector3(1500, 0, 2500));
+			PlayerHost.Wait(0.2f);
+			Assert.True(house.cam2.enabled);
+			Assert.Equal(new Vector3(1500, 0, 2500), house.cam2FocusXform.position);
+			Assert.Equal(0, PlayerHost.ErrorCount);
+
+			int arrivals = 0;
+			house.flyCameraArrivedAtGoal += delegate { arrivals++; };
+			house.FlyCameraTo(new Vector3(2000, 0, 2200));
+			PlayerHost.Wait(0.2f);
+			Assert.Equal(new Vector3(2000, 0, 2200), house.cam2FocusXform.position);
+			Assert.Equal(1, arrivals);
+		}
+
+		[Fact]
 		public void ADirtPileCleanedLeavesTheGridAndTheScene()
 		{
 			MinigameTests.EnterHouse("Computing");

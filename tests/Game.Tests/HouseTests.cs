@@ -83,6 +83,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EquippingTheActiveItemAlreadyEquippedKeepsItsModelInTheHouse()
+		{
+			NewPlayer.EnterHouse("alice");
+			string type = HouseholdItemManager.getHouseholdItemByID(410008).type;
+			EquippedHouseholdItem chair = EquipedHouseholdItemManager.instance.getActiveItemCurrentlyEquippedByType(type);
+			GameObject model = chair.gameObject;
+
+			EquipedHouseholdItemManager.instance.equipActiveItem(chair);
+			PlayerHost.Frame();
+
+			Assert.True(model != null);
+			Assert.Same(model, chair.gameObject);
+			Assert.False(Grid.TranslateToCell(model.transform.position.x, model.transform.position.z).empty);
+		}
+
+		[Fact]
 		public void ANewPlayerAfterStartingOverGetsTheirOwnHouseOnTheNewGrid()
 		{
 			NewPlayer.EnterHouse("alice");
@@ -162,6 +178,21 @@ namespace Game.Tests
 			Assert.Contains("HUD/ExpandButton: Show", Run("show"));
 			Run("tap ExpandButton");
 			Assert.Contains("ToolBarPanel/StoreButton: Store", Run("show"));
+		}
+
+		[Fact]
+		public void TheHouseholdPanelsEditButtonFindsTheHouseItMissedWhenLoaded()
+		{
+			NewPlayer.EnterHouse("alice");
+			Run("tap DoneButton");
+			GameObject house = GameObject.Find("HouseGame");
+			house.SetActive(false);
+			Run("tap StoreButton");
+			Run("tap HouseholdButton");
+			house.SetActive(true);
+
+			Assert.Equal("", Run("tap Edit"));
+			Assert.Contains("EditMode(Clone)/ExitButton: Exit Edit Mode", Run("show"));
 		}
 	}
 }
