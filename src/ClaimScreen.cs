@@ -9,6 +9,12 @@ public class ClaimScreen : AFUIPanel
 	{
 		base.OnBringIn();
 		
+		// brought in again, the screen shows the claims that came up since
+		foreach(UIButton button in _claimButtons)
+		{
+			button.Hide(false);
+		}
+		
 		foreach(DisasterType disaster in DisasterType.allTypes.Values)
 		{
 			if(!globalDataModel.houseHold.hasDisaster(disaster) || 

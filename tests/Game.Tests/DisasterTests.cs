@@ -188,6 +188,9 @@ namespace Game.Tests
 			MoveInWithStove(1000);
 			BuyPolicy("homeInsurance");
 			Run("tap CenterButton");
+			// the claim screen is open, with nothing to claim yet, when the fire breaks out
+			Run("tap BackButton");
+			Assert.Equal("", Run("tap ClaimButton"));
 			Fire();
 
 			Assert.Equal("", Run("tap ClaimButton"));
