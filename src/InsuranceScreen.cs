@@ -32,6 +32,8 @@ public class InsuranceScreen : AFUIPanel
 	{
 		_displayedInsurance = insuranceType;
 		_description.Text = _displayedInsurance.description;
+		_buyButton.Hide(false);
+		_buyButton.controlIsEnabled = true;
 		
 		if(globalDataModel.houseHold.hasInsuranceType(_displayedInsurance))
 		{
