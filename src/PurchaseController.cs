@@ -177,8 +177,8 @@ public class PurchaseController : System.IDisposable
 	    if(item is HouseholdStoreItem)
 		{
 			string hsiKey = (item as HouseholdStoreItem).householdObjectKey;
-	        HouseholdItem hitme = HouseholdItemManager.getHouseholdItemByKey(hsiKey);
-			Debug.Log("house object key "+hsiKey+" hitme:"+hitme + " furniture:"+hitme.furnitureItems);
+	        HouseholdItem hitme = (hsiKey != null) ? HouseholdItemManager.getHouseholdItemByKey(hsiKey) : null;
+			Debug.Log("house object key "+hsiKey+" hitme:"+hitme + " furniture:"+((hitme != null) ? hitme.furnitureItems : null));
 
 	        equipHouseholdItem(item as HouseholdStoreItem);
 			
