@@ -28,7 +28,7 @@ public class RealEstatePanel : AFUIPanel
 				_houseType = HouseType.allTypes[3] as HouseType;
 				break;
 			default:
-				break;
+				return;
 		}
 		
 		_storeItem = XMLStoreItemProvider.findRealEstateItemByHouseType(_houseType.id);
