@@ -41,7 +41,7 @@ public class StoreClothingItem : StoreItem
 	
 	public override bool owned{
 		get{ 
-			return globalDataModel.Player.OwnedItems.Contains(_uid); 
+			return globalDataModel != null && globalDataModel.Player.OwnedItems.Contains(_uid); 
 		}
 	}
 }
