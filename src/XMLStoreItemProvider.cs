@@ -175,6 +175,9 @@ public class XMLStoreItemProvider : MonoBehaviour
     /// Awake recreates the list.
     /// </summary>
     private void OnDestroy() {
+        if (_loader != null) {
+            _loader.Ready -= Init;
+        }
         _dataReady = false;
         DataReady = null;
         storeItems = null;
@@ -328,7 +331,7 @@ public class XMLStoreItemProvider : MonoBehaviour
                                 Convert.ToInt32(item.attributes["uid"]),
                                 item.attributes["name"],
                                 Convert.ToInt32(item.attributes["price"]),
-                                item.attributes["icon_name"],
+                                item.attributes["description"],
                                 item.attributes["icon_name"],
                                 Convert.ToInt32(item.attributes["positive"]),
                                 unpurchasable,
