@@ -73,6 +73,11 @@ public class XMLGiftCatalogProvider : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        XMLStoreItemProvider.DataReady -= Init;
+    }
+
     private void Init()
     {
         _loader.RequestTextAsset( "Gifts" , InitFromXML );
