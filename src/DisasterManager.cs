@@ -57,6 +57,9 @@ public class DisasterManager : System.IDisposable {
 	
 	public void Dispose()
     {
+		if (disasterCheckTimer != null) {
+			Object.Destroy(disasterCheckTimer.gameObject);
+		}
 		instance = null;
 	}
 	
