@@ -74,6 +74,7 @@ public class StoreCharacter : MonoBehaviour
                 {
                     Destroy(oldClothes);
                 }
+                _hair = null;
             }
         	
 			if(playerCharacter.hair != null)
@@ -91,6 +92,7 @@ public class StoreCharacter : MonoBehaviour
                 {
                     Destroy(oldClothes);
                 }
+                _accessory = null;
             }
 			if(playerCharacter.accessory != null)
 			{
