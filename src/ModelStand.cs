@@ -271,6 +271,7 @@ public class ModelStand : MonoBehaviour
 	public void dispose ()
 	{
 		_goBtn.RemoveValueChangedDelegate (handleGo);
+		GameObject.Destroy (_missingTimer.gameObject);
 		
 		_styleTxt.gameObject.SetActive (false);
 		_goBtn.gameObject.SetActive (false);
