@@ -257,6 +257,7 @@ public class FyberMain : MonoBehaviour
 	private void OnRequestFail(RequestError error)
 	{
 		Debug.Log("FYBER OnRequestError: " + error.Description);
+		requestingAd = false;
 	}
 
 	/*!

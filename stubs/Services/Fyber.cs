@@ -1,4 +1,4 @@
-// Stand-in for the Fyber ad SDK (and its AdColony adapter): a rewarded video is always ready and is always watched to the end.
+// Stand-in for the Fyber ad SDK (and its AdColony adapter): a rewarded video is ready (unless a test fails the next request) and is always watched to the end.
 using System;
 using UnityEngine;
 
@@ -39,16 +39,27 @@ namespace FyberPlugin
 
 	public class RewardedVideoRequester
 	{
+		/// <summary>
+		/// Set by a test: the next request fails through RequestFail instead.
+		/// </summary>
+		public static bool FailNextRequest;
+
 		public static RewardedVideoRequester Create()
 		{
 			return new RewardedVideoRequester();
 		}
 
 		/// <summary>
-		/// A video is always available: AdAvailable follows on the next frame.
+		/// A video is available: AdAvailable follows on the next frame (RequestFail if FailNextRequest was set).
 		/// </summary>
 		public void Request()
 		{
+			if (FailNextRequest)
+			{
+				FailNextRequest = false;
+				ServiceCallbackRunner.Later(1, delegate { FyberCallback.RaiseRequestFail(new RequestError("request failed")); });
+				return;
+			}
 			Ad ad = new Ad(AdFormat.REWARDED_VIDEO);
 			ServiceCallbackRunner.Later(1, delegate { FyberCallback.RaiseAdAvailable(ad); });
 		}
@@ -88,11 +99,16 @@ namespace FyberPlugin
 	}
 
 	/// <summary>
-	/// A failed request; never raised here, since a video is always ready.
+	/// A failed request.
 	/// </summary>
 	public class RequestError
 	{
 		public string Description { get; private set; }
+
+		public RequestError(string description)
+		{
+			Description = description;
+		}
 	}
 
 	public static class FyberCallback
@@ -109,6 +125,14 @@ namespace FyberPlugin
 			if (AdAvailable != null)
 			{
 				AdAvailable(ad);
+			}
+		}
+
+		internal static void RaiseRequestFail(RequestError error)
+		{
+			if (RequestFail != null)
+			{
+				RequestFail(error);
 			}
 		}
 

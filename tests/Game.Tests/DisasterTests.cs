@@ -150,6 +150,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AVideoRequestThatFailedDoesNotStopTheNextOne()
+		{
+			MoveInWithStove(1000);
+			FyberPlugin.RewardedVideoRequester.FailNextRequest = true;
+			Run("tap MinigamesButton");
+			PlayerHost.Wait(0.5f);
+			Run("tap CloseButton");
+			Fire();
+
+			Assert.Equal("", Run("tap MediabrixButton"));
+			PlayerHost.Wait(0.5f);
+
+			Assert.False(Home.hasDisaster(DisasterType.FIRE));
+			Assert.Equal(1000, Home.BankBalance);
+		}
+
+		[Fact]
 		public void ADisasterOutlastsAReloadOfTheHouseFromTheServer()
 		{
 			MoveInWithStove(1000);
