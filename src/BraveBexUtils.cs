@@ -37,7 +37,7 @@ public class BraveBexUtils
         for ( ; i < s.Length; i++ )
         {
             returnValue = s.Substring( s.Length - i , 1 ) + returnValue;
-            if ( i % groupNum == 0 )
+            if ( i % groupNum == 0 && s[ s.Length - i - 1 ] != '-' )
             {
                 returnValue = delim + returnValue;
             }
@@ -197,15 +197,19 @@ public class BraveBexUtils
         public void AFAdd( T item )
         {
             base.Add( item );
-            OnAdd( item );
-            OnChange( );
+            if ( OnAdd != null )
+                OnAdd( item );
+            if ( OnChange != null )
+                OnChange( );
         }
 
         public bool AFRemove( T item )
         {
             bool retVal = base.Remove( item );
-            OnRemove( item );
-            OnChange( );
+            if ( OnRemove != null )
+                OnRemove( item );
+            if ( OnChange != null )
+                OnChange( );
             return retVal;
         }
 
