@@ -88,7 +88,10 @@ public class AFUIPanelLoader : System.IDisposable
                 Debug.Log("older stub found to be null, check its type and that its not being set to null");
             }
         }
-        _loadedPanelStubs.Add( i_stub );
+        if( i_stub.Panel != null )
+        {
+            _loadedPanelStubs.Add( i_stub );
+        }
 
         return i_stub.Panel;
     }

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class DebugConsoleScript : MonoBehaviour
 {
-    private DebugConsoleScript _inst;
+    private static DebugConsoleScript _inst;
     
     public void toggleConsole ()
     {

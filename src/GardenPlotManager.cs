@@ -66,13 +66,13 @@ public class GardenPlotManager : IDisposable
 		if (_postPlotsUpdateTimer != null)
 		{
 			_postPlotsUpdateTimer.transform.parent = null;
-			UnityEngine.Object.Destroy(_postPlotsUpdateTimer);
+			UnityEngine.Object.Destroy(_postPlotsUpdateTimer.gameObject);
 			_postPlotsUpdateTimer = null;
 		}
 		if (_updateTimer != null)
 		{
 			_updateTimer.transform.parent = null;
-			UnityEngine.Object.Destroy(_updateTimer);
+			UnityEngine.Object.Destroy(_updateTimer.gameObject);
 			_updateTimer = null;
 		}
 	}

@@ -89,6 +89,10 @@ public class NewspaperPanel : AFUIPanel
 	{
 		WWW rssWww = new WWW(url);
 		yield return rssWww;
+		if (rssWww.error != null)
+		{
+			yield break;
+		}
 		//define reader.
 		XMLReader reader = new XMLReader();
 		//define root node.
@@ -107,7 +111,7 @@ public class NewspaperPanel : AFUIPanel
 			int count = 0;
 			foreach(XMLNode childNode in itemList)
 			{
-				if(childNode.name == "item")
+				if(childNode.name == "item" && count < headlines.Length)
 				{
 					UIBtnWWW itemButton = headlines[count];
 					if (itemButton)

@@ -387,6 +387,7 @@ public class PlantAndHarvestController : System.IDisposable
             if (bouquet == null)
             {
                 UnityEngine.Debug.LogError("Error: Bouquet gift not found");
+                UIPanelManager.instance.Dismiss();
                 return;
             }
 

@@ -129,6 +129,6 @@ public class PositiveEventType
 
 	public override string ToString()
 	{
-		return "PositiveType: " + name + " benefit: " + benefit + " value: " + value + "reqs: " + requirements;
+		return "PositiveType: " + name + " benefit: " + benefit + " value: " + value + "reqs: " + (requirements == null ? "" : String.Join(":", requirements));
 	}
 }

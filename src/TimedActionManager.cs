@@ -55,12 +55,12 @@ public class TimedActionManager : IDisposable
 		
 		if(updateTimer != null){
 			updateTimer.transform.parent = null;
-			UnityEngine.Object.Destroy(updateTimer);
+			UnityEngine.Object.Destroy(updateTimer.gameObject);
 			updateTimer = null;
 		}
 		if(_postUpdateTimer != null){
 			_postUpdateTimer.transform.parent = null;
-			UnityEngine.Object.Destroy(_postUpdateTimer);
+			UnityEngine.Object.Destroy(_postUpdateTimer.gameObject);
 			_postUpdateTimer = null;
 		}
 		
