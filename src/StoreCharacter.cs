@@ -191,6 +191,10 @@ public class StoreCharacter : MonoBehaviour
     {
 		if(accessoryName == "k_accs_m_01" || accessoryName == "k_accs_f_01"){
 			accessory = null;
+			if(_storeCharacterProfile != null && _storeCharacterProfile.HairRemovedForAccessory){
+				_storeCharacterProfile.HairRemovedForAccessory = false;
+				ShowHair(true);
+			}
 			return;
 		}
         aGameObject = Resources.Load("ClothesAndAccessories/Accessories/"+accessoryName, typeof(GameObject)) as GameObject;
