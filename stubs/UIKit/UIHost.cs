@@ -64,8 +64,8 @@ public static class UIHost
 		return "";
 	}
 
-	// Types text into the text field name: it takes focus (focus delegates), gets the text (validation,
-	// then value-changed delegates) and commits (commit delegates, then its methodToInvoke).
+	// Types text into the text field name: it takes focus (focus delegates), gets the text
+	// (value-changed delegates) and commits (commit delegates, then its methodToInvoke).
 	public static string Type(string name, string text)
 	{
 		string error;
