@@ -1,4 +1,4 @@
-// Stand-in for the social sign-in SDK's friend record (the game's BraveBexFacebookUser.friendInfo).
+// Stand-in for the maker's web-service record of a Facebook friend (BraveBexMobile.WebServices.ReturnObjects.Structs), the game's BraveBexFacebookUser.friendInfo.
 namespace BraveBexMobile.WebServices.ReturnObjects.Structs
 {
 	/// <summary>
