@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Issue 17: the debug panel and console, the tutorial and thanks pages, the coin packs, the loading screen.
+	// The debug panel and console, the tutorial and thanks pages, the coin packs, the loading screen.
 	public class DebugTests : GameTest
 	{
 		// An earlier test's house leaves its item manager behind (as HouseTests notes).

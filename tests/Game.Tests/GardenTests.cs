@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Issue 11: a garden bought in the store and put down in the yard; its plot 3 used by the player as a touch on it does.
+	// A garden bought in the store and put down in the yard; its plot 3 used by the player as a touch on it does.
 	// A plant's age runs by the wall clock: time passing is its plot record's planted and watered times moved back.
 	public class GardenTests : GameTest
 	{

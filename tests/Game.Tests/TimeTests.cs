@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Issue 8: timed actions (due by the wall clock, checked every 5 seconds of game time), work shifts and promotions.
+	// Timed actions (due by the wall clock, checked every 5 seconds of game time), work shifts and promotions.
 	// A wait is made to have passed by moving the action's last use back, as time away would.
 	public class TimeTests : GameTest
 	{
