@@ -6,7 +6,7 @@ namespace Game.Tests
 	// The debug panel and console, the tutorial and thanks pages, the coin packs, the loading screen.
 	public class DebugTests : GameTest
 	{
-		// An earlier test's house leaves its item manager behind (as HouseTests notes).
+		// An earlier test's house leaves its item manager behind.
 		public DebugTests()
 		{
 			if (EquipedHouseholdItemManager.hasInstance())
