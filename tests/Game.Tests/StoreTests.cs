@@ -247,7 +247,7 @@ namespace Game.Tests
 		{
 			EnterHouse(20200);
 			Buy("Pets", 470002);
-			int capeIndoorCells = Grid.GetCells(c => c.floorType == 1).Length;
+			int capeIndoorCells = Grid.GetCells(c => c.floorType == (int)TileGrid.FloorType.INSIDE).Length;
 
 			Run("tap StoreButton");
 			Run("tap RealEstateButton");
@@ -260,7 +260,7 @@ namespace Game.Tests
 			Assert.Equal(1, ServerHousehold.HouseType);
 			Assert.Equal(5000, Model.houseHold.BankBalance);
 			Assert.Contains(510001L, ServerHousehold.OwnedItems);
-			int ranchIndoorCells = Grid.GetCells(c => c.floorType == 1).Length;
+			int ranchIndoorCells = Grid.GetCells(c => c.floorType == (int)TileGrid.FloorType.INSIDE).Length;
 			Assert.True(ranchIndoorCells > 0);
 			Assert.NotEqual(capeIndoorCells, ranchIndoorCells);
 			Assert.NotNull(GameObject.Find("House Architecture/Walls"));
