@@ -959,11 +959,11 @@ public class Character : Actor
 				}
 
 				playerControls.init(objPlayer.animation);
-				if(BraveBexUtils.ShouldLog(268435456L))
+				if(BraveBexUtils.ShouldLog(BraveBexUtils.LF_INTERNAL_ONLY))
 				{
 					Debug.Log ("playerControls == null? " + (playerControls == null) );
 				}
-				if(BraveBexUtils.ShouldLog(268435456L))
+				if(BraveBexUtils.ShouldLog(BraveBexUtils.LF_INTERNAL_ONLY))
 				{
 					Debug.Log ("playerControls.ezguiController == null? " + (playerControls.ezguiController == null) );
 				}

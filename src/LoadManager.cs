@@ -98,7 +98,7 @@ public class LoadManager : MonoBehaviour, System.IDisposable{
 		{
 			loadState = LoadState.LOAD_STATE_PRELOADER;
 		}
-		BraveBexUtils.DebugLog("LoadManager is Awake", 536870912L);
+		BraveBexUtils.DebugLog("LoadManager is Awake", BraveBexUtils.LF_EDITOR_ONLY);
 	}
 	
 	// Use this for initialization
@@ -112,7 +112,7 @@ public class LoadManager : MonoBehaviour, System.IDisposable{
 			//-------------V  In the editor you'll start out at the login/create screen.  This is to make testing easier.
 			Application.LoadLevelAsync("LoginCreate");
 		}
-		BraveBexUtils.DebugLog("LoadManager is Started", 536870912L);
+		BraveBexUtils.DebugLog("LoadManager is Started", BraveBexUtils.LF_EDITOR_ONLY);
 	}
 	
 	public void Restart()
@@ -124,7 +124,7 @@ public class LoadManager : MonoBehaviour, System.IDisposable{
 	
 	void OnLevelWasLoaded(int level)
 	{
-		BraveBexUtils.DebugLog("LoadManager is OnLevelWasLoaded... level=" + level + "   loadState = " + loadState, 268435456L);
+		BraveBexUtils.DebugLog("LoadManager is OnLevelWasLoaded... level=" + level + "   loadState = " + loadState, BraveBexUtils.LF_INTERNAL_ONLY);
 		switch (loadState)
 		{
 			case LoadState.LOAD_STATE_PRELOADER:
@@ -151,7 +151,7 @@ public class LoadManager : MonoBehaviour, System.IDisposable{
 	
 	public void Load(LoadState i_ls)
 	{
-		BraveBexUtils.DebugLog("Load Called, trying to load = " + i_ls, 268435456L);
+		BraveBexUtils.DebugLog("Load Called, trying to load = " + i_ls, BraveBexUtils.LF_INTERNAL_ONLY);
 		if(loadState == LoadState.LOAD_STATE_PRELOADER || loadState == LoadState.LOAD_STATE_GAME_LOADER || loadState == LoadState.LOAD_STATE_VISIT_LOADER)
 		{
 			BraveBexUtils.DebugLog("OOPS. somehow called Load while already loading.  This is weird.");
