@@ -66,7 +66,7 @@ public class LeaveNestPanel : AFUIPanel
                             IncreaseHappiness(5);
                             removeChild = true;
                             characterType = 3;
-                            QuestManager.instance.HandleQuestRelatedAction(13);
+                            QuestManager.instance.HandleQuestRelatedAction(eQuestActionType.childToCollege);
 
                         }
                         else
@@ -80,7 +80,7 @@ public class LeaveNestPanel : AFUIPanel
                         EZGUIController.AddPopup("Off to Work They Go!", "\n\n\n" + _childName + " has gotten a job\nand moved out of the house.", ReturnToStatsPanel);
                         removeChild = true;
                         characterType = 4;
-                        QuestManager.instance.HandleQuestRelatedAction(14);
+                        QuestManager.instance.HandleQuestRelatedAction(eQuestActionType.childToJob);
                         break;
                     case "marriagebutton":
                         if (globalDataModel.FBConnected) {
