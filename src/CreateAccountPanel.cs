@@ -36,12 +36,12 @@ public class CreateAccountPanel : AFUIPanel
         if (enabled)
         {
             _createButton.controlIsEnabled = true;
-            _createButton.SetState(0);
+            _createButton.SetState((int)UIButton.CONTROL_STATE.NORMAL);
         }
         else
         {
             _createButton.controlIsEnabled = false;
-            _createButton.SetState(3);
+            _createButton.SetState((int)UIButton.CONTROL_STATE.DISABLED);
         }
     }
     
