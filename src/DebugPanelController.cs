@@ -108,7 +108,7 @@ public class DebugPanelController : System.IDisposable {
 		// Appends to the last page only. Fourteen entries per page matches the fourteen slot
 		// buttons, and a full page causes a new page to be created.
 		PageOfButtons page = _pages[_pages.Count - 1];
-		if( page.buttonActions.Count >= 14 )
+		if( page.buttonActions.Count >= DebugPanel.NUMBER_OF_BUTTONS )
 		{
 			page = new PageOfButtons();
 			_pages.Add (page);
