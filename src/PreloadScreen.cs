@@ -74,7 +74,7 @@ public class PreloadScreen : UnityEngine.MonoBehaviour
     /// </summary>
     private void OnLevelWasLoaded(int level)
     {
-        if (level != 0 && level != 3)
+        if (level != (int)LoadManager.Levels.LEVEL_LOADER && level != (int)LoadManager.Levels.LEVEL_EMPTY)
         {
             loadingText.gameObject.SetActive(false);
             loadingGraphic.gameObject.SetActive(false);
