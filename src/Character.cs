@@ -917,7 +917,7 @@ public class Character : Actor
 			container = GameObject.Instantiate(container, new Vector3(2100.0f, 0, 2000.0f), Quaternion.identity) as GameObject;
 			if(_characterType == 2)
 			{
-				if(Profile.Sex == 1)
+				if(Profile.Sex == CharacterAvatarSex.Female)
 				{
 					container.transform.Translate(new Vector3(100.0f, 0, 0));
 				}

@@ -129,7 +129,7 @@ public class CharacterProfile:Profile, ICharacterProfile
         set {
             _sex = value;
             
-            if (_sex == 0){
+            if (_sex == CharacterAvatarSex.Male){
                 SexName = "m";
             } else {
                 SexName = "f";
@@ -161,7 +161,7 @@ public class CharacterProfile:Profile, ICharacterProfile
     
     public void PopulateWithDefaultValues(){
         _name = "Joanne";
-        _sex = 1;
+        _sex = CharacterAvatarSex.Female;
         _sexName = "f";
 
         _bodyType = 1;

@@ -69,7 +69,7 @@ public class ChildItem : MonoBehaviour {
 		nameText.Text = child.Name;
 		
 		// turn on the right heads and hair
-		if(child.Sex == 0) {
+		if(child.Sex == CharacterAvatarSex.Male) {
 			if(child.BodyType == 1) {
 				maleHead1.SetActive(true);
 			} else {

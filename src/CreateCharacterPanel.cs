@@ -316,7 +316,7 @@ public class CreateCharacterPanel : AFUIPanel
 			profile.Outfit = _currentSelections["outfit"];
 			profile.Accessory = _currentSelections["accessory"];
 					
-			if (profile.Sex == 0)
+			if (profile.Sex == CharacterAvatarSex.Male)
 			{
 				globalDataModel.Player.insuranceRep = "Robert";
 			}

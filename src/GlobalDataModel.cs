@@ -777,7 +777,7 @@ public class GlobalDataModel : MonoBehaviour
 					_player = character as Player;
 					_player.OwnedItems.AddRange(data.OwnedItems);
 					// As the character creator chose the agent for the player's sex.
-					_player.insuranceRep = (_player.Profile.Sex == 0) ? "Robert" : "Sarah";
+					_player.insuranceRep = (_player.Profile.Sex == CharacterAvatarSex.Male) ? "Robert" : "Sarah";
 				}
 				_characterIds[character] = data.CharacterIds[i];
 			}
