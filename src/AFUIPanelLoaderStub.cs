@@ -45,12 +45,12 @@ public class AFUIPanelLoaderStub : MonoBehaviour
 		}
 		newPanelGameObject.transform.parent = this.transform;
 		
-		_panel = newPanelGameObject.GetComponent< AFUIPanel >() as AFUIPanel;
+		_panel = newPanelGameObject.GetComponent< AFUIPanel >();
 		if( _panel == null )
 		{
 			Debug.Log( "Didn't get an AFUIPanel Component from panelgameobject named: " + newPanelGameObject.name );
 			
-			_panel = newPanelGameObject.GetComponent< UIPanel >() as UIPanel;
+			_panel = newPanelGameObject.GetComponent< UIPanel >();
 			if( _panel == null )
 			{
 				Debug.Log( "Didn't get a UIPanel Component from panelgameobject named: " + newPanelGameObject.name );

@@ -292,7 +292,7 @@ public class Character : Actor
 		
 		ArrayList itemList = new ArrayList();
 		
-		Renderer[] skinnedMeshRenderers = BonedObj.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer[];
+		Renderer[] skinnedMeshRenderers = BonedObj.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 		
 		foreach( SkinnedMeshRenderer theRenderer in skinnedMeshRenderers )
 		{

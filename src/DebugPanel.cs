@@ -24,7 +24,7 @@ public class DebugPanel : AFUIPanel
 		base.Init ();
 		if(_version != null)
 		{
-			string versionCode = System.Convert.ToString(BuildVersion.versionCode);
+			string versionCode = BuildVersion.versionCode;
 			if(versionCode.Length == 8)
 			{
 				// Inserting from the rightmost position first keeps the earlier indices 4 and 2
