@@ -137,11 +137,11 @@ public class DatingPanel : AFUIPanel
 	//and changes its color
 	public void ChangeBody(GameObject character, Color color)
 	{
-		SkinnedMeshRenderer[] currentMaterials = character.GetComponentsInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer[];
+		SkinnedMeshRenderer[] renderers = character.GetComponentsInChildren<SkinnedMeshRenderer>();
 		
-		foreach(SkinnedMeshRenderer thisMaterialArray in currentMaterials)
+		foreach(SkinnedMeshRenderer thisRenderer in renderers)
 		{
-			foreach(Material thisMaterial in thisMaterialArray.materials)
+			foreach(Material thisMaterial in thisRenderer.materials)
 			{
 				if(thisMaterial.name.IndexOf("skin") > -1 || thisMaterial.name.IndexOf("blinn2") > -1)
 				{
