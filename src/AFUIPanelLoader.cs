@@ -38,14 +38,14 @@ public class AFUIPanelLoader : System.IDisposable
 
     public UIPanelBase LoadPanel( string i_stubName )
     {
-        AFUIPanelLoaderStub temp = null;
-        if( !_registeredStubs.TryGetValue( i_stubName, out temp ) )
+        AFUIPanelLoaderStub stub = null;
+        if( !_registeredStubs.TryGetValue( i_stubName, out stub ) )
         {
             Debug.Log( "stubName: " + i_stubName + " not found amongst registered stubs.  Make sure your asking for it by its correct name and that there is a stub for it" );
             return null;
         }
 
-        return LoadPanel( temp );
+        return LoadPanel( stub );
     }
 
     public UIPanelBase LoadPanel( AFUIPanelLoaderStub i_stub )
@@ -61,7 +61,7 @@ public class AFUIPanelLoader : System.IDisposable
         {
             if( i_stub.Panel == null )
             {
-                AFUIPanel panel = i_stub.LoadPanel() as AFUIPanel;
+                i_stub.LoadPanel();
                 // panel should be loaded by the stub, don't think I need to store it here.
             }
             else
@@ -98,14 +98,14 @@ public class AFUIPanelLoader : System.IDisposable
 
     public bool UnloadPanel( string i_stubName )
     {
-        AFUIPanelLoaderStub temp = null;
-        if( !_registeredStubs.TryGetValue( i_stubName, out temp ) )
+        AFUIPanelLoaderStub stub = null;
+        if( !_registeredStubs.TryGetValue( i_stubName, out stub ) )
         {
             Debug.Log( "stubName: " + i_stubName + " not found amongst registered stubs.  Make sure your asking for it by its correct name and that there is a stub for it" );
             return false;
         }
 
-        return UnloadPanel( temp );
+        return UnloadPanel( stub );
     }
 
     public bool UnloadPanel( AFUIPanelLoaderStub i_stub )
