@@ -198,8 +198,7 @@ public class PopupPanel : UIPanel
 	
 	protected void ButtonPressed( ref POINTER_INFO ptr )
 	{
-		POINTER_INFO.INPUT_EVENT evt = ptr.evt;
-		if ( evt != POINTER_INFO.INPUT_EVENT.TAP )
+		if ( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP )
 		{
 			return;
 		}
@@ -211,9 +210,9 @@ public class PopupPanel : UIPanel
 			return;
 		}
 
-		string buttonName = b.Text.ToLower();
+		string buttonText = b.Text.ToLower();
 
-		if ( buttonName == "close" || buttonName == "done" || buttonName == "ok" || buttonName == "ignore" || buttonName == "cancel" )
+		if ( buttonText == "close" || buttonText == "done" || buttonText == "ok" || buttonText == "ignore" || buttonText == "cancel" )
 		{
 			Dismiss();
 		}
