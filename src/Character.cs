@@ -619,12 +619,10 @@ public class Character : Actor
 	
 	public void AddEnergy(int energy)
 	{
-		int addAmount = (energy > 0) ? energy : 0;
 		_energy += energy;
 		if(_energy < 0) _energy = 0;
 		if (_energy > MAX_ENERGY)
 		{
-			addAmount -= _energy - MAX_ENERGY;
 			_energy = MAX_ENERGY;
 		}
 		
@@ -645,9 +643,7 @@ public class Character : Actor
 	public int Positives
 	{
 		get{ 
-			int hasKids = 0;
-			
-			return Math.Max(Math.Min(_positives + _houseHold.Cleanliness + hasKids, MAX_POSITIVES), 0); 
+			return Math.Max(Math.Min(_positives + _houseHold.Cleanliness, MAX_POSITIVES), 0); 
 		}
 	}
 	
@@ -663,12 +659,10 @@ public class Character : Actor
 	
 	public void AddPositives(int addAmount)
 	{
-		int adjAmount = (addAmount > 0) ? addAmount : 0;
 		_positives += addAmount;
 		if(_positives < 0) _positives = 0;
 		if (_positives > VARIABLE_POSITIVE_POINTS)
 		{
-			adjAmount -= _positives - VARIABLE_POSITIVE_POINTS;
 			_positives = VARIABLE_POSITIVE_POINTS;
 		}
 		DispatchChangeEvent();
