@@ -108,17 +108,17 @@ public class LeaveNestPanel : AFUIPanel
                         {
 
                             CharacterProfile profile = _child.Profile;
-                            TeenProfile tempProfile = new TeenProfile();
+                            TeenProfile formerKid = new TeenProfile();
 
-                            tempProfile.Name = profile.Name;
-                            tempProfile.Sex = profile.Sex;
-                            tempProfile.BodyType = profile.BodyType;
-                            tempProfile.HairStyle = profile.HairStyle;
-                            tempProfile.Outfit = 1;
+                            formerKid.Name = profile.Name;
+                            formerKid.Sex = profile.Sex;
+                            formerKid.BodyType = profile.BodyType;
+                            formerKid.HairStyle = profile.HairStyle;
+                            formerKid.Outfit = 1;
 
-                            tempProfile.characterType = characterType;
+                            formerKid.characterType = characterType;
 
-                            globalDataModel.houseHold.FormerKids.Add(tempProfile);
+                            globalDataModel.houseHold.FormerKids.Add(formerKid);
 
                         }
                         RemoveChildFromHousehold();
