@@ -292,7 +292,7 @@ public class Character : Actor
 		
 		ArrayList itemList = new ArrayList();
 		
-		Renderer[] skinnedMeshRenderers = BonedObj.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer[];
+		Renderer[] skinnedMeshRenderers = BonedObj.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 		
 		foreach( SkinnedMeshRenderer theRenderer in skinnedMeshRenderers )
 		{
@@ -619,12 +619,10 @@ public class Character : Actor
 	
 	public void AddEnergy(int energy)
 	{
-		int addAmount = (energy > 0) ? energy : 0;
 		_energy += energy;
 		if(_energy < 0) _energy = 0;
 		if (_energy > MAX_ENERGY)
 		{
-			addAmount -= _energy - MAX_ENERGY;
 			_energy = MAX_ENERGY;
 		}
 		
@@ -645,9 +643,7 @@ public class Character : Actor
 	public int Positives
 	{
 		get{ 
-			int hasKids = 0;
-			
-			return Math.Max(Math.Min(_positives + _houseHold.Cleanliness + hasKids, MAX_POSITIVES), 0); 
+			return Math.Max(Math.Min(_positives + _houseHold.Cleanliness, MAX_POSITIVES), 0); 
 		}
 	}
 	
@@ -663,12 +659,10 @@ public class Character : Actor
 	
 	public void AddPositives(int addAmount)
 	{
-		int adjAmount = (addAmount > 0) ? addAmount : 0;
 		_positives += addAmount;
 		if(_positives < 0) _positives = 0;
 		if (_positives > VARIABLE_POSITIVE_POINTS)
 		{
-			adjAmount -= _positives - VARIABLE_POSITIVE_POINTS;
 			_positives = VARIABLE_POSITIVE_POINTS;
 		}
 		DispatchChangeEvent();
@@ -917,7 +911,7 @@ public class Character : Actor
 			container = GameObject.Instantiate(container, new Vector3(2100.0f, 0, 2000.0f), Quaternion.identity) as GameObject;
 			if(_characterType == 2)
 			{
-				if(Profile.Sex == 1)
+				if(Profile.Sex == CharacterAvatarSex.Female)
 				{
 					container.transform.Translate(new Vector3(100.0f, 0, 0));
 				}
@@ -959,11 +953,11 @@ public class Character : Actor
 				}
 
 				playerControls.init(objPlayer.animation);
-				if(BraveBexUtils.ShouldLog(268435456L))
+				if(BraveBexUtils.ShouldLog(BraveBexUtils.LF_INTERNAL_ONLY))
 				{
 					Debug.Log ("playerControls == null? " + (playerControls == null) );
 				}
-				if(BraveBexUtils.ShouldLog(268435456L))
+				if(BraveBexUtils.ShouldLog(BraveBexUtils.LF_INTERNAL_ONLY))
 				{
 					Debug.Log ("playerControls.ezguiController == null? " + (playerControls.ezguiController == null) );
 				}

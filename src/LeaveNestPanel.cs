@@ -66,7 +66,7 @@ public class LeaveNestPanel : AFUIPanel
                             IncreaseHappiness(5);
                             removeChild = true;
                             characterType = 3;
-                            QuestManager.instance.HandleQuestRelatedAction(13);
+                            QuestManager.instance.HandleQuestRelatedAction(eQuestActionType.childToCollege);
 
                         }
                         else
@@ -80,7 +80,7 @@ public class LeaveNestPanel : AFUIPanel
                         EZGUIController.AddPopup("Off to Work They Go!", "\n\n\n" + _childName + " has gotten a job\nand moved out of the house.", ReturnToStatsPanel);
                         removeChild = true;
                         characterType = 4;
-                        QuestManager.instance.HandleQuestRelatedAction(14);
+                        QuestManager.instance.HandleQuestRelatedAction(eQuestActionType.childToJob);
                         break;
                     case "marriagebutton":
                         if (globalDataModel.FBConnected) {
@@ -108,17 +108,17 @@ public class LeaveNestPanel : AFUIPanel
                         {
 
                             CharacterProfile profile = _child.Profile;
-                            TeenProfile tempProfile = new TeenProfile();
+                            TeenProfile formerKid = new TeenProfile();
 
-                            tempProfile.Name = profile.Name;
-                            tempProfile.Sex = profile.Sex;
-                            tempProfile.BodyType = profile.BodyType;
-                            tempProfile.HairStyle = profile.HairStyle;
-                            tempProfile.Outfit = 1;
+                            formerKid.Name = profile.Name;
+                            formerKid.Sex = profile.Sex;
+                            formerKid.BodyType = profile.BodyType;
+                            formerKid.HairStyle = profile.HairStyle;
+                            formerKid.Outfit = 1;
 
-                            tempProfile.characterType = characterType;
+                            formerKid.characterType = characterType;
 
-                            globalDataModel.houseHold.FormerKids.Add(tempProfile);
+                            globalDataModel.houseHold.FormerKids.Add(formerKid);
 
                         }
                         RemoveChildFromHousehold();
