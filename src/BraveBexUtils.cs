@@ -95,16 +95,16 @@ public class BraveBexUtils
 
         string returnString = string.Empty;
 
-        if ( (int)days != 0 )
+        if ( days != 0 )
             returnString += days + " days ";
 
-        if ( (int)hours != 0 )
+        if ( hours != 0 )
             returnString += hours + " hours ";
 
-        if ( (int)minutes != 0 )
+        if ( minutes != 0 )
             returnString += minutes + " minutes ";
 
-        if ( (int)seconds != 0 )
+        if ( seconds != 0 )
             returnString += seconds + " seconds ";
 
         if ( returnString == string.Empty )
