@@ -44,25 +44,25 @@ public class CareerScreen : AFUIPanel
 		switch(careerType)
 		{
 			case "Computing":
-				_displayedCareer = CareerManager.GetCareerById(0);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.computing);
 				break;
 			case "Art":
-				_displayedCareer = CareerManager.GetCareerById(5);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.art);
 				break;
 			case "Fashion":
-				_displayedCareer = CareerManager.GetCareerById(4);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.fashion);
 				break;
 			case "Finance":
-				_displayedCareer = CareerManager.GetCareerById(1);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.finance);
 				break;
 			case "Jewelry":
-				_displayedCareer = CareerManager.GetCareerById(2);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.jewelry);
 				break;
 			case "Writing":
-				_displayedCareer = CareerManager.GetCareerById(3);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.writing);
 				break;
 			default:
-				_displayedCareer = CareerManager.GetCareerById(0);
+				_displayedCareer = CareerManager.GetCareerById(eCareerType.computing);
 				break;
 		}
 
