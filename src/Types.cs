@@ -73,19 +73,19 @@ public class eItemRarity : UnityEngine.MonoBehaviour
 
 		switch (type)
 		{
-			case 0:
+			case never:
 				result = "Never";
 				break;
-			case 1:
+			case always:
 				result = "Always";
 				break;
-			case 2:
+			case common:
 				result = "Common";
 				break;
-			case 3:
+			case uncommon:
 				result = "Uncommon";
 				break;
-			case 4:
+			case rare:
 				result = "Rare";
 				break;
 		}
@@ -98,23 +98,23 @@ public class eItemRarity : UnityEngine.MonoBehaviour
         string cmpName = type.ToLower();
         if (cmpName == "never")
         {
-            return 0;
+            return never;
         }
         else if (cmpName == "always")
         {
-            return 1;
+            return always;
         }
         else if (cmpName == "common")
         {
-            return 2;
+            return common;
         }
         else if (cmpName == "uncommon")
         {
-            return 3;
+            return uncommon;
         }
         else if (cmpName == "rare")
         {
-            return 4;
+            return rare;
         }
 
 		return -1;
