@@ -144,7 +144,7 @@ public class TimedActionManager : IDisposable
 		bool hasTreasureAction1		= false;
 		bool hasHogRewardAction		= false;
 		const int gardenMaxVal		= 6;
-		float realInsurCost			= 0;
+		float baseWaitTime			= 0;
 		for (int i = 0; i < timedActionUpdateLength; ++i)
         {
 			TimedActionData action = actionsArray[i];
@@ -314,15 +314,15 @@ public class TimedActionManager : IDisposable
 
 					TimedActionType at = TimedActionType.PAY_INSURANCE;
 	
-					realInsurCost = at.waitTime;
-					at.waitTime = realInsurCost * insType.paymentInterval;
+					baseWaitTime = at.waitTime;
+					at.waitTime = baseWaitTime * insType.paymentInterval;
 					TimedAction ta = new TimedAction(at, insType.uid.ToString());
 					DateTime time = new DateTime(1970,1,1);
 					TimeSpan diff = System.DateTime.Now.ToUniversalTime() - time;
 					ta.lastTimeUsed = diff.TotalMilliseconds + 0.5;
 
 					addAction(ta);
-					at.waitTime = realInsurCost;
+					at.waitTime = baseWaitTime;
 					
 					queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(ta.actionType.id , ta.lastTimeUsed, ta.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
 				}
