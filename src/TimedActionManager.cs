@@ -426,7 +426,7 @@ public class TimedActionManager : IDisposable
 	private void actionUpdateHandler(TimedAction timedAction)
     {
 		int priority = (int)eTimeActionUpdatePostPriorityType.LOW;
-		if(timedAction.actionType.id == 7){
+		if(timedAction.actionType.id == TimedActionType.WAITING_TO_WORK.id){
 			priority = (int)eTimeActionUpdatePostPriorityType.IMMEDIATE;
 		}
 		queueActionUpdateForPost((globalDataModel.BuildTimedActionUpdateInput(timedAction.actionType.id, timedAction.lastTimeUsed, timedAction.objectId)), priority);
