@@ -255,7 +255,7 @@ public class GardenPlotManager : IDisposable
 		gardenPlotData.Position = position;
 		// A random non-positive temporary ID; ReassignPlotID can later replace it while keeping
 		// the ID index consistent.
-		gardenPlotData.PlotID = (0 - (Mathf.FloorToInt(UnityEngine.Random.value * 2147483647)));
+		gardenPlotData.PlotID = (0 - (Mathf.FloorToInt(UnityEngine.Random.value * int.MaxValue)));
 		gardenPlotData.PlotType = (int)GardenPlot.PLOT_TYPE.EMPTY;
 		i_gardenPlotGO.Init(gardenPlotData);
 		
