@@ -352,7 +352,7 @@ public class PlantAndHarvestController : System.IDisposable
             FriendsPanel fp = UIPanelManager.instance.CurrentPanel as FriendsPanel;
             if ( fp != null )
             {
-                UnityEngine.Coroutine c = fp.StartCoroutine( fp.SetupForFriendSelection( resultHandler, introTitle, introText ) );
+                fp.StartCoroutine( fp.SetupForFriendSelection( resultHandler, introTitle, introText ) );
             }
         }
         else

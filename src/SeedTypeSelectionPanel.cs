@@ -46,8 +46,8 @@ public class SeedTypeSelectionPanel : AFUIPanel
             {
                 LaunchFriendBoxAction resultHandler = new LaunchFriendBoxAction( fp.OpenSendGiftPanel );
 
-                UnityEngine.Coroutine c = fp.StartCoroutine( fp.SetupForFriendSelection( resultHandler, "Gift Seeds", "\n\nSelect a friend to send seeds to\nby tapping the 'SELECT' button\nbelow the friend you want to send it to." ) );
-                c = fp.StartCoroutine( fp.SetupForSeedGifting() );
+                fp.StartCoroutine( fp.SetupForFriendSelection( resultHandler, "Gift Seeds", "\n\nSelect a friend to send seeds to\nby tapping the 'SELECT' button\nbelow the friend you want to send it to." ) );
+                fp.StartCoroutine( fp.SetupForSeedGifting() );
             }
         }
         else
