@@ -371,7 +371,6 @@ public class PlantAndHarvestController : System.IDisposable
         {
             if (_bouquetGifts == null)
             {
-                _bouquetGifts = new System.Collections.Generic.List<GiftItem>();
                 _bouquetGifts = XMLGiftCatalogProvider.giftItems.FindAll(gift => gift.name.Contains("Bouquet"));
             }
 
