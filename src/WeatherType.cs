@@ -39,7 +39,7 @@ public class WeatherType
 
 	public static void initFromXML(XMLNodeList xml)
 	{
-		// create typed array
+		// map the known types by name
 		_allTypes = new Dictionary<string, WeatherType>();
 		_allTypes.Add(WINDY.name, WINDY);
 		_allTypes.Add(SNOWY_SUNNY_CLOUDY.name, SNOWY_SUNNY_CLOUDY);
@@ -74,8 +74,7 @@ public class WeatherType
 	{
 		if(_allTypes.ContainsKey(typeName) == true)
 		{
-			WeatherType weatherType = _allTypes[typeName];
-			return weatherType;
+			return _allTypes[typeName];
 		}
 
 		return null;
