@@ -101,13 +101,13 @@ public class NewspaperPanel : AFUIPanel
 		XPath path = new XPath();
 		//define node collection
 		XMLNodeList channels = path.parse(root, "rss/channel");
-		//define new FeedItem.
+		//the channel's children, its items among them.
 		XMLNodeList itemList = channels[0].children;
 		//item nav renderer.
 		UIGridContainer navGrid = transform.Find("Articles").GetComponent<UIGridContainer>();
 		if (navGrid)
 		{
-			//loop and add new FeedItem items to the collection. 
+			//put each item into the next headline button, while there are buttons left.
 			int count = 0;
 			foreach(XMLNode childNode in itemList)
 			{
