@@ -83,7 +83,7 @@ public class XMLGiftCatalogProvider : MonoBehaviour
         _loader.RequestTextAsset( "Gifts" , InitFromXML );
     }
 
-    // Create our dictionary of GiftItem objects from XMLNodes
+    // Create our list of GiftItem objects from XMLNodes
     private void InitFromXML( string i_giftsXMLText )
     {
         XMLReader reader = new XMLReader( );
