@@ -352,7 +352,7 @@ public class PlantAndHarvestController : System.IDisposable
             FriendsPanel fp = UIPanelManager.instance.CurrentPanel as FriendsPanel;
             if ( fp != null )
             {
-                UnityEngine.Coroutine c = fp.StartCoroutine( fp.SetupForFriendSelection( resultHandler, introTitle, introText ) );
+                fp.StartCoroutine( fp.SetupForFriendSelection( resultHandler, introTitle, introText ) );
             }
         }
         else
@@ -371,7 +371,6 @@ public class PlantAndHarvestController : System.IDisposable
         {
             if (_bouquetGifts == null)
             {
-                _bouquetGifts = new System.Collections.Generic.List<GiftItem>();
                 _bouquetGifts = XMLGiftCatalogProvider.giftItems.FindAll(gift => gift.name.Contains("Bouquet"));
             }
 
