@@ -584,7 +584,7 @@ public class HouseBuilder : MonoBehaviour
 
     // This function assumes that the x, y, and z values passed in are in unity coordinates,
     // that they have been transformed.  NOT flash coordinates.
-    protected GameObject CreateWall(string name, Vector3 position, Vector3 scale, string src, int outsideFaceIndex, int insideFaceIndex)
+    protected GameObject CreateWall(string name, Vector3 position, Vector3 scale, string src, int insideFaceIndex, int outsideFaceIndex)
     {
         // Instantiates the prefab and fills its six material slots: materials for the two long
         // faces and stucco for the rest. It then adds a FootprintComponent and registers the wall
@@ -616,22 +616,22 @@ public class HouseBuilder : MonoBehaviour
         // If the sixth argument is -1 (both sides indoor), it becomes the face opposite the fifth,
         // and both faces get "AFMaterials_House_Siding". If the fifth is -1 (no side indoor), it
         // becomes the face opposite the sixth, and both faces get src.
-        if (insideFaceIndex == -1)
-        {
-            insideFaceIndex = WallCubeFaces.Flip(outsideFaceIndex);
-            sidingPath = interiorPath;
-        }
-
         if (outsideFaceIndex == -1)
         {
             outsideFaceIndex = WallCubeFaces.Flip(insideFaceIndex);
+            sidingPath = interiorPath;
+        }
+
+        if (insideFaceIndex == -1)
+        {
+            insideFaceIndex = WallCubeFaces.Flip(outsideFaceIndex);
             interiorPath = sidingPath;
         }
 
         // The face in the sixth argument gets sidingPath and the face in the fifth gets
         // interiorPath; every other slot gets stucco, so all six are replaced.
-        wallMaterials[insideFaceIndex] = ApplyMatTexToWallMat(scale, sidingPath);
-        wallMaterials[outsideFaceIndex] = ApplyMatTexToWallMat(scale, interiorPath);
+        wallMaterials[outsideFaceIndex] = ApplyMatTexToWallMat(scale, sidingPath);
+        wallMaterials[insideFaceIndex] = ApplyMatTexToWallMat(scale, interiorPath);
 
         for (int i = 0; i < 6; i++)
         {
