@@ -213,7 +213,7 @@ public class DisasterManager : System.IDisposable {
 		if (disasterObject is StaticItem) {
 			StaticItem staticItem = ((StaticItem)disasterObject);
 			
-			if (((StaticItem)disasterObject).gameObject == null) {
+			if (staticItem.gameObject == null) {
 				
 				GameObject go = (GameObject) Resources.Load( ("GameItems/" + staticItem.Definition), typeof( GameObject ) );
 				if (go)
@@ -223,7 +223,7 @@ public class DisasterManager : System.IDisposable {
 					new_object.transform.parent = parent;
 					_disasterObjects.Add( disaster.name, new_object );
 					
-					if (((Transform)new_object.transform).GetComponent<BoxCollider>() != null)
+					if (new_object.transform.GetComponent<BoxCollider>() != null)
 					{
 						new_object.AddComponent(typeof(FootprintComponent));
 						if (m_grid)
@@ -352,7 +352,7 @@ public class DisasterManager : System.IDisposable {
 		ezguiController.disasterPopupPanel.BringIn();
 		
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
-		SpriteText ad_text = (SpriteText)ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
+		SpriteText ad_text = ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
 		ad_text.SetColor(new Color(1f,1f,1f,0.5f));
 		
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("AdIcon").gameObject.SetActive(false);
@@ -430,7 +430,7 @@ public class DisasterManager : System.IDisposable {
 		
 		Debug.Log("Fyber Ad Loaded! Click the button!");
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
-		SpriteText ad_text = (SpriteText)ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
+		SpriteText ad_text = ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
 		ad_text.SetColor(new Color(1f,1f,1f,1f));
 		
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("LoadingIndicator").gameObject.SetActive(false);
@@ -456,7 +456,7 @@ public class DisasterManager : System.IDisposable {
 
 		if (_disasterObjects.ContainsKey(disaster.name))
 		{
-			GameObject g = (GameObject) _disasterObjects[disaster.name];
+			GameObject g = _disasterObjects[disaster.name];
 			
 			if ((disaster != DisasterType.FALLEN_TREE) && (disaster != DisasterType.ROOF_LEAK))
 			{

@@ -418,7 +418,7 @@ public class HouseBuilder : MonoBehaviour
         {
             // The src name maps to an int floor type for the grid. BuildWalls later compares that
             // type against TileGrid.FloorType.INSIDE through TranslateToCell.
-            int floorType = (int)XMLData.floorAndDirtTypes[src];
+            int floorType = XMLData.floorAndDirtTypes[src];
             m_grid.AddFloor(floor, floorType);
         }
 

@@ -1545,7 +1545,7 @@ public class HouseGame : MonoBehaviour
 
             _crossPosition = mainCamera.WorldToScreenPoint(wallPosition);
 
-            if (zoomIn || _crossPosition.y <= (float)mainCamera.pixelHeight * 0.6f)
+            if (zoomIn || _crossPosition.y <= mainCamera.pixelHeight * 0.6f)
             {
                 wallPosition.y = hiddenYPosition;
                 adjustWallTextureOffset(go, hiddenYOffset);

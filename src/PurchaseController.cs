@@ -231,14 +231,14 @@ public class PurchaseController : System.IDisposable
 	                i_character.Profile.Accessory = i_clothingItem.clothingIndex;
 					i_character.Profile.AccessoryName = i_clothingItem.clothingName;
 					globalDataModel.CurrentCharacter.SetAccessory(i_clothingItem.clothingName);
-					(globalDataModel.CurrentCharacter.storeCharacter.transform as Transform).GetComponent<StoreCharacter>().SetAccessory(i_clothingItem.clothingName);					
+					globalDataModel.CurrentCharacter.storeCharacter.transform.GetComponent<StoreCharacter>().SetAccessory(i_clothingItem.clothingName);					
 	                break;
 	            case "Shirts":
 					
 	                i_character.Profile.Outfit = i_clothingItem.clothingIndex;
 					i_character.Profile.OutfitName = i_clothingItem.clothingName;
 					globalDataModel.CurrentCharacter.SetOutfit(i_clothingItem.clothingName);
-					(globalDataModel.CurrentCharacter.storeCharacter.transform as Transform).GetComponent<StoreCharacter>().SetOutfit(i_clothingItem.clothingName);
+					globalDataModel.CurrentCharacter.storeCharacter.transform.GetComponent<StoreCharacter>().SetOutfit(i_clothingItem.clothingName);
 					
 	                break;
 	            case "Hairstyles":
@@ -246,7 +246,7 @@ public class PurchaseController : System.IDisposable
 	               	i_character.Profile.HairStyle = i_clothingItem.clothingIndex;
 					i_character.Profile.HairStyleName = i_clothingItem.clothingName;
 					globalDataModel.CurrentCharacter.SetHair(i_clothingItem.clothingName);
-					(globalDataModel.CurrentCharacter.storeCharacter.transform as Transform).GetComponent<StoreCharacter>().SetHair(i_clothingItem.clothingName);
+					globalDataModel.CurrentCharacter.storeCharacter.transform.GetComponent<StoreCharacter>().SetHair(i_clothingItem.clothingName);
 				break;
 	            case "Pants":
 					break;

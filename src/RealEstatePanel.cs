@@ -16,16 +16,16 @@ public class RealEstatePanel : AFUIPanel
 		switch(btn.name.ToLower())
 		{
 			case "capebutton":
-				_houseType = HouseType.allTypes[0] as HouseType;
+				_houseType = HouseType.allTypes[0];
 				break;
 			case "ranchbutton":
-				_houseType = HouseType.allTypes[1] as HouseType;
+				_houseType = HouseType.allTypes[1];
 				break;
 			case "modernbutton":
-				_houseType = HouseType.allTypes[2] as HouseType;
+				_houseType = HouseType.allTypes[2];
 				break;
 			case "victorianbutton":
-				_houseType = HouseType.allTypes[3] as HouseType;
+				_houseType = HouseType.allTypes[3];
 				break;
 			default:
 				return;
