@@ -344,9 +344,9 @@ public class DisasterManager : System.IDisposable {
 		ezguiController.disasterPopupPanel.transform.Find("PopupText").GetComponent<SpriteText>().Text = "\n" + description;
 		
 		ezguiController.disasterPopupPanel.transform.Find("RepairButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
-		ezguiController.disasterPopupPanel.transform.Find("ClaimButton").GetComponent<UIButton>().GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
-		ezguiController.disasterPopupPanel.transform.Find("IgnoreButton").GetComponent<UIButton>().GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
-		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
+		ezguiController.disasterPopupPanel.transform.Find("ClaimButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
+		ezguiController.disasterPopupPanel.transform.Find("IgnoreButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
+		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
 		
 		
 		ezguiController.disasterPopupPanel.BringIn();
