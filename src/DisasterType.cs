@@ -106,8 +106,7 @@ public class DisasterType
 	{
 		if (_allTypes.ContainsKey(typeName))
 		{
-			DisasterType bonus = _allTypes[typeName];
-			return bonus;
+			return _allTypes[typeName];
 		}
 		else
 		{

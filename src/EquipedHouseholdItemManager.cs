@@ -328,12 +328,11 @@ public class EquipedHouseholdItemManager : System.IDisposable
         // remove current wallpaper from the list, add the new one
         long currentWallpaperID = globalDataModel.houseHold.getCurrentWallpaperID();
         
-        long toAdd = uid;
         globalDataModel.houseHold.activeItems.Remove(currentWallpaperID);
-        globalDataModel.houseHold.activeItems.Add(toAdd);
+        globalDataModel.houseHold.activeItems.Add(uid);
 
-        if(toAdd != currentWallpaperID)
-        {            globalDataModel.UpdateActiveItems(toAdd, currentWallpaperID);
+        if(uid != currentWallpaperID)
+        {            globalDataModel.UpdateActiveItems(uid, currentWallpaperID);
         }
 	}
     

@@ -87,8 +87,7 @@ public class InsuranceType
 	{
 		if (_allTypes.ContainsKey(typeName))
 		{
-			InsuranceType bonus = _allTypes[typeName];
-			return bonus;
+			return _allTypes[typeName];
 		}
 		else
 		{

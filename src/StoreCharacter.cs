@@ -219,7 +219,7 @@ public class StoreCharacter : MonoBehaviour
 				}
 			
 				if(_storeCharacterProfile.HairRemovedForAccessory){
-					bool putHeadClothingOn = SetHatHairMaterialFromAccessory(GetMaterialFromHair());
+					SetHatHairMaterialFromAccessory(GetMaterialFromHair());
 				}
 			}
 		}
