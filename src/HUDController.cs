@@ -220,12 +220,12 @@ public class HUDController : MonoBehaviour
     {
         string oldCountText = _itemCount.Text;
         oldCountText = oldCountText.Split('/')[0];
-        int oldUnplacedItemCount = Convert.ToInt32(oldCountText);
-        int newUnplacedItemCount = EquipedHouseholdItemManager.instance.GetPlacedItemsCount();
-        _itemCount.Text = newUnplacedItemCount.ToString() + '/' + Settings.MAX_ITEM_COUNT;
+        int oldPlacedItemCount = Convert.ToInt32(oldCountText);
+        int newPlacedItemCount = EquipedHouseholdItemManager.instance.GetPlacedItemsCount();
+        _itemCount.Text = newPlacedItemCount.ToString() + '/' + Settings.MAX_ITEM_COUNT;
 
 
-        if (newUnplacedItemCount > Settings.MAX_ITEM_COUNT)
+        if (newPlacedItemCount > Settings.MAX_ITEM_COUNT)
         {
             _itemCount.Color = new Color(0.5f, 0, 0);
         }
