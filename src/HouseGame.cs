@@ -1628,8 +1628,8 @@ public class HouseGame : MonoBehaviour
 		float longBounds = 600;
 		
 		// figure out which direction the camera is facing to apply the clip.
-		Vector3 cam2HouseObject = cam2.transform.forward;
-		if(cam2HouseObject.x > 0) {
+		Vector3 cam2Forward = cam2.transform.forward;
+		if(cam2Forward.x > 0) {
 			if(i_pos.x < longBounds) {
 				newPosition.x = longBounds;
 			}
@@ -1645,7 +1645,7 @@ public class HouseGame : MonoBehaviour
 			}
 		}
 		
-		if(cam2HouseObject.z > 0) {
+		if(cam2Forward.z > 0) {
 			if(i_pos.z < longBounds) {
 				newPosition.z = longBounds;
 			}
