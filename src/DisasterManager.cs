@@ -394,9 +394,9 @@ public class DisasterManager : System.IDisposable {
 								"these types of problems down the road.";
 			}
 		} else if (obj.name == "RepairButton") {
-			bool canMove = _houseHold.SpendMoney( currentDisaster.repairCost );
+			bool paid = _houseHold.SpendMoney( currentDisaster.repairCost );
 			string buttonText = (obj as UIButton).Text;
-			if (canMove == true)
+			if (paid == true)
 			{
 				
 				popupTitle = "Item Repaired!";
