@@ -151,16 +151,16 @@ public class PetController {
 	public Vector3 GetPetStartReference()
 	{
 		if(petStartRef == Vector3.zero){
-			StaticItem thisTALL = null;
+			StaticItem startReference = null;
 			foreach(StaticItem si in XMLData.staticItems){
 				if(si.ID == "PetStartReference"){
-					thisTALL = si;
+					startReference = si;
 					break;
 				}
 			}
 		
-			if(thisTALL != null){
-				petStartRef = thisTALL.Coordinates;
+			if(startReference != null){
+				petStartRef = startReference.Coordinates;
 			}
 			else{
 				petStartRef = new Vector3(2252, 0, 2389);
@@ -171,18 +171,18 @@ public class PetController {
 	
 	private Vector3 GetFishStartReference()
 	{
-		StaticItem thisTALL = null;
+		StaticItem startReference = null;
 		foreach(StaticItem si in XMLData.staticItems){
 			if(si.ID == "FishStartReference"){
-				thisTALL = si;
+				startReference = si;
 				break;
 			}
 		}
 		
-		if(thisTALL != null){
+		if(startReference != null){
 			
-			fishStartRef = thisTALL.Coordinates;
-			fishStartOrient = thisTALL.Orientation;
+			fishStartRef = startReference.Coordinates;
+			fishStartOrient = startReference.Orientation;
 		}
 		else{
 			fishStartRef = new Vector3(2402, 0, 2052);
@@ -200,9 +200,9 @@ public class PetController {
 	{
 		if(_petBowl == null)
 		{
-			HouseholdItemDefinition hHd = XMLData.houseHoldItems["AFItem_Pet_Dogfood_Bowl"];
+			HouseholdItemDefinition bowlDefinition = XMLData.houseHoldItems["AFItem_Pet_Dogfood_Bowl"];
 			
-			GameObject prefab = Resources.Load("GameItems/" + hHd.name, typeof(GameObject)) as GameObject;
+			GameObject prefab = Resources.Load("GameItems/" + bowlDefinition.name, typeof(GameObject)) as GameObject;
 			if(prefab)
 			{
 				Vector3 vector3 = GetPetStartReference();
