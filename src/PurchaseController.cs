@@ -93,7 +93,7 @@ public class PurchaseController : System.IDisposable
 			
 			//add to and set a new timed action
 			TimedActionType wTimedActionType = TimedActionType.PAY_INSURANCE;
-			float lTemp = wTimedActionType.waitTime;
+			float baseWaitTime = wTimedActionType.waitTime;
 			wTimedActionType.waitTime = wTimedActionType.waitTime * insurance.paymentInterval;
 			TimedAction wTimedAction = new TimedAction(wTimedActionType, insurance.uid.ToString());
 			
@@ -101,7 +101,7 @@ public class PurchaseController : System.IDisposable
 			wTimedAction.lastTimeUsed = (System.DateTime.Now.ToUniversalTime() - new System.DateTime(1970, 1, 1)).TotalMilliseconds + .5;
 			TimedActionManager.instance.addAction(wTimedAction);
 			TimedActionManager.instance.queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(wTimedActionType.id, wTimedAction.lastTimeUsed, wTimedAction.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
-			wTimedActionType.waitTime = lTemp;
+			wTimedActionType.waitTime = baseWaitTime;
 			
 			OCTrackingSingleton.GenericEvent(new string[]{"event35", "event8"}, "iBraveBex:Insurance Purchase", string.Empty, ";;;;event35=", insurance.payment);
 		} else
