@@ -209,11 +209,11 @@ public class StoreCharacter : MonoBehaviour
 			Destroy(aGameObject);
 			
 			if(_storeCharacterProfile != null){
-				StoreClothingItem i = XMLStoreItemProvider.findClothingItemByClothingName(accessoryName);
-				if(i.removeHair && !_storeCharacterProfile.HairRemovedForAccessory){
+				StoreClothingItem clothingItem = XMLStoreItemProvider.findClothingItemByClothingName(accessoryName);
+				if(clothingItem.removeHair && !_storeCharacterProfile.HairRemovedForAccessory){
 					ShowHair(false);
 					_storeCharacterProfile.HairRemovedForAccessory = true;
-				}else if(_storeCharacterProfile.HairRemovedForAccessory && !i.removeHair){
+				}else if(_storeCharacterProfile.HairRemovedForAccessory && !clothingItem.removeHair){
 					_storeCharacterProfile.HairRemovedForAccessory = false;
 					SetHair(_storeCharacterProfile.HairStyleName);
 				}
