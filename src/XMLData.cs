@@ -182,10 +182,10 @@ public class XMLData : MonoBehaviour
             switch ( type )
             {
                 case "indoor":
-                    newValue = 1;
+                    newValue = (int)TileGrid.FloorType.INSIDE;
                     break;
                 case "outdoor":
-                    newValue = 2;
+                    newValue = (int)TileGrid.FloorType.OUTSIDE;
                     break;
             }
             if ( !XMLData.floorAndDirtTypes.ContainsKey( src ) )
