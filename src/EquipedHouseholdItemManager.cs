@@ -23,21 +23,21 @@ public class EquipedHouseholdItemManager : System.IDisposable
 		if (globalDataModel == null) return;
 
         int housetype = globalDataModel.houseHold.HouseType;
-        if (housetype != 3) 
+        if (housetype != (int)HouseType.eHouseType.VICTORIAN) 
         {
             _defaultItemIDs.Add(410086f /* storm door */);
         }
         //if bungalow, add chimney
-        if (housetype == 1 || housetype == 2) 
+        if (housetype == (int)HouseType.eHouseType.RANCH || housetype == (int)HouseType.eHouseType.MODERN) 
         {
             _defaultItemIDs.Add(410087f /* chimney*/);
         }
 
-        if(housetype == 2)
+        if(housetype == (int)HouseType.eHouseType.MODERN)
         {
             _defaultItemIDs.Add(410088f /* stairs*/);
         }
-        if (housetype == 2)
+        if (housetype == (int)HouseType.eHouseType.MODERN)
         {
             _defaultItemIDs.Add(410089f /* stairs*/);
         }
