@@ -447,7 +447,7 @@ public class DisasterManager : System.IDisposable {
 	
 	
 	//These steps will let us call fixDisaster from outside of this class:
-	//DisasterManager.instance.fixDisaster( DisasterType.BROKEN_CABINET );
+	//DisasterManager.instance.fixDisaster( DisasterType.BROKEN_WINDOW );
 	
 	public void fixDisaster(DisasterType disaster)
 	{
