@@ -46,7 +46,7 @@ public class StoreCharacter : MonoBehaviour
             Debug.LogError("StoreCharacter's Character Reference is NULL.");
             return;
         }
-	    if(playerCharacter.CharacterType != 2)// 2 means this is a customer
+	    if(playerCharacter.CharacterType != 2)// 2 means this is a child
 		{
 			
 			SetOutfit(playerCharacter.Profile.OutfitName);
