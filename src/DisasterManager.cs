@@ -460,10 +460,10 @@ public class DisasterManager : System.IDisposable {
 			
 			if ((disaster != DisasterType.FALLEN_TREE) && (disaster != DisasterType.ROOF_LEAK))
 			{
-				GameObject bad_item = (GameObject)Resources.Load("GameItems/" + g.name, typeof(GameObject));
-				if (bad_item)
+				GameObject repaired_item = (GameObject)Resources.Load("GameItems/" + g.name, typeof(GameObject));
+				if (repaired_item)
 				{
-					GameObject new_object = (GameObject)Object.Instantiate(bad_item, g.transform.position, g.transform.rotation);
+					GameObject new_object = (GameObject)Object.Instantiate(repaired_item, g.transform.position, g.transform.rotation);
 					new_object.name = g.name; 
 					new_object.transform.parent = parent;
 				}
