@@ -235,15 +235,15 @@ public class HouseBuilder : MonoBehaviour
         }
 
         // the kids.
-        int l = 1;
+        int kidNumber = 1;
         // Kids use numbered markers starting at 1, so the first kid goes to
         // "ChildStartReference1", the second to "ChildStartReference2", and the layout needs one
         // marker per kid.
         foreach (Character character in globalDataModel.houseHold.Kids)
         {
             character.objPlayer.transform.parent.position =
-                XMLData.GetAllObjectsWithIdString("ChildStartReference" + l)[0].Coordinates;
-            l++;
+                XMLData.GetAllObjectsWithIdString("ChildStartReference" + kidNumber)[0].Coordinates;
+            kidNumber++;
         }
 
         PetController.instance.PlaceFish();
