@@ -916,7 +916,7 @@ public class HouseGame : MonoBehaviour
         {
 			selectedPlayer.transform.Translate(new Vector3(0, -selectHeight, 0));
 			
-			if((bool)selectedPlayer.GetComponent(typeof(CharacterControls)))
+			if(selectedPlayer.GetComponent(typeof(CharacterControls)))
 			{
 				CharacterControls ctrl = selectedPlayer.GetComponent(typeof(CharacterControls)) as CharacterControls;
 				ctrl.MakeJump(selectedPlayer.transform.position);
