@@ -213,7 +213,7 @@ public class DisasterManager : System.IDisposable {
 		if (disasterObject is StaticItem) {
 			StaticItem staticItem = ((StaticItem)disasterObject);
 			
-			if (((StaticItem)disasterObject).gameObject == null) {
+			if (staticItem.gameObject == null) {
 				
 				GameObject go = (GameObject) Resources.Load( ("GameItems/" + staticItem.Definition), typeof( GameObject ) );
 				if (go)
@@ -223,7 +223,7 @@ public class DisasterManager : System.IDisposable {
 					new_object.transform.parent = parent;
 					_disasterObjects.Add( disaster.name, new_object );
 					
-					if (((Transform)new_object.transform).GetComponent<BoxCollider>() != null)
+					if (new_object.transform.GetComponent<BoxCollider>() != null)
 					{
 						new_object.AddComponent(typeof(FootprintComponent));
 						if (m_grid)
@@ -344,15 +344,15 @@ public class DisasterManager : System.IDisposable {
 		ezguiController.disasterPopupPanel.transform.Find("PopupText").GetComponent<SpriteText>().Text = "\n" + description;
 		
 		ezguiController.disasterPopupPanel.transform.Find("RepairButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
-		ezguiController.disasterPopupPanel.transform.Find("ClaimButton").GetComponent<UIButton>().GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
-		ezguiController.disasterPopupPanel.transform.Find("IgnoreButton").GetComponent<UIButton>().GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
-		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
+		ezguiController.disasterPopupPanel.transform.Find("ClaimButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
+		ezguiController.disasterPopupPanel.transform.Find("IgnoreButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
+		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().SetValueChangedDelegate( handleButtonClick );
 		
 		
 		ezguiController.disasterPopupPanel.BringIn();
 		
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
-		SpriteText ad_text = (SpriteText)ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
+		SpriteText ad_text = ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
 		ad_text.SetColor(new Color(1f,1f,1f,0.5f));
 		
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("AdIcon").gameObject.SetActive(false);
@@ -394,9 +394,9 @@ public class DisasterManager : System.IDisposable {
 								"these types of problems down the road.";
 			}
 		} else if (obj.name == "RepairButton") {
-			bool canMove = _houseHold.SpendMoney( currentDisaster.repairCost );
+			bool paid = _houseHold.SpendMoney( currentDisaster.repairCost );
 			string buttonText = (obj as UIButton).Text;
-			if (canMove == true)
+			if (paid == true)
 			{
 				
 				popupTitle = "Item Repaired!";
@@ -430,7 +430,7 @@ public class DisasterManager : System.IDisposable {
 		
 		Debug.Log("Fyber Ad Loaded! Click the button!");
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
-		SpriteText ad_text = (SpriteText)ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
+		SpriteText ad_text = ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("control_text").GetComponent<SpriteText>();
 		ad_text.SetColor(new Color(1f,1f,1f,1f));
 		
 		ezguiController.disasterPopupPanel.transform.Find("MediabrixButton").Find("LoadingIndicator").gameObject.SetActive(false);
@@ -447,7 +447,7 @@ public class DisasterManager : System.IDisposable {
 	
 	
 	//These steps will let us call fixDisaster from outside of this class:
-	//DisasterManager.instance.fixDisaster( DisasterType.BROKEN_CABINET );
+	//DisasterManager.instance.fixDisaster( DisasterType.BROKEN_WINDOW );
 	
 	public void fixDisaster(DisasterType disaster)
 	{
@@ -456,14 +456,14 @@ public class DisasterManager : System.IDisposable {
 
 		if (_disasterObjects.ContainsKey(disaster.name))
 		{
-			GameObject g = (GameObject) _disasterObjects[disaster.name];
+			GameObject g = _disasterObjects[disaster.name];
 			
 			if ((disaster != DisasterType.FALLEN_TREE) && (disaster != DisasterType.ROOF_LEAK))
 			{
-				GameObject bad_item = (GameObject)Resources.Load("GameItems/" + g.name, typeof(GameObject));
-				if (bad_item)
+				GameObject repaired_item = (GameObject)Resources.Load("GameItems/" + g.name, typeof(GameObject));
+				if (repaired_item)
 				{
-					GameObject new_object = (GameObject)Object.Instantiate(bad_item, g.transform.position, g.transform.rotation);
+					GameObject new_object = (GameObject)Object.Instantiate(repaired_item, g.transform.position, g.transform.rotation);
 					new_object.name = g.name; 
 					new_object.transform.parent = parent;
 				}

@@ -916,7 +916,7 @@ public class HouseGame : MonoBehaviour
         {
 			selectedPlayer.transform.Translate(new Vector3(0, -selectHeight, 0));
 			
-			if((bool)selectedPlayer.GetComponent(typeof(CharacterControls)))
+			if(selectedPlayer.GetComponent(typeof(CharacterControls)))
 			{
 				CharacterControls ctrl = selectedPlayer.GetComponent(typeof(CharacterControls)) as CharacterControls;
 				ctrl.MakeJump(selectedPlayer.transform.position);
@@ -1545,7 +1545,7 @@ public class HouseGame : MonoBehaviour
 
             _crossPosition = mainCamera.WorldToScreenPoint(wallPosition);
 
-            if (zoomIn || _crossPosition.y <= (float)mainCamera.pixelHeight * 0.6f)
+            if (zoomIn || _crossPosition.y <= mainCamera.pixelHeight * 0.6f)
             {
                 wallPosition.y = hiddenYPosition;
                 adjustWallTextureOffset(go, hiddenYOffset);
@@ -1628,8 +1628,8 @@ public class HouseGame : MonoBehaviour
 		float longBounds = 600;
 		
 		// figure out which direction the camera is facing to apply the clip.
-		Vector3 cam2HouseObject = cam2.transform.forward;
-		if(cam2HouseObject.x > 0) {
+		Vector3 cam2Forward = cam2.transform.forward;
+		if(cam2Forward.x > 0) {
 			if(i_pos.x < longBounds) {
 				newPosition.x = longBounds;
 			}
@@ -1645,7 +1645,7 @@ public class HouseGame : MonoBehaviour
 			}
 		}
 		
-		if(cam2HouseObject.z > 0) {
+		if(cam2Forward.z > 0) {
 			if(i_pos.z < longBounds) {
 				newPosition.z = longBounds;
 			}

@@ -93,7 +93,7 @@ public class PurchaseController : System.IDisposable
 			
 			//add to and set a new timed action
 			TimedActionType wTimedActionType = TimedActionType.PAY_INSURANCE;
-			float lTemp = wTimedActionType.waitTime;
+			float baseWaitTime = wTimedActionType.waitTime;
 			wTimedActionType.waitTime = wTimedActionType.waitTime * insurance.paymentInterval;
 			TimedAction wTimedAction = new TimedAction(wTimedActionType, insurance.uid.ToString());
 			
@@ -101,7 +101,7 @@ public class PurchaseController : System.IDisposable
 			wTimedAction.lastTimeUsed = (System.DateTime.Now.ToUniversalTime() - new System.DateTime(1970, 1, 1)).TotalMilliseconds + .5;
 			TimedActionManager.instance.addAction(wTimedAction);
 			TimedActionManager.instance.queueActionUpdateForPost(globalDataModel.BuildTimedActionUpdateInput(wTimedActionType.id, wTimedAction.lastTimeUsed, wTimedAction.objectId), (int)eTimeActionUpdatePostPriorityType.LOW);
-			wTimedActionType.waitTime = lTemp;
+			wTimedActionType.waitTime = baseWaitTime;
 			
 			OCTrackingSingleton.GenericEvent(new string[]{"event35", "event8"}, "iBraveBex:Insurance Purchase", string.Empty, ";;;;event35=", insurance.payment);
 		} else
@@ -231,14 +231,14 @@ public class PurchaseController : System.IDisposable
 	                i_character.Profile.Accessory = i_clothingItem.clothingIndex;
 					i_character.Profile.AccessoryName = i_clothingItem.clothingName;
 					globalDataModel.CurrentCharacter.SetAccessory(i_clothingItem.clothingName);
-					(globalDataModel.CurrentCharacter.storeCharacter.transform as Transform).GetComponent<StoreCharacter>().SetAccessory(i_clothingItem.clothingName);					
+					globalDataModel.CurrentCharacter.storeCharacter.transform.GetComponent<StoreCharacter>().SetAccessory(i_clothingItem.clothingName);					
 	                break;
 	            case "Shirts":
 					
 	                i_character.Profile.Outfit = i_clothingItem.clothingIndex;
 					i_character.Profile.OutfitName = i_clothingItem.clothingName;
 					globalDataModel.CurrentCharacter.SetOutfit(i_clothingItem.clothingName);
-					(globalDataModel.CurrentCharacter.storeCharacter.transform as Transform).GetComponent<StoreCharacter>().SetOutfit(i_clothingItem.clothingName);
+					globalDataModel.CurrentCharacter.storeCharacter.transform.GetComponent<StoreCharacter>().SetOutfit(i_clothingItem.clothingName);
 					
 	                break;
 	            case "Hairstyles":
@@ -246,7 +246,7 @@ public class PurchaseController : System.IDisposable
 	               	i_character.Profile.HairStyle = i_clothingItem.clothingIndex;
 					i_character.Profile.HairStyleName = i_clothingItem.clothingName;
 					globalDataModel.CurrentCharacter.SetHair(i_clothingItem.clothingName);
-					(globalDataModel.CurrentCharacter.storeCharacter.transform as Transform).GetComponent<StoreCharacter>().SetHair(i_clothingItem.clothingName);
+					globalDataModel.CurrentCharacter.storeCharacter.transform.GetComponent<StoreCharacter>().SetHair(i_clothingItem.clothingName);
 				break;
 	            case "Pants":
 					break;

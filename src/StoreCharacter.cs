@@ -46,7 +46,7 @@ public class StoreCharacter : MonoBehaviour
             Debug.LogError("StoreCharacter's Character Reference is NULL.");
             return;
         }
-	    if((int)playerCharacter.CharacterType != 2)// 2 means this is a customer
+	    if(playerCharacter.CharacterType != 2)// 2 means this is a child
 		{
 			
 			SetOutfit(playerCharacter.Profile.OutfitName);
@@ -209,17 +209,17 @@ public class StoreCharacter : MonoBehaviour
 			Destroy(aGameObject);
 			
 			if(_storeCharacterProfile != null){
-				StoreClothingItem i = XMLStoreItemProvider.findClothingItemByClothingName(accessoryName);
-				if(i.removeHair && !_storeCharacterProfile.HairRemovedForAccessory){
+				StoreClothingItem clothingItem = XMLStoreItemProvider.findClothingItemByClothingName(accessoryName);
+				if(clothingItem.removeHair && !_storeCharacterProfile.HairRemovedForAccessory){
 					ShowHair(false);
 					_storeCharacterProfile.HairRemovedForAccessory = true;
-				}else if(_storeCharacterProfile.HairRemovedForAccessory && !i.removeHair){
+				}else if(_storeCharacterProfile.HairRemovedForAccessory && !clothingItem.removeHair){
 					_storeCharacterProfile.HairRemovedForAccessory = false;
 					SetHair(_storeCharacterProfile.HairStyleName);
 				}
 			
 				if(_storeCharacterProfile.HairRemovedForAccessory){
-					bool putHeadClothingOn = SetHatHairMaterialFromAccessory(GetMaterialFromHair());
+					SetHatHairMaterialFromAccessory(GetMaterialFromHair());
 				}
 			}
 		}
