@@ -43,7 +43,7 @@ public class AppraisalInstructionsPanel : AppraisalBasePanel
 			return;
 		}
 		
-		bool isBaseClassButton = false;
+		bool handled = false;
 		
 		// Lower-casing and then stripping "button" turns a control named PlayNowButton into
 		// "playnow", so neither case nor the suffix matters.
@@ -52,11 +52,11 @@ public class AppraisalInstructionsPanel : AppraisalBasePanel
 		{
 		case "playnow":
 			OnPlayNowButton();
-			isBaseClassButton = true;
+			handled = true;
 			break;
 		}
 		
-		if(!isBaseClassButton)
+		if(!handled)
 		{
 			base.ButtonPressed(ref ptr);
 		}

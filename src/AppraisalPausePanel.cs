@@ -47,21 +47,21 @@ public class AppraisalPausePanel : AppraisalBasePanel
 		
 		// Set only when this class fully handled the tap. Resume sets it, but quit leaves it
 		// false, so the base handler still runs after the event is recorded.
-		bool isBaseClassButton = false;
+		bool handled = false;
 		
 		string buttonName = button.name.ToLower().Replace("button", string.Empty);
 		switch(buttonName)
 		{
 		case "resume":
 			OnResumeButton();
-			isBaseClassButton = true;
+			handled = true;
 			break;
         case "quit":
             GATrackingSingleton.GenericEvent("appraisalGameQuitMidLevel");
             break;
 		}
 		
-		if(!isBaseClassButton)
+		if(!handled)
 		{
 			base.ButtonPressed(ref ptr);
 		}

@@ -54,18 +54,18 @@ public class AppraisalSuccessPanel : AppraisalBasePanel
 			return;
 		}
 		
-		bool isBaseClassButton = false;
+		bool handled = false;
 		
 		string buttonName = button.name.ToLower().Replace("button", string.Empty);
 		switch(buttonName)
 		{
 		case "share":
 			OnShareButton();
-			isBaseClassButton = true;
+			handled = true;
 			break;
 		}
 		
-		if(!isBaseClassButton)
+		if(!handled)
 		{
 			base.ButtonPressed(ref ptr);
 		}

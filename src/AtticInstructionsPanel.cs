@@ -45,18 +45,18 @@ public class AtticInstructionsPanel : AtticBasePanel
 		
 		// True only when this class handled the tap, which keeps the base handler from acting on
 		// it too.
-		bool isBaseClassButton = false;
+		bool handled = false;
 		
 		string buttonName = button.name.ToLower().Replace("button", string.Empty);
 		switch(buttonName)
 		{
 		case "playnow":
 			OnPlayNowButton();
-			isBaseClassButton = true;
+			handled = true;
 			break;
 		}
 		
-		if(!isBaseClassButton)
+		if(!handled)
 		{
 			base.ButtonPressed(ref ptr);
 		}

@@ -45,14 +45,14 @@ public class AtticPausePanel : AtticBasePanel
 			return;
 		}
 		
-		bool isBaseClassButton = false;
+		bool handled = false;
 		
 		string buttonName = button.name.ToLower().Replace("button", string.Empty);
 		switch(buttonName)
 		{
 		case "resume":
 			OnResumeButton();
-			isBaseClassButton = true;
+			handled = true;
 			break;
         // No flag is set here, so after the event the tap reaches the base handler, which opens
         // the quit confirmation.
@@ -61,7 +61,7 @@ public class AtticPausePanel : AtticBasePanel
             break;
 		}
 		
-		if(!isBaseClassButton)
+		if(!handled)
 		{
 			base.ButtonPressed(ref ptr);
 		}

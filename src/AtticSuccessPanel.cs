@@ -53,18 +53,18 @@ public class AtticSuccessPanel : AtticBasePanel
 			return;
 		}
 		
-		bool isBaseClassButton = false;
+		bool handled = false;
 		
 		string buttonName = button.name.ToLower().Replace("button", string.Empty);
 		switch(buttonName)
 		{
 		case "share":
 			OnShareButton();
-			isBaseClassButton = true;
+			handled = true;
 			break;
 		}
 		
-		if(!isBaseClassButton)
+		if(!handled)
 		{
 			base.ButtonPressed(ref ptr);
 		}
