@@ -182,45 +182,45 @@ public class ArtJigsawPuzzle : AFJigsawPuzzle
 	{
 		//  Randomizes which picture is selected from the group.
 		int randomnumber = (int)(Random.value*11f);
-		string tmpstr = string.Empty;
+		string textureName = string.Empty;
 		switch (randomnumber)
 		{
 			case 0:
-				tmpstr = "puzzle_painting_AmericanGothic";
+				textureName = "puzzle_painting_AmericanGothic";
 				break;
 			case 1:
-				tmpstr = "puzzle_painting_Birth_Venus";
+				textureName = "puzzle_painting_Birth_Venus";
 				break;
 			case 2:
-				tmpstr = "puzzle_painting_ChristinasWorld";
+				textureName = "puzzle_painting_ChristinasWorld";
 				break;
 			case 3:
-				tmpstr = "puzzle_painting_Lady_ofShallot";
+				textureName = "puzzle_painting_Lady_ofShallot";
 				break;
 			case 4:
-				tmpstr = "puzzle_painting_MonaLisa";
+				textureName = "puzzle_painting_MonaLisa";
 				break;
 			case 5:
-				tmpstr = "puzzle_painting_Scream";
+				textureName = "puzzle_painting_Scream";
 				break;	
 			case 6:
-				tmpstr = "puzzle_painting_SelfPortrait_VanGogh";
+				textureName = "puzzle_painting_SelfPortrait_VanGogh";
 				break;					
 			case 7:
-				tmpstr = "puzzle_painting_Son_of_Man";
+				textureName = "puzzle_painting_Son_of_Man";
 				break;	
 			case 8:
-				tmpstr = "puzzle_painting_Sunflowers";
+				textureName = "puzzle_painting_Sunflowers";
 				break;
 			case 9:
-				tmpstr = "puzzle_painting_Warhol";
+				textureName = "puzzle_painting_Warhol";
 				break;	
 			default:
-				tmpstr = "puzzle_painting_whistlersMother";
+				textureName = "puzzle_painting_whistlersMother";
 				break;
 		}
 		
-    	Texture tex2D = Resources.Load("Textures/" + tmpstr, typeof(Texture)) as Texture;
+    	Texture tex2D = Resources.Load("Textures/" + textureName, typeof(Texture)) as Texture;
     	if(tex2D != null) 
 		{
 			image = tex2D;
