@@ -68,9 +68,9 @@ public class SolutionManager
 			Debug.LogError("Error: No solutions found for grid size: " + width + "x" + height);
 			return null;
 		}
-		XMLNodeList koj = xml.children;
-		int k = UnityEngine.Random.Range(0, koj.Count);
-		return koj[k];
+		XMLNodeList paths = xml.children;
+		int k = UnityEngine.Random.Range(0, paths.Count);
+		return paths[k];
 	}
 	
 	public void dispose()
