@@ -798,8 +798,8 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 					
 					// The bonus counts whole seconds only: 45500 ms left scores 45 times
 					// SCORE_PER_REMAINING_SECOND.
-					int seconds = HiddenObjectSuccessPanel.SCORE_PER_REMAINING_SECOND * (elapsedTimeLeft/1000);
-					_currentScore += seconds;
+					int extraScore = HiddenObjectSuccessPanel.SCORE_PER_REMAINING_SECOND * (elapsedTimeLeft/1000);
+					_currentScore += extraScore;
 					_scoreText.Text = string.Empty+_currentScore;
 				}
 				
