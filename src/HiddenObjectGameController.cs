@@ -767,9 +767,9 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 		
 		// Remaining bonus time, clamped at 0. The round does not end when it runs out; the bonus
 		// just shrinks to nothing.
-		int elapsedTimeLeft = TIME_BONUS_LENGTH - _elapsedGameTime;
-		if(elapsedTimeLeft < 0){
-			elapsedTimeLeft = 0;
+		int bonusTimeLeft = TIME_BONUS_LENGTH - _elapsedGameTime;
+		if(bonusTimeLeft < 0){
+			bonusTimeLeft = 0;
 		}
 		
 		
@@ -777,13 +777,13 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 		// Display updates stop once the round is ending, so the final clock and bar stay on
 		// screen.
 		if(_gameEnding == false){
-			_timeText.Text = GetTimeString(elapsedTimeLeft);
+			_timeText.Text = GetTimeString(bonusTimeLeft);
 			
 			_scoreText.Text = string.Empty+_currentScore;
 			
-			float barWidthTimeLeft = (elapsedTimeLeft/(float)TIME_BONUS_LENGTH) * SPEED_BAR_WIDTH;
+			float barWidthTimeLeft = (bonusTimeLeft/(float)TIME_BONUS_LENGTH) * SPEED_BAR_WIDTH;
 			
-			_speedBar.Value = ((float)elapsedTimeLeft)/TIME_BONUS_LENGTH;
+			_speedBar.Value = ((float)bonusTimeLeft)/TIME_BONUS_LENGTH;
 		}
 		
 		// Entered when all ten are found, and on every later frame until the panel shows, because
@@ -794,11 +794,11 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 			// 2100 ms later.
 			if(_gameEnding == false){
 			
-				if(elapsedTimeLeft > 0){
+				if(bonusTimeLeft > 0){
 					
 					// The bonus counts whole seconds only: 45500 ms left scores 45 times
 					// SCORE_PER_REMAINING_SECOND.
-					int extraScore = HiddenObjectSuccessPanel.SCORE_PER_REMAINING_SECOND * (elapsedTimeLeft/1000);
+					int extraScore = HiddenObjectSuccessPanel.SCORE_PER_REMAINING_SECOND * (bonusTimeLeft/1000);
 					_currentScore += extraScore;
 					_scoreText.Text = string.Empty+_currentScore;
 				}
