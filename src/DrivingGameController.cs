@@ -457,7 +457,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 						floatingPos.x = timerPos.x;
 						floatingPos.y = timerPos.y;
 						_floatingTextGreen.transform.position = floatingPos;
-						_floatingTextGreen.displayFloatingText("" + Mathf.Max(0, Mathf.FloorToInt(100 * totalTime)));
+						_floatingTextGreen.displayFloatingText("" + Mathf.Max(0, Mathf.FloorToInt(DrivingSuccessPanel.SCORE_PER_REMAINING_SECOND * totalTime)));
 					}
 					EndGame();
 					_paused = false;
@@ -708,7 +708,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 			floatingPos.x = vehiclePos.x;
 			floatingPos.y = vehiclePos.y;
 			_floatingTextRed.transform.position = floatingPos;
-			_floatingTextRed.displayFloatingText("" + -1000);
+			_floatingTextRed.displayFloatingText("" + DrivingSuccessPanel.SCORE_PER_HIT);
 			
 			if (_hitObstacleCount >= 3)
 			{
@@ -729,7 +729,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 			floatingPos.x = vehiclePos.x;
 			floatingPos.y = vehiclePos.y;
 			_floatingTextGreen.transform.position = floatingPos;
-			_floatingTextGreen.displayFloatingText("" + 500);
+			_floatingTextGreen.displayFloatingText("" + DrivingSuccessPanel.SCORE_PER_SAFTEY_POINT);
 			_collectedSafetyPointsCount++;
 			_safteyPointsText.Text = _collectedSafetyPointsCount + "";
 		}
