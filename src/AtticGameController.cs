@@ -789,7 +789,7 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 				ratio = _elapsedGameTime / (3000.0f);
 				ratio = (ratio > 1.0f) ? 1.0f : ratio;
 				
-				float curWidth = ratio * 128;
+				float curWidth = ratio * SPEED_BAR_WIDTH;
 				_speedBar.Value = ratio;
 			}
 			
