@@ -259,7 +259,7 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 		
 		
 		// Scale the top/bottom bars properly
-		float widthPerName = ((float)screenWidth * 0.85f / 5);
+		float widthPerName = (screenWidth * 0.85f / 5);
 		for (int i = 0; i < 10; i++) {
 			// Lays the ten names out in five columns of two rows. With screenWidth 1000,
 			// widthPerName is 170. Label 3 then lands in column 1 (sx 175) on the lower row (sy
