@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using static BraveBexUtils;
 using UnityEngine;
-using Component=UnityEngine.Component;
 
 public class DragDirections
 {
@@ -40,7 +39,7 @@ public class JewelBoard : Board
         {
             int state = ((int)Mathf.Floor(Random.value * 5f)) * 2;
             piece.SetToggleState(state);
-            ((AutoSpriteControlBase)piece).SetInputDelegate(onInput);
+            piece.SetInputDelegate(onInput);
         }
 
         removeMatches();
@@ -53,8 +52,8 @@ public class JewelBoard : Board
 		
         int state = ((int)Mathf.Floor(Random.value * 5f)) * 2;
         piece.SetToggleState(state);
-        ((AutoSpriteControlBase)piece).SetInputDelegate(onInput);
-        ((Component)piece).transform.parent = ((Component)_game).transform;
+        piece.SetInputDelegate(onInput);
+        piece.transform.parent = _game.transform;
 		
         return piece;
     }
@@ -172,7 +171,7 @@ public class JewelBoard : Board
 	
     private void selectPiece(JewelPiece piece)
     {
-        _selectedPiece = (JewelPiece)piece;
+        _selectedPiece = piece;
         piece.Color = Color.gray;
     }
 	
@@ -437,7 +436,7 @@ public class JewelBoard : Board
         {
             foreach (UIStateToggleBtn piece in _board)
             {
-                ((AutoSpriteControlBase)piece).RemoveInputDelegate(onInput);
+                piece.RemoveInputDelegate(onInput);
             }
         }
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Component = UnityEngine.Component;
 
 /// <summary>
 /// JewelPiece
@@ -19,7 +18,7 @@ public class JewelPiece : UIStateToggleBtn
         base.Start();
         if (currentPosition == Vector2.zero)
         {
-            _currentPosition = new Vector2(((Component)this).transform.position.x, ((Component)this).transform.position.y);
+            _currentPosition = new Vector2(transform.position.x, transform.position.y);
         }
         _matched = false;
     }

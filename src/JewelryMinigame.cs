@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static BraveBexUtils;
-using Component = UnityEngine.Component;
 
 public class JewelryMinigame : MinigamePanel
 {
