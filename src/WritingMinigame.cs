@@ -817,48 +817,48 @@ public class WritingMinigame : MinigamePanel
 		for (int i = 0; i < 3; i++)
 		{
 			letterBack_1[i].Hide(true);
-			this.letterText_1[i] = this.letterBack_1[i].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+			this.letterText_1[i] = this.letterBack_1[i].transform.Find("control_text").GetComponent<SpriteText>();
 			this.letterText_1[i].Hide(true);
 			
 			letterBack_2[i].Hide(true);
-			this.letterText_2[i] = this.letterBack_2[i].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+			this.letterText_2[i] = this.letterBack_2[i].transform.Find("control_text").GetComponent<SpriteText>();
 			this.letterText_2[i].Hide(true);
 			
 			letterBack_3[i].Hide(true);
-			this.letterText_3[i] = this.letterBack_3[i].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+			this.letterText_3[i] = this.letterBack_3[i].transform.Find("control_text").GetComponent<SpriteText>();
 			this.letterText_3[i].Hide(true);
 			
 			letterBack_4[i].Hide(true);
-			this.letterText_4[i] = this.letterBack_4[i].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+			this.letterText_4[i] = this.letterBack_4[i].transform.Find("control_text").GetComponent<SpriteText>();
 			this.letterText_4[i].Hide(true);
 			
 			letterBack_5[i].Hide(true);
-			this.letterText_5[i] = this.letterBack_5[i].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+			this.letterText_5[i] = this.letterBack_5[i].transform.Find("control_text").GetComponent<SpriteText>();
 			this.letterText_5[i].Hide(true);
 		}
 		
 		letterBack_2[3].Hide(true);
-		this.letterText_2[3] = this.letterBack_2[3].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+		this.letterText_2[3] = this.letterBack_2[3].transform.Find("control_text").GetComponent<SpriteText>();
 		this.letterText_2[3].Hide(true);
 		
 		letterBack_3[3].Hide(true);
-		this.letterText_3[3] = this.letterBack_3[3].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+		this.letterText_3[3] = this.letterBack_3[3].transform.Find("control_text").GetComponent<SpriteText>();
 		this.letterText_3[3].Hide(true);
 		
 		letterBack_4[3].Hide(true);
-		this.letterText_4[3] = this.letterBack_4[3].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+		this.letterText_4[3] = this.letterBack_4[3].transform.Find("control_text").GetComponent<SpriteText>();
 		this.letterText_4[3].Hide(true);
 		
 		letterBack_5[3].Hide(true);
-		this.letterText_5[3] = this.letterBack_5[3].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+		this.letterText_5[3] = this.letterBack_5[3].transform.Find("control_text").GetComponent<SpriteText>();
 		this.letterText_5[3].Hide(true);
 		
 		letterBack_4[4].Hide(true);
-		this.letterText_4[4] = this.letterBack_4[4].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+		this.letterText_4[4] = this.letterBack_4[4].transform.Find("control_text").GetComponent<SpriteText>();
 		this.letterText_4[4].Hide(true);
 		
 		letterBack_5[4].Hide(true);
-		this.letterText_5[4] = this.letterBack_5[4].transform.Find("control_text").GetComponent<SpriteText>() as SpriteText;
+		this.letterText_5[4] = this.letterBack_5[4].transform.Find("control_text").GetComponent<SpriteText>();
 		this.letterText_5[4].Hide(true);
 
 		SetButtonStates(WMG_BTN_STATE_ENABLED, WMG_BTN_STATE_HIDDEN, WMG_BTN_STATE_HIDDEN);
