@@ -36,7 +36,7 @@ public class ArtMinigame : MinigamePanel {
 	public void PlayNowButtonPressed() {
 		this.OnPlayClick();
 		nowPlaying = true;
-		(progressBar).gameObject.SetActive(true);
+		progressBar.gameObject.SetActive(true);
 		progressBar.Value = 1;
 		
 		timer.reset();
@@ -117,8 +117,8 @@ public class ArtMinigame : MinigamePanel {
 			transform.localScale *= 0.95f;
 		}
 		//hook up the progress bar
-		progressBar = transform.Find("Timer").GetComponent<UIProgressBar>() as UIProgressBar;
-		(progressBar).gameObject.SetActive(false);
+		progressBar = transform.Find("Timer").GetComponent<UIProgressBar>();
+		progressBar.gameObject.SetActive(false);
 		
 		//create the timer
 		GameObject go = new GameObject("ArtMinigameTimer");

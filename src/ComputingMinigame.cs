@@ -39,7 +39,7 @@ public class ComputingMinigame : MinigamePanel {
 		StartRound();
 		// Start the timer
 		nowPlaying = true;
-		(progressBar).gameObject.SetActive(true);
+		progressBar.gameObject.SetActive(true);
 		progressBar.Value = 1;
 		
 		timer.reset();
@@ -85,8 +85,8 @@ public class ComputingMinigame : MinigamePanel {
 		base.Start();
 		difficulty = _difficulty;
 		//hook up the progress bar
-		progressBar = transform.Find("Timer").GetComponent<UIProgressBar>() as UIProgressBar;
-		(progressBar).gameObject.SetActive(false);
+		progressBar = transform.Find("Timer").GetComponent<UIProgressBar>();
+		progressBar.gameObject.SetActive(false);
 		
 		//create the timer
 		GameObject go = new GameObject("ComputingMinigameTimer");
