@@ -79,8 +79,7 @@ public class DrivingSuccessPanel : DrivingBasePanel
 			// 500 per safety point, minus 1000 per hit, plus 100 per remaining second, floored and
 			// then clamped at zero. For example, 4 points, 1 hit and 12.5 s gives 2000 - 1000 +
 			// 1250 = 2250. 1 point, 2 hits and 3 s gives -1200, which is shown as 0.
-			int rt_int = Mathf.Max(0, Mathf.FloorToInt(_pointsCollected*SCORE_PER_SAFTEY_POINT + _obstaclesHit*SCORE_PER_HIT + _remainingTime*SCORE_PER_REMAINING_SECOND));
-			return rt_int;
+			return Mathf.Max(0, Mathf.FloorToInt(_pointsCollected*SCORE_PER_SAFTEY_POINT + _obstaclesHit*SCORE_PER_HIT + _remainingTime*SCORE_PER_REMAINING_SECOND));
 		}
 	}
 	
