@@ -418,9 +418,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 	{
 		if (_paused) return;
 		
-		float myDeltaTime = Time.deltaTime;
-		
-		_elapsedGameTime += myDeltaTime;
+		_elapsedGameTime += Time.deltaTime;
 		
 		if (_doCountdown)
 		{
