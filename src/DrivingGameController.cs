@@ -441,8 +441,8 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 		}
 		else
 		{
-			float p = _scrollingLayers[0].PixelsScrolled;
-			if (_gameEnding || _elapsedGameTime >= GAME_LENGTH || p >= GAME_DISTANCE)
+			float roadPixelsScrolled = _scrollingLayers[0].PixelsScrolled;
+			if (_gameEnding || _elapsedGameTime >= GAME_LENGTH || roadPixelsScrolled >= GAME_DISTANCE)
 			{
 				if (!_gameEnding) //just about to End game so show Text note
 				{
@@ -582,7 +582,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 				_timeToNextCloud = _elapsedGameTime + temp;
 			}
 			
-			if (p > _roadPixelsToBuilding)
+			if (roadPixelsScrolled > _roadPixelsToBuilding)
 			{
 				layer = _scrollingLayers[0];
 				
