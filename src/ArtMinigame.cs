@@ -32,7 +32,7 @@ public class ArtMinigame : MinigamePanel {
 		youWonSprite.Hide(true);		
 	}
 	
-	/// Plays the now button pressed.
+	/// Called by the play-now button: starts a new puzzle and the timer.
 	public void PlayNowButtonPressed() {
 		this.OnPlayClick();
 		nowPlaying = true;
@@ -48,7 +48,7 @@ public class ArtMinigame : MinigamePanel {
 		jigsawPuzzle.Restart();
 	}
 	
-	/// Nos the thanks button pressed.
+	/// Called by the no-thanks button: skips the game and closes the panel.
 	public void NoThanksButtonPressed() {
 		this.OnSkipClick();
 		FinishGame(false);
@@ -56,7 +56,7 @@ public class ArtMinigame : MinigamePanel {
 	}
 	
 	// Callback for jigsaw puzzle
-	/// Games the won.
+	/// Stops the timer and ends the game.
 	/// <returns>
 	/// bool (required to match current delegate signature)
 	/// </returns>
