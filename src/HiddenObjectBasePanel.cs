@@ -48,8 +48,8 @@ public class HiddenObjectBasePanel : AFUIPanel
         {
             return;
         }
-        UIButton uIButton = (ptr.targetObj as UIButton);
-        if (uIButton == null || !uIButton.enabled)
+        UIButton btn = (ptr.targetObj as UIButton);
+        if (btn == null || !btn.enabled)
         {
             return;
         }
