@@ -714,14 +714,14 @@ public class HiddenObjectGameController : MonoBehaviour, IDisposable {
 		tempTime -= minutes*60;
 		seconds = (int)(tempTime);
 		
-		string prefix = string.Empty;
-		prefix += minutes+":";
+		string timeString = string.Empty;
+		timeString += minutes+":";
 		if(seconds < 10){
-			prefix += "0";
+			timeString += "0";
 		}
 		
-		prefix += string.Empty+seconds; 
-		return prefix;
+		timeString += string.Empty+seconds; 
+		return timeString;
 	}
 	
 	void Update(){
