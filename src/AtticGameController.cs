@@ -928,20 +928,20 @@ public class AtticGameController : MonoBehaviour, IDisposable {
 		
 		// For example, a find 1500 ms after the previous one falls in the second tier and scores
 		// 1000 with "very fast!". Gaps of 3000 ms or more score 500 with no label.
-		int dt = _elapsedGameTime - _timeOfLastFind;
-		int sc = 500;
-		string mod = "very fast";
-		if(dt<1000) { sc = 1250; mod = "astounding!!"; }
-		else if(dt<2000) { sc = 1000; mod = "very fast!"; }
-		else if(dt<3000) { sc = 750; mod = "fast"; }
-		else { sc = 500; mod = string.Empty; }
+		int timeSinceLastFind = _elapsedGameTime - _timeOfLastFind;
+		int points = 500;
+		string speedTag = "very fast";
+		if(timeSinceLastFind<1000) { points = 1250; speedTag = "astounding!!"; }
+		else if(timeSinceLastFind<2000) { points = 1000; speedTag = "very fast!"; }
+		else if(timeSinceLastFind<3000) { points = 750; speedTag = "fast"; }
+		else { points = 500; speedTag = string.Empty; }
 		
 		
 		// Places the floating score text at the found item's position.
 		_floatingTextGreen.transform.localPosition = new Vector3(t.transform.localPosition.x, t.transform.localPosition.y, 1);
 		
-		_floatingTextGreen.displayFloatingText("" + sc + " " + mod);
-		_currentScore += sc;
+		_floatingTextGreen.displayFloatingText("" + points + " " + speedTag);
+		_currentScore += points;
 		
 		_timeOfLastFind = _elapsedGameTime;
 	}
