@@ -418,9 +418,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 	{
 		if (_paused) return;
 		
-		float myDeltaTime = Time.deltaTime;
-		
-		_elapsedGameTime += myDeltaTime;
+		_elapsedGameTime += Time.deltaTime;
 		
 		if (_doCountdown)
 		{
@@ -443,8 +441,8 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 		}
 		else
 		{
-			float p = _scrollingLayers[0].PixelsScrolled;
-			if (_gameEnding || _elapsedGameTime >= GAME_LENGTH || p >= GAME_DISTANCE)
+			float roadPixelsScrolled = _scrollingLayers[0].PixelsScrolled;
+			if (_gameEnding || _elapsedGameTime >= GAME_LENGTH || roadPixelsScrolled >= GAME_DISTANCE)
 			{
 				if (!_gameEnding) //just about to End game so show Text note
 				{
@@ -457,7 +455,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 						floatingPos.x = timerPos.x;
 						floatingPos.y = timerPos.y;
 						_floatingTextGreen.transform.position = floatingPos;
-						_floatingTextGreen.displayFloatingText("" + Mathf.Max(0, Mathf.FloorToInt(100 * totalTime)));
+						_floatingTextGreen.displayFloatingText("" + Mathf.Max(0, Mathf.FloorToInt(DrivingSuccessPanel.SCORE_PER_REMAINING_SECOND * totalTime)));
 					}
 					EndGame();
 					_paused = false;
@@ -584,7 +582,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 				_timeToNextCloud = _elapsedGameTime + temp;
 			}
 			
-			if (p > _roadPixelsToBuilding)
+			if (roadPixelsScrolled > _roadPixelsToBuilding)
 			{
 				layer = _scrollingLayers[0];
 				
@@ -708,7 +706,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 			floatingPos.x = vehiclePos.x;
 			floatingPos.y = vehiclePos.y;
 			_floatingTextRed.transform.position = floatingPos;
-			_floatingTextRed.displayFloatingText("" + -1000);
+			_floatingTextRed.displayFloatingText("" + DrivingSuccessPanel.SCORE_PER_HIT);
 			
 			if (_hitObstacleCount >= 3)
 			{
@@ -729,7 +727,7 @@ public class DrivingGameController : MonoBehaviour, System.IDisposable
 			floatingPos.x = vehiclePos.x;
 			floatingPos.y = vehiclePos.y;
 			_floatingTextGreen.transform.position = floatingPos;
-			_floatingTextGreen.displayFloatingText("" + 500);
+			_floatingTextGreen.displayFloatingText("" + DrivingSuccessPanel.SCORE_PER_SAFTEY_POINT);
 			_collectedSafetyPointsCount++;
 			_safteyPointsText.Text = _collectedSafetyPointsCount + "";
 		}
